@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using D3D10Core;
 
 namespace FlowVis
 {
@@ -23,6 +24,11 @@ namespace FlowVis
         #endregion
 
         #region Public API
+        unsafe public void Render()
+        {
+            Native.CoreRender(core);
+        }
+
         unsafe public void UpdateStremlineRenderer()
         {
             Native.StreamLineUpdate(streamlineRenderer);

@@ -76,6 +76,24 @@ namespace FlowVis
             }
         }
 
+        /// <summary>
+        /// A double click sets the colour of the point near the cursor, or puts a new point there.
+        /// </summary>
+        unsafe private void panelTF_MouseDoubleClick(object sender, MouseEventArgs e)
+        {
+            if (m_TF != null && e.Button == MouseButtons.Left) {
+                lButtonDown = false;
+                int index = Native.GetTFPointIndex(m_TF, GetRelativePos(e.X), GetRelativeRange(RANGE));
+                if (index == -1) {
+                    index = GetRelativePos(e.X);
+                }
+                if (colorDialog.ShowDialog() == DialogResult.OK) {
+                    Native.SetTFPoint(m_TF, index, colorDialog.Color);
+                    Refresh();
+                }
+            }
+        }
+
         unsafe private void panelTF_MouseDown(object sender, MouseEventArgs e)
         {
             if (m_TF != null && e.Button == MouseButtons.Left) {
