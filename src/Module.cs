@@ -20,6 +20,12 @@ partial class Module
     private const int DRAW_MODE_RENDER = 2;
     private const int CANVAS_MODE_MAIN = 0;
 
+    public const uint GL_POINTS = 0;
+    public const uint GL_LINE_STRIP = 3;
+    public const uint DIMENSION = 2;
+
+    public static uint SeedPoint;
+
     #endregion
 
     #region Functions
@@ -275,6 +281,48 @@ partial class Module
     [global::System.Runtime.InteropServices.DllImport("GLUT32.DLL", ExactSpelling=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall)]
     public static extern void glutInitDisplayMode(uint mode);
 
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [global::System.Runtime.InteropServices.DllImport("GLUT32.DLL", ExactSpelling=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void glutInit(ref int argcp, string[] argv);
+    
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [global::System.Runtime.InteropServices.DllImport("GLUT32.DLL", ExactSpelling=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern int glutCreateWindow(string title);
+    
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [global::System.Runtime.InteropServices.DllImport("GLUT32.DLL", ExactSpelling=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void glutDisplayFunc(GlutDisplayCallback func);
+    
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [global::System.Runtime.InteropServices.DllImport("GLUT32.DLL", ExactSpelling=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void glutReshapeFunc(GlutReshapeCallback func);
+    
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [global::System.Runtime.InteropServices.DllImport("GLUT32.DLL", ExactSpelling=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void glutMouseFunc(GlutMouseCallback func);
+    
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [global::System.Runtime.InteropServices.DllImport("GLUT32.DLL", ExactSpelling=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void glutIdleFunc(GlutDisplayCallback func);
+    
+    [System.Security.SuppressUnmanagedCodeSecurity]
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
+    [global::System.Runtime.InteropServices.DllImport("GLUT32.DLL", ExactSpelling=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void glutPostRedisplay();
+
+    [global::System.Runtime.InteropServices.UnmanagedFunctionPointer(global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
+    public delegate void GlutDisplayCallback();
+    [global::System.Runtime.InteropServices.UnmanagedFunctionPointer(global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
+    public delegate void GlutReshapeCallback(int width, int height);
+    [global::System.Runtime.InteropServices.UnmanagedFunctionPointer(global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
+    public delegate void GlutMouseCallback(int button, int state, int x, int y);
+
     #endregion
     #endregion
 
@@ -290,6 +338,32 @@ partial class Module
         glVertex2d(0, 1);
         glVertex2d(-0.5, 0);
         glEnd();
+    }
+
+    /// <summary>
+    /// Draws the seed points of the current window as diamonds of the SeedPoint display list.
+    /// </summary>
+    public static void displaySeedPoints()
+    {
+        System.Collections.ArrayList seedPoints = null;
+
+        if (GlutWindow.m_glutLeftWindow == glutGetWindow())
+            seedPoints = GlutWindow.m_SeedPointsLeftCanvas;
+        else if (GlutWindow.m_glutRightWindow == glutGetWindow())
+            seedPoints = GlutWindow.m_SeedPointsRightCanvas;
+        else if (GlutWindow.m_glutMainWindow == glutGetWindow())
+            seedPoints = GlutWindow.m_SeedPointsMainCanvas;
+
+        glColor3d(1, 1, 1);
+
+        foreach (Point p in seedPoints.ToArray())
+        {
+            glPushMatrix();
+            glTranslated(p.X, p.Y, 0);
+            glScaled(5, 5, 1);
+            glCallList(SeedPoint);
+            glPopMatrix();
+        }
     }
 
     /**
@@ -536,6 +610,8 @@ partial class Module
             // if the current window is the main canvas, add the current seed point to the arry list of the main canvas
             else if (GlutWindow.m_glutMainWindow == glutGetWindow())
                 GlutWindow.m_SeedPointsMainCanvas.Add(p);
+
+            glutPostRedisplay();
         }
 
     }
@@ -609,8 +685,9 @@ partial class Module
     public static unsafe int WinMain(HINSTANCE__* hInstance, HINSTANCE__* hPrevInstance, sbyte* lpCmdLine, int nCmdShow)
     {
         // Windows Forms needs a single threaded apartment on the UI thread, and the state must be
-        // set before any form or COM object is created.
-        System.Threading.Thread.CurrentThread.ApartmentState = ApartmentState.STA;
+        // set before any form or COM object is created; [STAThread] on Main has set it already.
+        if (System.Threading.Thread.CurrentThread.GetApartmentState() != ApartmentState.STA)
+            System.Threading.Thread.CurrentThread.ApartmentState = ApartmentState.STA;
         // Blocks until the form closes; the return value below is reached only then.
         System.Windows.Forms.Application.Run(new Form1());
 

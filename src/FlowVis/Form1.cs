@@ -437,11 +437,11 @@ namespace FlowVis
 			float width  = (float)GlutWindow.m_Width;
 			float height = (float)GlutWindow.m_Height;
 			
-			// For a split canvas the background halves both width and height.
+			// For a split canvas the background halves the width; each half keeps the full height.
 			if (!rab_MainCanvas.Checked)
 			{
 				width  = (float)(GlutWindow.m_Width / 2.0);
-				height = (float)(GlutWindow.m_Height / 2.0);
+				height = (float)GlutWindow.m_Height;
 			}
 			
 			renderer = new BackgroundRenderer (this.colDia_BackgroundHighColor.Color, this.colDia_BackgroundLowColor.Color,

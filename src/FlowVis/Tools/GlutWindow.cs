@@ -1,6 +1,7 @@
 using FlowVis.Interfaces;
 using FlowVis.Tools;
 using System.Collections;
+using System.Threading;
 
 namespace FlowVis.Tools
 {
@@ -55,6 +56,102 @@ namespace FlowVis.Tools
 
 		//GLUT Functions
 
+		// the callbacks are kept here, so the garbage collector leaves them to GLUT
+		private static Module.GlutDisplayCallback s_RenderAll = new Module.GlutDisplayCallback(Module.renderAll);
+		private static Module.GlutDisplayCallback s_DisplayLeftCanvas = new Module.GlutDisplayCallback(Module.displayLeftCanvas);
+		private static Module.GlutDisplayCallback s_DisplayRightCanvas = new Module.GlutDisplayCallback(Module.displayRightCanvas);
+		private static Module.GlutReshapeCallback s_Reshape = new Module.GlutReshapeCallback(Module.reshape);
+		private static Module.GlutMouseCallback s_MouseProcessing = new Module.GlutMouseCallback(Module.mouseProcessing);
+		private static Module.GlutDisplayCallback s_Idle = new Module.GlutDisplayCallback(idle);
+
+		private static int s_Started;
+		private static float m_Zoom = 1.0f;
+		private static bool m_Redisplay;
+
+		/// <summary>
+		/// Creates the main window and the left and right canvas inside it and runs the GLUT loop.
+		/// GLUT can be started only once in a process.
+		/// </summary>
+		public void createWindows(int n_PosX, int n_PosY, int n_Width, int n_Height)
+		{
+			int argc = 1;
+
+			if (Interlocked.Exchange(ref s_Started, 1) == 1)
+				return;
+
+			Module.glutInit(ref argc, new string[] { "FlowVis" });
+			Module.glutInitDisplayMode(GLUT_DOUBLE | GLUT_RGB);
+			Module.glutInitWindowPosition(n_PosX, n_PosY);
+			Module.glutInitWindowSize(n_Width, n_Height);
+
+			m_Width = n_Width;
+			m_Height = n_Height;
+
+			m_glutMainWindow = Module.glutCreateWindow("FlowVis");
+			Module.glutDisplayFunc(s_RenderAll);
+			Module.glutReshapeFunc(s_Reshape);
+			Module.glutMouseFunc(s_MouseProcessing);
+			Module.initScene();
+
+			m_glutLeftWindow = Module.glutCreateSubWindow(m_glutMainWindow, 0, 0, n_Width / 2, n_Height);
+			Module.glutDisplayFunc(s_DisplayLeftCanvas);
+			Module.glutMouseFunc(s_MouseProcessing);
+			Module.initScene();
+
+			m_glutRightWindow = Module.glutCreateSubWindow(m_glutMainWindow, n_Width / 2 + 1, 0, n_Width / 2, n_Height);
+			Module.glutDisplayFunc(s_DisplayRightCanvas);
+			Module.glutMouseFunc(s_MouseProcessing);
+			Module.initScene();
+
+			Module.glutSetWindow(m_glutMainWindow);
+			Module.glutIdleFunc(s_Idle);
+			Module.glutMainLoop();
+		}
+
+		/// <summary>
+		/// Runs on the GLUT thread: applies a pending zoom and redraws after a change made by the form.
+		/// </summary>
+		private static void idle()
+		{
+			if (!m_Redisplay)
+			{
+				Thread.Sleep(10);
+				return;
+			}
+			m_Redisplay = false;
+
+			float zoom = m_Zoom;
+			m_Zoom = 1.0f;
+			if (zoom != 1.0f)
+			{
+				zoomWindow(m_glutMainWindow, m_Width / 2.0, zoom);
+				zoomWindow(m_glutLeftWindow, m_Width / 4.0, zoom);
+				zoomWindow(m_glutRightWindow, m_Width / 4.0, zoom);
+			}
+
+			Module.glutSetWindow(m_glutMainWindow);
+			Module.glutPostRedisplay();
+		}
+
+		private static void zoomWindow(int n_Window, double n_CenterX, float n_Zoom)
+		{
+			Module.glutSetWindow(n_Window);
+			Module.glMatrixMode(GL_PROJECTION);
+			Module.glTranslated(n_CenterX, m_Height / 2.0, 0);
+			Module.glScaled(1.0 / n_Zoom, 1.0 / n_Zoom, 1);
+			Module.glTranslated(-n_CenterX, -m_Height / 2.0, 0);
+			Module.glMatrixMode(GL_MODELVIEW);
+		}
+
+		/// <summary>
+		/// Zooms the canvases: a factor below 1 shows less of the picture (zoom in), above 1 more.
+		/// </summary>
+		public void zoom(float n_Factor)
+		{
+			m_Zoom *= n_Factor;
+			m_Redisplay = true;
+		}
+
 		/// <summary>
 		/// Changes the window position 
 		/// </summary>
@@ -108,6 +205,7 @@ namespace FlowVis.Tools
 					break;
 				}
 			}
+			m_Redisplay = true;
 		}
 		
 		/// <summary>
@@ -126,6 +224,7 @@ namespace FlowVis.Tools
 			set
 			{
 				m_CanvasMode = value;
+				m_Redisplay = true;
 			}
 		}
 
@@ -191,6 +290,7 @@ namespace FlowVis.Tools
 						break;
 					}
 				}
+				m_Redisplay = true;
 			}
 		}
 
@@ -204,5 +304,10 @@ namespace FlowVis.Tools
 		/// </summary>
 		public const byte BLEND = 1;
 		public const byte OVERWRITE = 2;
+
+		private const uint GLUT_RGB = 0;
+		private const uint GLUT_DOUBLE = 2;
+		private const uint GL_MODELVIEW = 5888;
+		private const uint GL_PROJECTION = 5889;
 	}
 }

@@ -1,0 +1,102 @@
+using System.Collections;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+using FlowVis;
+using FlowVis.Interfaces;
+using FlowVis.Tools;
+using Xunit;
+
+namespace FlowVis.Tests
+{
+	[Collection("GLUT")]
+	public class GlutWindowTests
+	{
+		class EmptyRenderer : IRenderer
+		{
+			public ManualResetEvent Drawn = new ManualResetEvent(false);
+			public void calculate() { }
+			public void render() { Drawn.Set(); }
+		}
+
+		// a new Form1 whose GLUT windows have been shaped and drawn (the first reshape clears all seeds)
+		static Form1 NewFormWithGlutDrawn()
+		{
+			Form1 form = new Form1();
+			EmptyRenderer main = new EmptyRenderer();
+			Form1Tests.Field<GlutWindow>(form, "m_GlutWindows").Renderer = main;
+			Assert.True(main.Drawn.WaitOne(30000));
+			return form;
+		}
+
+		static void Check(Form1 form, string radio)
+		{
+			Form1Tests.Field<RadioButton>(form, radio).Checked = true;
+		}
+
+		[Fact]
+		public void CanvasAndDrawModeButtonsSelectTheCanvasRendererAndMode()
+		{
+			Form1 form = new Form1();
+			GlutWindow glut = Form1Tests.Field<GlutWindow>(form, "m_GlutWindows");
+			IRenderer left = new EmptyRenderer(), right = new EmptyRenderer();
+
+			Check(form, "rab_LeftCanvas");
+			glut.Renderer = left;
+			Check(form, "rab_RightCanvas");
+			glut.Renderer = right;
+
+			Assert.Same(left, GlutWindow.m_LeftCanvasRenderer);
+			Assert.Same(right, GlutWindow.m_RightCanvasRenderer);
+			Assert.Same(right, glut.Renderer);
+			Check(form, "rab_LeftCanvas");
+			Assert.Same(left, glut.Renderer);
+
+			Check(form, "rab_CanvasBlend");
+			Assert.Equal(GlutWindow.BLEND, GlutWindow.m_DrawMode);
+			Check(form, "rab_CanvasWriteOver");
+			Assert.Equal(GlutWindow.OVERWRITE, GlutWindow.m_DrawMode);
+
+			Check(form, "rab_MainCanvas");
+			Assert.Equal(GlutWindow.MAINCANVAS, GlutWindow.m_CanvasMode);
+		}
+
+		[Fact]
+		public void ClearSeedsClearsOnlyTheChosenCanvasAndClearAllEveryCanvas()
+		{
+			Form1 form = NewFormWithGlutDrawn();
+			foreach (ArrayList seeds in new[] { GlutWindow.m_SeedPointsMainCanvas, GlutWindow.m_SeedPointsLeftCanvas, GlutWindow.m_SeedPointsRightCanvas })
+				seeds.Add(new Point(5, 5));
+
+			Check(form, "rab_RightCanvas");
+			Form1Tests.Raise(Form1Tests.Field<Button>(form, "but_CearSelection"), "OnClick", System.EventArgs.Empty);
+
+			Assert.Empty(GlutWindow.m_SeedPointsRightCanvas);
+			Assert.Single(GlutWindow.m_SeedPointsLeftCanvas);
+			Assert.Single(GlutWindow.m_SeedPointsMainCanvas);
+
+			GlutWindow.clearAllSeedPoints();
+			Assert.Empty(GlutWindow.m_SeedPointsLeftCanvas);
+			Assert.Empty(GlutWindow.m_SeedPointsMainCanvas);
+			Check(form, "rab_MainCanvas");
+		}
+
+		[Fact]
+		public void LeftClickAddsASeedToTheCurrentWindowOnly()
+		{
+			Form1 form = NewFormWithGlutDrawn();
+			Thread.Sleep(500);
+
+			int current = Module.glutGetWindow();
+			ArrayList seeds = current == GlutWindow.m_glutLeftWindow ? GlutWindow.m_SeedPointsLeftCanvas
+				: current == GlutWindow.m_glutRightWindow ? GlutWindow.m_SeedPointsRightCanvas : GlutWindow.m_SeedPointsMainCanvas;
+			int total = GlutWindow.m_SeedPointsMainCanvas.Count + GlutWindow.m_SeedPointsLeftCanvas.Count + GlutWindow.m_SeedPointsRightCanvas.Count;
+
+			Module.mouseProcessing(0, 0, 12, 34);
+			Module.mouseProcessing(2, 0, 56, 78);
+
+			Assert.Equal(new Point(12, 34), seeds[seeds.Count - 1]);
+			Assert.Equal(total + 1, GlutWindow.m_SeedPointsMainCanvas.Count + GlutWindow.m_SeedPointsLeftCanvas.Count + GlutWindow.m_SeedPointsRightCanvas.Count);
+		}
+	}
+}
