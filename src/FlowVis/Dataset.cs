@@ -557,7 +557,11 @@ namespace FlowVis
 
             t_MinValues = new float[m_NumOfSDatasets + 1];
             t_MaxValues = new float[m_NumOfSDatasets + 1];
-
+            for (int i = 0; i <= m_NumOfSDatasets; i++)
+            {
+                t_MinValues[i] = float.MaxValue;
+                t_MaxValues[i] = float.MinValue;
+            }
 
             t_TempValue = 0.0f;
 

@@ -17,6 +17,9 @@ namespace FlowVis.DrawModels
 
         private uint m_TexureID;
 
+        // set on the form's thread by Framebuffer, uploaded by draw on the GLUT thread
+        private volatile bool m_NewFrame;
+
         public unsafe BackgroundDrawModel(float n_ImageWidth, float n_ImageHeight, int n_TexWidth, int n_TexHeight)
         {
             m_ImageWidth = n_ImageWidth;
@@ -26,8 +29,45 @@ namespace FlowVis.DrawModels
             m_FrameBuffer = null;
         }
 
+        /// <summary>
+        /// The RGB buffer of m_TexWidth x m_TexHeight texels; draw uploads it on the GLUT thread.
+        /// </summary>
+        public unsafe byte* Framebuffer
+        {
+            set
+            {
+                m_FrameBuffer = value;
+                m_NewFrame = true;
+            }
+        }
+
+        private unsafe void uploadTexture()
+        {
+            if (m_TexureID == 0)
+            {
+                uint t_TextureID;
+                Module.glGenTextures(1, &t_TextureID);
+                m_TexureID = t_TextureID;
+            }
+            Module.glBindTexture((uint)(0xde1), m_TexureID);
+            // GL_UNPACK_ALIGNMENT 1: rows of 3 * m_TexWidth bytes are not padded
+            Module.glPixelStorei((uint)(0xcf5), 1);
+            // linear filters, clamped to the edge (GL_CLAMP_TO_EDGE)
+            Module.glTexParameteri((uint)(0xde1), (uint)(0x2801), 0x2601);
+            Module.glTexParameteri((uint)(0xde1), (uint)(0x2800), 0x2601);
+            Module.glTexParameteri((uint)(0xde1), (uint)(0x2802), 0x812f);
+            Module.glTexParameteri((uint)(0xde1), (uint)(0x2803), 0x812f);
+            // GL_RGB, GL_UNSIGNED_BYTE
+            Module.gluBuild2DMipmaps((uint)(0xde1), 3, m_TexWidth, m_TexHeight, (uint)(0x1907), (uint)(0x1401), m_FrameBuffer);
+        }
+
         public void draw()
         {
+            if (m_NewFrame)
+            {
+                m_NewFrame = false;
+                uploadTexture();
+            }
             // The texture bindings and enables are kept around the quad so the texturing does not
             // leak into later drawing.
             Module.glEnable((uint)(0xde1));

@@ -32,6 +32,30 @@ namespace FlowVis.DrawModels
 		}
 
 		/// <summary>
+		/// Draws each streamline as a line strip through its points, each point in its own colour.
+		/// </summary>
+		public void draw()
+		{
+			foreach (StreamLines.StreamLine line in m_StreamLines.SLines)
+			{
+				// a strip needs two points (Mesa drops later strips after many empty ones)
+				if (line.points.Count < 2)
+				{
+					continue;
+				}
+				Module.glBegin(Module.GL_LINE_STRIP);
+				for (int i = 0; i < line.points.Count; i++)
+				{
+					StreamLines.Col color = (StreamLines.Col)line.colors[i];
+					System.Drawing.PointF point = (System.Drawing.PointF)line.points[i];
+					Module.glColor3d(color.red, color.green, color.blue);
+					Module.glVertex2f(point.X, point.Y);
+				}
+				Module.glEnd();
+			}
+		}
+
+		/// <summary>
 		/// These codes must match the colour-mode constants the stream-line tools switch on.
 		/// </summary>
 		public const byte CONSTANT = 0;

@@ -123,8 +123,9 @@ namespace FlowVis.Renderer
             float[] spacing = null;
             gridCoords = null;
             float tmpScaling;
-            float arrowDisX = m_Dataset.VolumeDimension[0] / m_ArrowCount[0];
-            float arrowDisY = m_Dataset.VolumeDimension[1] / m_ArrowCount[1];
+            // The samples share the grid index range 0..dim-1, so the last one stays inside the grid.
+            float arrowDisX = (m_Dataset.VolumeDimension[0] - 1) / m_ArrowCount[0];
+            float arrowDisY = (m_Dataset.VolumeDimension[1] - 1) / m_ArrowCount[1];
             int i, j;
             int tempColor, green, blue;
             float[] vectorLength = null;
@@ -169,8 +170,7 @@ namespace FlowVis.Renderer
                     spacing[0] += vectorLength[0];
                     ArrowPlotDrawModel.ArrowItem localArrowItem = new ArrowPlotDrawModel.ArrowItem();
 
-                    // gridCoords is passed in volume units as grid coordinates, so the volume
-                    // dimension must match the grid index range for the sample to land right.
+                    // gridCoords is passed as grid coordinates in 0..dim-1.
                     Dataset.DatasetItem localDatasetItem = BilinearInterpolation.InterpolateDatasetItem(gridCoords, m_Dataset);
                     localArrowItem.arrowPosition = new Vector3(spacing[0], spacing[1], 1.0f);
                     localArrowItem.arrowDirection = localDatasetItem.flowVector;

@@ -221,9 +221,11 @@ namespace FlowVis.Renderer
                                 break;
                         }
 
-                        m_FrameBuffer[0] = (byte)rValue;
-                        m_FrameBuffer[1] = (byte)greenValue;
-                        m_FrameBuffer[2] = (byte)blueValue;
+                        // one RGB texel per cell, rows of volumeDimension[0] texels
+                        int offset = 3 * (dY * volumeDimension[0] + dX);
+                        m_FrameBuffer[offset] = (byte)rValue;
+                        m_FrameBuffer[offset + 1] = (byte)greenValue;
+                        m_FrameBuffer[offset + 2] = (byte)blueValue;
                     }
                 }
                  

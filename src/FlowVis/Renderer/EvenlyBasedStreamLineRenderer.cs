@@ -77,6 +77,79 @@ namespace FlowVis.Renderer
 		}
 
 		/// <summary>
+		/// Evenly spaced streamlines: a line is traced from a seed until it comes closer than dtest to
+		/// another; new seeds are taken dsep beside the points of the lines already traced and kept when
+		/// no line is closer than dsep. A raster of dsep gives the first seed and those of parts no line
+		/// has reached.
+		/// </summary>
+		public virtual void calculate()
+		{
+			if (m_IntegrationMode == EULER)
+			{
+				m_StreamLines = new EulerStreamLines(m_Dataset, m_StepSize, m_ImageWidth, m_ImageHeight, m_HighColor, m_LowColor, m_Dsep, m_Dtest, m_StreamlineColorMode);
+			}
+			else if (m_IntegrationMode == RUNGEKUTTA)
+			{
+				m_StreamLines = new RungeKuttaStreamLines(m_Dataset, m_StepSize, m_ImageWidth, m_ImageHeight, m_HighColor, m_LowColor, m_Dsep, m_Dtest, m_StreamlineColorMode);
+			}
+
+			// the seeds along a line are taken about dsep apart
+			int seedDistance = System.Math.Max(1, (int)(m_StreamLines.GridStructure.Dsep / m_StepSize));
+			int nextLine = 0;
+
+			for (float y = m_Dsep / 2; y < m_ImageHeight; y += m_Dsep)
+			{
+				for (float x = m_Dsep / 2; x < m_ImageWidth; x += m_Dsep)
+				{
+					if (!createSeededStreamline(x, y))
+					{
+						continue;
+					}
+					while (nextLine < m_StreamLines.SLines.Count)
+					{
+						StreamLines.StreamLine line = (StreamLines.StreamLine)m_StreamLines.SLines[nextLine++];
+						for (int i = 0; i < line.points.Count; i += seedDistance)
+						{
+							PointF point = (PointF)line.points[i];
+							Vector3 direction = (Vector3)line.directions[i];
+							// the normal of the line in image coordinates
+							float nx = -direction.Y * m_ImageHeight / m_Dataset.VolumeDimension[1];
+							float ny = direction.X * m_ImageWidth / m_Dataset.VolumeDimension[0];
+							float length = (float)System.Math.Sqrt(nx * nx + ny * ny);
+							if (length == 0)
+							{
+								continue;
+							}
+							createSeededStreamline(point.X + m_Dsep * nx / length, point.Y + m_Dsep * ny / length);
+							createSeededStreamline(point.X - m_Dsep * nx / length, point.Y - m_Dsep * ny / length);
+						}
+					}
+				}
+			}
+
+			m_DrawModel.SLines = m_StreamLines;
+		}
+
+		/// <summary>
+		/// Traces a streamline from the seed (image coordinates) if the seed lies in the image and no
+		/// line is closer than dsep to it.
+		/// </summary>
+		private bool createSeededStreamline(float n_X, float n_Y)
+		{
+			if (n_X < 0 || n_Y < 0 || n_X >= m_ImageWidth || n_Y >= m_ImageHeight)
+			{
+				return false;
+			}
+
+			bool free = m_StreamLines.GridStructure.checkSeed(n_X * m_Dataset.VolumeDimension[0] / m_ImageWidth, n_Y * m_Dataset.VolumeDimension[1] / m_ImageHeight);
+			if (free)
+			{
+				m_StreamLines.createStreamline(new float[] { n_X, n_Y });
+			}
+			return free;
+		}
+
+		/// <summary>
 		/// render the streamlines
 		/// </summary>
 		public virtual void render()

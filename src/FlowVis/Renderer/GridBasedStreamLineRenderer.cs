@@ -6,7 +6,6 @@ using Microsoft.Win32;
 
 using FlowVis;
 using FlowVis.Interfaces;
-using FlowVis.Gui;
 using FlowVis.DrawModels;
 using FlowVis.Tools;
 

@@ -7,7 +7,6 @@ using Microsoft.Win32;
 
 using FlowVis;
 using FlowVis.Interfaces;
-using FlowVis.Gui;
 using FlowVis.DrawModels;
 using FlowVis.Tools;
 
@@ -79,7 +78,35 @@ public class InteractivStreamLineRenderer : FlowVis.Interfaces.IRenderer
   }
 
   /// <summary>
-  /// Draws whatever the draw model holds; this class does not assign its streamlines.
+  /// One streamline through each seed point clicked into the canvas (window pixels, which are the
+  /// image coordinates; the streamline classes turn them into grid coordinates).
+  /// </summary>
+  public virtual void calculate()
+  {
+    float[] vStart = null;
+    if (m_IntegrationMode == EULER)
+    {
+      m_StreamLines = new FlowVis.Tools.EulerStreamLines(m_Dataset, m_StepSize, m_ImageWidth, m_ImageHeight, m_HighColor, m_LowColor, 0.0f, 0.0f, m_StreamlineColorMode);
+    }
+    else if (m_IntegrationMode == RUNGEKUTTA)
+    {
+      m_StreamLines = new FlowVis.Tools.RungeKuttaStreamLines(m_Dataset, m_StepSize, m_ImageWidth, m_ImageHeight, m_HighColor, m_LowColor, 0.0f, 0.0f, m_StreamlineColorMode);
+    }
+
+    foreach (Point p in m_SeedPoints)
+    {
+      vStart = new float[Module.al];
+      vStart[0] = p.X;
+      vStart[1] = p.Y;
+      m_StreamLines.createRandomStreamline(vStart);
+    }
+
+    // set draw model
+    m_DrawModel.SLines = m_StreamLines;
+  }
+
+  /// <summary>
+  /// Draws the streamlines calculate has handed to the draw model.
   /// </summary>
   public virtual void render()
   {

@@ -71,6 +71,7 @@ namespace FlowVis.Tools
             }
 
             box.Add(n_Point);
+            extendLine(n_Point.X, n_Point.Y);
 
             // Needed when the list was just created, because it is not yet stored in the array.
             m_GridStructure.SetValue(box, xPos, yPos);
@@ -89,6 +90,7 @@ namespace FlowVis.Tools
             }
             PointF p = new PointF(n_X, n_Y);
             box.Add(p);
+            extendLine(n_X, n_Y);
 
             m_GridStructure.SetValue(box, xPos, yPos);
         }
@@ -127,6 +129,127 @@ namespace FlowVis.Tools
             box.Remove(p);
         }
 
+
+        /// <summary>
+        /// False outside the volume or closer than Dtest to a stored point. Points of the line being
+        /// traced count only when they lie more than 2 Dtest back along the line, so a line does not
+        /// stop on its own last points but does on a loop into itself.
+        /// </summary>
+        public bool checkPoint(float n_X, float n_Y) {
+
+            return isFree(n_X, n_Y, m_Dtest, true);
+        }
+
+        /// <summary>
+        /// A seed for a new line: inside the volume and no stored point closer than Dsep.
+        /// </summary>
+        public bool checkSeed(float n_X, float n_Y) {
+
+            return isFree(n_X, n_Y, m_Dsep, false);
+        }
+
+        private bool isFree(float n_X, float n_Y, float n_Distance, bool n_OwnLine) {
+
+            if (n_X < 0 || n_Y < 0 || n_X > m_VolumeDimension[0] - 1 || n_Y > m_VolumeDimension[1] - 1)
+            {
+                return false;
+            }
+
+            float arc = 0f;
+            bool sameLine = n_OwnLine && lineArc(n_X, n_Y, out arc) != 0;
+
+            int minX = Math.Max(0, Convert.ToInt32(Math.Floor((n_X - n_Distance) / m_GridLengthX)));
+            int maxX = Math.Min(m_GridStructure.GetLength(0) - 1, Convert.ToInt32(Math.Floor((n_X + n_Distance) / m_GridLengthX)));
+            int minY = Math.Max(0, Convert.ToInt32(Math.Floor((n_Y - n_Distance) / m_GridLengthY)));
+            int maxY = Math.Min(m_GridStructure.GetLength(1) - 1, Convert.ToInt32(Math.Floor((n_Y + n_Distance) / m_GridLengthY)));
+
+            for (int x = minX; x <= maxX; x++)
+            {
+                for (int y = minY; y <= maxY; y++)
+                {
+                    ArrayList box = (ArrayList)m_GridStructure.GetValue(x, y);
+                    if (box == null)
+                    {
+                        continue;
+                    }
+                    foreach (PointF p in box)
+                    {
+                        float dx = p.X - n_X;
+                        float dy = p.Y - n_Y;
+                        if (dx * dx + dy * dy >= n_Distance * n_Distance)
+                        {
+                            continue;
+                        }
+                        float pArc;
+                        if (sameLine && m_LineArcs.TryGetValue(p, out pArc) && Math.Abs(pArc - arc) < 2 * m_Dtest)
+                        {
+                            continue;
+                        }
+                        return false;
+                    }
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// A point within a few steps of one end of the line being traced (within Dtest while it has
+        /// one point) continues it from that end, its arc position counting on from there; any other
+        /// point starts a new line.
+        /// </summary>
+        private int lineArc(float n_X, float n_Y, out float n_Arc) {
+
+            n_Arc = 0f;
+            if (m_LineArcs.Count == 0)
+            {
+                return 0;
+            }
+            float dPlus = (float)Math.Sqrt((m_HeadPlus.X - n_X) * (m_HeadPlus.X - n_X) + (m_HeadPlus.Y - n_Y) * (m_HeadPlus.Y - n_Y));
+            float dMinus = (float)Math.Sqrt((m_HeadMinus.X - n_X) * (m_HeadMinus.X - n_X) + (m_HeadMinus.Y - n_Y) * (m_HeadMinus.Y - n_Y));
+            if (Math.Min(dPlus, dMinus) > (m_LineArcs.Count == 1 ? m_Dtest : 2.5f * m_LineStep))
+            {
+                return 0;
+            }
+            if (dPlus <= dMinus)
+            {
+                n_Arc = m_ArcPlus + dPlus;
+                return 1;
+            }
+            n_Arc = m_ArcMinus - dMinus;
+            return -1;
+        }
+
+        private void extendLine(float n_X, float n_Y) {
+
+            float arc;
+            PointF p = new PointF(n_X, n_Y);
+            int end = lineArc(n_X, n_Y, out arc);
+            if (end == 0)
+            {
+                m_LineArcs.Clear();
+                m_HeadPlus = m_HeadMinus = p;
+                m_ArcPlus = m_ArcMinus = 0f;
+                m_LineStep = 0f;
+            }
+            else if (end > 0)
+            {
+                m_LineStep = Math.Max(m_LineStep, arc - m_ArcPlus);
+                m_HeadPlus = p;
+                m_ArcPlus = arc;
+            }
+            else
+            {
+                m_LineStep = Math.Max(m_LineStep, m_ArcMinus - arc);
+                m_HeadMinus = p;
+                m_ArcMinus = arc;
+            }
+            m_LineArcs[p] = arc;
+        }
+
+        // points of the line being traced with their arc position, and its two ends
+        private Dictionary<PointF, float> m_LineArcs = new Dictionary<PointF, float>();
+        private PointF m_HeadPlus, m_HeadMinus;
+        private float m_ArcPlus, m_ArcMinus, m_LineStep;
 
         private Array m_GridStructure;
         private ushort[] m_VolumeDimension;
