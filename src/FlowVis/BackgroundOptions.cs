@@ -9,7 +9,7 @@ namespace flowvis
 	/// Summary description for BackgroundOptions.
 	/// </summary>
 	
-	public class BackgroundOptions : WeifenLuo.WinFormsUI.DockContent
+	public class BackgroundOptions : WeifenLuo.WinFormsUI.Docking.DockContent
 	{
 		private System.Windows.Forms.GroupBox groupBox2;
 		private System.Drawing.Color oldColor;
@@ -240,7 +240,7 @@ namespace flowvis
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "BackgroundOptions";
-			this.ShowHint = WeifenLuo.WinFormsUI.DockState.DockLeft;
+			this.ShowHint = WeifenLuo.WinFormsUI.Docking.DockState.DockLeft;
 			this.ShowInTaskbar = false;
 			this.Text = "BackgroundOptions";
 			this.groupBox2.ResumeLayout(false);

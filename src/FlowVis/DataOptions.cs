@@ -9,7 +9,7 @@ namespace flowvis
     /// Docked side panel. The host performs show, hide and delete, and this panel only reads from
     /// Data.
     /// </summary>
-    public class DataOptions : WeifenLuo.WinFormsUI.DockContent
+    public class DataOptions : WeifenLuo.WinFormsUI.Docking.DockContent
     {
         private System.Windows.Forms.CheckedListBox dataListBox;
         private System.Windows.Forms.Button showButton;
@@ -197,7 +197,7 @@ namespace flowvis
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "DataOptions";
-            this.ShowHint = WeifenLuo.WinFormsUI.DockState.DockLeft;
+            this.ShowHint = WeifenLuo.WinFormsUI.Docking.DockState.DockLeft;
             this.ShowInTaskbar = false;
             this.Text = "DataOptions";
             this.groupBox1.ResumeLayout(false);

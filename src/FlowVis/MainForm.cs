@@ -6,9 +6,10 @@ namespace flowvis
 	using System.Drawing.Drawing2D;
 	using System.Drawing.Imaging;
 	using System.Collections;
+	using System.Linq;
 	using System.Windows.Forms;
 	using Axiom.MathLib;
-	using WeifenLuo.WinFormsUI;
+	using WeifenLuo.WinFormsUI.Docking;
 
 
 	/// <summary>
@@ -160,7 +161,8 @@ namespace flowvis
 			this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
 			this.saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
 			this.progressBar = new System.Windows.Forms.ProgressBar();
-			this.dockManager = new WeifenLuo.WinFormsUI.DockPanel();
+			this.dockManager = new WeifenLuo.WinFormsUI.Docking.DockPanel();
+			this.dockManager.Theme = new DockTheme.PlainTheme();
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanel)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.geometryPanel)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.flowfieldPanel)).BeginInit();
@@ -440,8 +442,8 @@ namespace flowvis
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(792, 545);
 			this.Controls.Add(this.progressBar);
-			this.Controls.Add(this.statusBar);
 			this.Controls.Add(this.dockManager);
+			this.Controls.Add(this.statusBar);
 			this.IsMdiContainer = true;
 			this.Menu = this.mainMenu;
 			this.Name = "MainForm";
@@ -486,7 +488,7 @@ namespace flowvis
 		
 		private void dockManager_ActiveDocumentChanged(object sender, EventArgs e)
 		{
-			DockContent content = this.dockManager.ActiveDocument;
+			DockContent content = (DockContent)this.dockManager.ActiveDocument;
 			
 			FlowFieldForm imgDoc = ((content as FlowFieldForm != null) ? (FlowFieldForm)content : null);
 			
@@ -554,7 +556,7 @@ namespace flowvis
 		public void HideDocument (string name)
 		{
 			this.dockManager.Refresh();
-			foreach (FlowFieldForm doc in dockManager.Documents)
+			foreach (FlowFieldForm doc in dockManager.DocumentsToArray())
 			{
 				// Every document with a matching FileName is hidden, not just the first.
 				if (doc.FileName == name)
@@ -565,7 +567,7 @@ namespace flowvis
 		public void ShowDocument (string name)
 		{
 			this.dockManager.Refresh();
-			foreach (FlowFieldForm doc in dockManager.Documents)
+			foreach (FlowFieldForm doc in dockManager.Contents.OfType<FlowFieldForm>().ToArray())
 			{
 				if (doc.FileName == name)
 				{
@@ -580,7 +582,7 @@ namespace flowvis
 		public bool DeleteData (string name)
 		{
 			this.dockManager.Refresh();
-			foreach (FlowFieldForm doc in dockManager.Documents)
+			foreach (FlowFieldForm doc in dockManager.Contents.OfType<FlowFieldForm>().ToArray())
 			{
 				if (doc.FileName == name)
 				{
@@ -610,7 +612,7 @@ namespace flowvis
 		public void UpdateDocuments ()
 		{
 			int position;
-			foreach (FlowFieldForm doc in dockManager.Documents)
+			foreach (FlowFieldForm doc in dockManager.Contents.OfType<FlowFieldForm>().ToArray())
 			{
 				position = data.getFileID (doc.FileName);
 				if (position >= 0)
@@ -1028,6 +1030,8 @@ namespace flowvis
 											ArrowRotateMatrix.RotateAt (arrowHeightFactor, arrowLocation);
 											arrowPlotImGraph.Transform = ArrowRotateMatrix;
 											newArrowDestinationRect.Location = newArrowLocation;
+											// the glyph in the chosen constant colour
+											new UnsafeBitmap(newArrowBitmap).changeColorUnsafeFaster(arrowColor);
 											arrowPlotImGraph.DrawImage (newArrowBitmap, newArrowDestinationRect, newArrowSourceRect, GraphicsUnit.Pixel);					
 										}
 									loc.x = loc.x + xstep;
@@ -1477,7 +1481,7 @@ namespace flowvis
 			{
 				// All documents are closed before reading, so none keeps showing the previous
 				// dataset.
-				foreach (FlowFieldForm doc in dockManager.Documents)
+				foreach (FlowFieldForm doc in dockManager.Contents.OfType<FlowFieldForm>().ToArray())
 					doc.Close();
 
 				if (data.Read(openFileDialog1.FileName, progressBar))
@@ -1586,7 +1590,7 @@ namespace flowvis
 
 		private void centerViewItem_Click(object sender, System.EventArgs e) 
 		{
-			DockContent content = this.dockManager.ActiveDocument;
+			DockContent content = (DockContent)this.dockManager.ActiveDocument;
 			
 			if (content != null && content is FlowFieldForm) 
 				((FlowFieldForm)content).Center();			
@@ -1604,13 +1608,14 @@ namespace flowvis
 			flowFieldOptions.Show (dockManager, DockState.DockLeft);
 			arrowPlotOptions.Show (dockManager, DockState.DockLeft);
 			dataOptions.Show (dockManager, DockState.DockLeft);
-			
+			// A first Show passes each window through DockState.Hidden, which unchecks its item.
+			dataOptionsItem.Checked = transferFunctionItem.Checked = true;
 		}
 
 		private void MainForm_Closing(object sender, System.ComponentModel.CancelEventArgs e) 
 		{
 			// Every document is closed before the form itself closes.
-			foreach (FlowFieldForm doc in dockManager.Documents)
+			foreach (FlowFieldForm doc in dockManager.DocumentsToArray())
 				doc.Close();			
 		}
 

@@ -156,7 +156,7 @@ namespace flowvis
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "TransferFunction";
-			this.ShowHint = WeifenLuo.WinFormsUI.DockState.DockRight;
+			this.ShowHint = WeifenLuo.WinFormsUI.Docking.DockState.DockRight;
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.Text = "Color LUT";

@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace flowvis
 {
-    public partial class TransferFunction : WeifenLuo.WinFormsUI.DockContent
+    public partial class TransferFunction : WeifenLuo.WinFormsUI.Docking.DockContent
     {
         private void FullRefresh()
         {
@@ -67,6 +67,9 @@ namespace flowvis
         {
             dcColor = panelColor.CreateGraphics();
             dcColorAlpha = panelColorAlpha.CreateGraphics();
+            // TransferPoint divides by these: opacity and position per pixel of the alpha panel.
+            Config.scaleX = 255.0 / panelColorAlpha.Width;
+            Config.scaleY = 255.0 / panelColorAlpha.Height;
         }
     }
 
