@@ -128,6 +128,7 @@ namespace flowvis
 				fileValues = values;
 				CalcStatistics();
 				datasetLoaded = true;
+				Config.xDim = xdim; Config.yDim = ydim; Config.zDim = zdim; Config.DataSetLoaded = true;
 				return true;
 			}
 			catch (Exception)

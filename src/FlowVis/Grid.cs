@@ -24,6 +24,7 @@ namespace flowvis
 
         private float rangeWidth;
         private float rangeHeight;
+        private Vector3 minimum;
 
 
         public ArrayList this[int x, int y]
@@ -31,8 +32,9 @@ namespace flowvis
             get { return dSepGrid[x, y]; }
         }
 
-        public Grid(float sep, float test, Point screenSize, Vector3 rangeSize)
+        public Grid(float sep, float test, Point screenSize, Vector3 rangeSize, Vector3 minimumPosition)
         {
+            minimum = minimumPosition;
             dSep = sep;
             dTest = test;
             dST = dSep * dTest;
@@ -51,7 +53,7 @@ namespace flowvis
 
         public void Add(Vector3 pos)
         {
-            Point index = ToGridIndex(pos);
+            Point index = ToGridIndex(new Vector3(pos.x - minimum.x, pos.y - minimum.y, 0));
             // Points whose cell falls outside the array are dropped without notice.
             if (index.X >= 0 && index.X < width && index.Y >= 0 && index.Y < height)
             {
@@ -110,11 +112,12 @@ namespace flowvis
         /// </summary>
         private bool IsValidPosition(Vector3 a, string type)
         {
-            // Positions outside [0, range) are rejected before any lookup, so no negative index
-            // reaches the array.
-            if (a.x < 0 || a.x >= rangeWidth || a.y < 0 || a.y >= rangeHeight)
+            // Positions outside [minimum, minimum + range) are rejected before any lookup, so no
+            // negative index reaches the array.
+            Vector3 rel = new Vector3(a.x - minimum.x, a.y - minimum.y, 0);
+            if (rel.x < 0 || rel.x >= rangeWidth || rel.y < 0 || rel.y >= rangeHeight)
                 return false;
-            Point index = ToGridIndex(a);
+            Point index = ToGridIndex(rel);
             int x1 = Math.Max(index.X - 1, 0);
             int x2 = Math.Min(index.X + 1, width-1);
             int y1 = Math.Max(index.Y - 1, 0);

@@ -239,9 +239,9 @@ namespace flowvis
             WorldToScreenMatrix = new System.Drawing.Drawing2D.Matrix(1, 0, 0, 1, 0, 0);
             WorldToScreenMatrix.Translate(-TopLeft.x, -TopLeft.y);
             WorldToScreenMatrix.Scale(imgSize.Width / (BottomRight.x - TopLeft.x), imgSize.Height / (BottomRight.y - TopLeft.y), System.Drawing.Drawing2D.MatrixOrder.Append);
-            // The grid is sized from the data range and accepts only coordinates from 0 up to that
-            // range, while dSepWorld sets its cell width.
-            dSepGrid = new Grid(dSepWorld, dTest, new System.Drawing.Point(calcArea.Width, calcArea.Height)  , new Vector3((float)data.RangeWidth, (float)data.RangeHeight, 0));
+            // The grid covers the data range from its minimum position, while dSepWorld sets its
+            // cell width.
+            dSepGrid = new Grid(dSepWorld, dTest, new System.Drawing.Point(calcArea.Width, calcArea.Height)  , new Vector3((float)data.RangeWidth, (float)data.RangeHeight, 0), new Vector3(data.MinimumXPosition, data.MinimumYPosition, 0));
 		}
         #region helper Functions
 
@@ -534,8 +534,7 @@ namespace flowvis
             for (int orientation = -1; orientation <= 1; orientation += 2)
             {
                 Graph halfPath = new Graph();
-                // The first step reads slot 0, and later steps read slot filenr.
-                Vector3 derivation = (Vector3)aktDataItem.PositionVector[0];
+                Vector3 derivation = (Vector3)aktDataItem.PositionVector[filenr];
                 Vector3 point2;
                 Vector3 point3 = new Vector3(aktDataItem.Position.x, aktDataItem.Position.y, 0);
                 DataItem dataItem = aktDataItem;
@@ -657,7 +656,7 @@ namespace flowvis
 			for (int orientation=-1; orientation <= 1; orientation+=2)
 			{
 				Graph tempStreamLine = new Graph();
-                Vector3 derivation = (Vector3) dataItemBuffer.PositionVector[0];
+                Vector3 derivation = (Vector3) dataItemBuffer.PositionVector[filenr];
                 Vector3 prevPos;
                 Vector3 nextPos = new Vector3(dataItemBuffer.Position.x, dataItemBuffer.Position.y, 0);
                 DataItem dataItem = dataItemBuffer;
@@ -687,9 +686,7 @@ namespace flowvis
                         dataItem = data.GetDataItemFromWorldPos(nextPos);
                         if (dataItem.HasVector && dataItem.HasLength)
                         {
-                            // Here the slot index is filenr * data.NF, unlike the evenly spaced
-                            // trace, which uses filenr.
-                            derivation = (Vector3)dataItem.PositionVector[filenr * data.NF];
+                            derivation = (Vector3)dataItem.PositionVector[filenr];
                             tempStreamLine.AddLine(prevPos.To2DPointF(), nextPos.To2DPointF());
                             runs++;
                         }
@@ -762,7 +759,7 @@ namespace flowvis
             {
                 aktDataItem = data.GetDataItemFromWorldPos(hpPoint);
                 if (aktDataItem.HasVector && aktDataItem.HasLength)
-                    derivation = (Vector3)aktDataItem.PositionVector[filenr * data.NF];
+                    derivation = (Vector3)aktDataItem.PositionVector[filenr];
                 else
                     sihnb = false;
             }
@@ -780,6 +777,45 @@ namespace flowvis
                 return new Vector3(float.NaN, 0, 0);
         }
 
+
+        /// <summary>
+        /// Calculates the next step for the RK4 integration in world space.
+        /// </summary>
+        private Vector3 CalculateRK4Step(DataItem aktDataItem, int orientation, float dt, Vector3 derivation)
+        {
+            float posX = aktDataItem.Position.x;
+            float posY = aktDataItem.Position.y;
+
+            // k1 is the given derivation, k2 and k3 are taken half a step ahead and k4 a whole step
+            // ahead; as in RK2, NaN in x marks a probe that left the window or has no vector.
+            Vector3 k1 = derivation;
+            Vector3 k2 = CalculateRK4Probe(posX, posY, orientation * (dt / 2), k1);
+            if (Single.IsNaN(k2.x))
+                return k2;
+            Vector3 k3 = CalculateRK4Probe(posX, posY, orientation * (dt / 2), k2);
+            if (Single.IsNaN(k3.x))
+                return k3;
+            Vector3 k4 = CalculateRK4Probe(posX, posY, orientation * dt, k3);
+            if (Single.IsNaN(k4.x))
+                return k4;
+
+            posX += orientation * dt / 6 * (k1.x + 2 * k2.x + 2 * k3.x + k4.x);
+            posY += orientation * dt / 6 * (k1.y + 2 * k2.y + 2 * k3.y + k4.y);
+            return new Vector3(posX, posY, 0);
+        }
+
+        // the derivation at (posX, posY) + h * k
+        private Vector3 CalculateRK4Probe(float posX, float posY, float h, Vector3 k)
+        {
+            Vector3 probe = new Vector3(posX + h * k.x, posY + h * k.y, 0);
+            if (probe.AreAllComponentsBetween(TopLeft, BottomRight))
+            {
+                DataItem dataItem = data.GetDataItemFromWorldPos(probe);
+                if (dataItem.HasVector && dataItem.HasLength)
+                    return (Vector3)dataItem.PositionVector[filenr];
+            }
+            return new Vector3(float.NaN, 0, 0);
+        }
 
 		public void drawAllStreamLines(System.Drawing.Graphics g, System.Drawing.Pen p)
 		{

@@ -1412,6 +1412,7 @@ namespace flowvis
 			doc.DocumentChanged += new System.EventHandler(this.document_DocumentChanged);
 			doc.MouseImagePosition += new flowvis.FlowFieldForm.SelectionEventHandler(this.document_MouseImagePosition);
 			doc.SelectionChanged += new flowvis.FlowFieldForm.SelectionEventHandler(this.document_SelectionChanged);
+			doc.ZoomChanged += new System.EventHandler(this.document_ZoomChanged);
 		}
 		
 		private void document_DocumentChanged(object sender, EventArgs e)

@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace flowvis
 {
-    public partial class TransferFunction : WeifenLuo.WinFormsUI.DockContent
+    public partial class TransferFunction : WeifenLuo.WinFormsUI.Docking.DockContent
     {
         private ITransferFunctionHost host;
         private Graphics dcColorAlpha;
@@ -22,6 +22,22 @@ namespace flowvis
             {
                 return tpList;
             }
+        }
+
+        public TransferFunction(ITransferFunctionHost host)
+        {
+            this.host = host;
+            tpList = new TransferPointList();
+            InitializeComponent();
+            // The LUT paints into dcColor, which otherwise only the first Resize creates.
+            TransferFunction_Resize(this, EventArgs.Empty);
+        }
+
+        // The pointer position clipped to the colour panel, and the same point on the screen.
+        private void GetImageAndScreenPoints(Point p, out Point image, out Point screen)
+        {
+            image = new Point(Math.Max(0, Math.Min(p.X, panelColor.Width - 1)), Math.Max(0, Math.Min(p.Y, panelColor.Height - 1)));
+            screen = panelColor.PointToScreen(image);
         }
     }
 
@@ -173,6 +189,18 @@ namespace flowvis
             DrawTransferPoints(dcTF);
         }
 
+        // The transfer function as a line: x from the position (0..1), y from the opacity (255 at the top).
+        public Point[] CalcPoints()
+        {
+            Point[] points = new Point[_TransferPoints.Count];
+            for (int i = 0; i < points.Length; i++)
+            {
+                TransferPoint tp = (TransferPoint)_TransferPoints.GetByIndex(i);
+                points[i] = new Point((int)Math.Round(tp.Percentage * 255 / Config.scaleX), (int)Math.Round((255 - tp.Color.A) / Config.scaleY));
+            }
+            return points;
+        }
+
         private void DrawTransferPoints(Graphics dcTF)
         {
             for (int i = 0; i < _TransferPoints.Count; i++)
@@ -215,7 +243,8 @@ namespace flowvis
 
                 tp = ((TransferPoint)_TransferPoints.GetByIndex(i));
 
-                float hbw = (ntp.Percentage - tp.Percentage) * percentage;
+                // position of percentage between tp and ntp (0 past the last point)
+                float hbw = (ntp.Percentage > tp.Percentage) ? (percentage - tp.Percentage) / (ntp.Percentage - tp.Percentage) : 0;
 
                 Color c1 = ntp.Color;
                 Color c2 = tp.Color;

@@ -15,25 +15,9 @@ namespace FlowVis.Tools
 	/// </summary>
 	public class RungeKuttaStreamLines : StreamLines
 	{		
-		/* n_Dsep und n_Dtest kommen in Pixeln des Bildes, die Gitterstruktur rechnet in Gitterzellen
-		*/
 		public RungeKuttaStreamLines(Dataset n_Dataset, float n_StepSize, float n_ImageWidth, float n_ImageHeight, Color n_HighColor, Color n_LowColor, float n_Dsep, float n_Dtest, byte n_ColorMode)
+			: base(n_Dataset, n_StepSize, n_ImageWidth, n_ImageHeight, n_HighColor, n_LowColor, n_Dsep, n_Dtest, n_ColorMode)
 		{
-			m_Dataset = n_Dataset;
-			m_StepSize = n_StepSize;
-			m_ImageWidth = n_ImageWidth;
-			m_ImageHeight = n_ImageHeight;
-			m_HighColor.red = n_HighColor.R / 255.0f;
-			m_HighColor.green = n_HighColor.G / 255.0f;
-			m_HighColor.blue = n_HighColor.B / 255.0f;
-			m_LowColor.red = n_LowColor.R / 255.0f;
-			m_LowColor.green = n_LowColor.G / 255.0f;
-			m_LowColor.blue = n_LowColor.B / 255.0f;
-			m_Dsep = n_Dsep * m_Dataset.VolumeDimension[0] / m_ImageWidth;
-			m_Dtest = n_Dtest * m_Dataset.VolumeDimension[0] / m_ImageWidth;
-			m_ColorMode = n_ColorMode;
-			m_StreamLines = new ArrayList();
-			m_GridStructure = new DomainGridStructure(m_Dataset.VolumeDimension, m_Dsep, m_Dtest);
 		}
 
 		/* Erstellen von Streamlines von einem Startpunkt mit Runge-Kutta-Verfahren

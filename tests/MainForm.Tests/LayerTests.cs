@@ -1,0 +1,171 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using WeifenLuo.WinFormsUI.Docking;
+using flowvis;
+using Xunit;
+
+namespace MainForm.Tests
+{
+	public class LayerTests
+	{
+		static FlowFieldForm Open(flowvis.MainForm form, int nx, int ny)
+		{
+			MainFormRun.Open(form, MainFormRun.Vortex(nx, ny, 2));
+			return (FlowFieldForm)MainFormRun.Field<DockPanel>(form, "dockManager").ActiveDocument;
+		}
+
+		static void Click(Control c)
+		{
+			MainFormRun.Call(c, "OnClick", EventArgs.Empty);
+		}
+
+		[Fact]
+		public void TheBackgroundFollowsTheLutForTheChosenScalar()
+		{
+			MainFormRun.Ui(form =>
+			{
+				FlowFieldForm doc = Open(form, 20, 15);
+				BackgroundOptions options = MainFormRun.Field<BackgroundOptions>(form, "backgroundOptions");
+				TransferPointList lut = MainFormRun.Field<TransferFunction>(form, "transferFunction").tpl;
+				Data data = MainFormRun.Field<Data>(form, "data");
+
+				MainFormRun.Field<RadioButton>(options, "rbUseTransferFunction").Checked = true;
+				Click(MainFormRun.Field<CheckBox>(options, "chbPressure"));
+
+				// pixel (u, v) shows grid point (u, v): pressure 10 - 0.01 r^2 about (9.5, 7)
+				for (int u = 0; u < 19; u += 3)
+					for (int v = 0; v < 14; v += 3)
+					{
+						float x = u - 9.5f, y = v - 7f;
+						float p = 10 - 0.01f * (x * x + y * y);
+						Assert.Equal(lut.GetColor((p - data.MinimumScalarValue[0]) / data.RangeScalarValue[0]), doc.FlowFieldBackImage.GetPixel(u, v));
+					}
+				// the highest pressure, next to the centre, is red, the lowest, at the corner, blue
+				Assert.Equal(Color.Red.ToArgb(), doc.FlowFieldBackImage.GetPixel(9, 7).ToArgb());
+				Assert.Equal(Color.Blue.ToArgb(), doc.FlowFieldBackImage.GetPixel(0, 0).ToArgb());
+			});
+		}
+
+		// (screen) points of the streamlines of one seeding and integration on a vortex about (9.5, 7)
+		// in a world from (-50, -20): image pixels are world units from its corner.
+		static List<PointF[]> Trace(int seeding, int integration, int file = 0, string gri = null)
+		{
+			Data data = new Data();
+			data.Read(gri ?? MainFormRun.Vortex(20, 15, 2, -50, -20), new ProgressBar());
+			Integration integrator = new Integration(data);
+			integrator.InitIntegrator(file, new Rectangle(0, 0, 19, 14), new Size(19, 14), 100, 1, 0.05f, 0.1f, 0.5f, integration, seeding, false);
+			SeedPointList seeds = new SeedPointList(new ArrayList { new Point(14, 7), new Point(9, 11) });
+			using (Bitmap b = new Bitmap(19, 14))
+			using (Graphics g = Graphics.FromImage(b))
+			{
+				switch (seeding)
+				{
+					case 0: integrator.calculateGridBased(g, Pens.White, 5, 5, new ProgressBar()); break;
+					case 1: integrator.calculateEvenlySpaced(g, Pens.White, seeds, new ProgressBar()); break;
+					case 2: integrator.calculateFromSeedingList(seeds, g, Pens.White); break;
+				}
+			}
+			return integrator.ResultStreamLines.Cast<GraphicsPath>().Select(l => l.PathPoints).ToList();
+		}
+
+		[Theory]
+		[InlineData(0)]
+		[InlineData(1)]
+		[InlineData(2)]
+		public void StreamLinesOfEachIntegrationStayInTheFieldAndDifferByMethod(int seeding)
+		{
+			List<PointF[]>[] lines = Enumerable.Range(0, 3).Select(integration => Trace(seeding, integration)).ToArray();
+
+			foreach (List<PointF[]> method in lines)
+			{
+				Assert.True(method.Count >= 2);
+				Assert.All(method.SelectMany(l => l), p => Assert.True(p.X >= 0 && p.X <= 19 && p.Y >= 0 && p.Y <= 14));
+			}
+			Assert.NotEqual(lines[0][0], lines[1][0]);
+			Assert.NotEqual(lines[1][0], lines[2][0]);
+		}
+
+		[Fact]
+		public void RungeKutta4KeepsTheVortexsCircleWhereEulerSpiralsOut()
+		{
+			// the seed (14, 7) lies 4.5 from the centre
+			Func<int, double> drift = integration => Trace(2, integration)[0].Max(p => Math.Abs(Math.Sqrt((p.X - 9.5) * (p.X - 9.5) + (p.Y - 7) * (p.Y - 7)) - 4.5));
+
+			double euler = drift(0), rk2 = drift(1), rk4 = drift(2);
+
+			Assert.True(euler > 0.3);
+			Assert.True(rk2 < 0.01);
+			Assert.True(rk4 < rk2);
+		}
+
+		[Fact]
+		public void ALaterTimeStepIsTracedInItsOwnFile()
+		{
+			// the second file turns the other way round: its streamlines are the first file's
+			string gri = MainFormRun.Vortex(20, 15, 2, -50, -20);
+			string second = Path.ChangeExtension(gri, null) + ".00001.dat";
+			byte[] values = File.ReadAllBytes(second);
+			for (int i = 0; i < values.Length; i += 20)
+			{
+				values[i + 3] ^= 0x80;
+				values[i + 7] ^= 0x80;
+			}
+			File.WriteAllBytes(second, values);
+
+			for (int integration = 0; integration < 3; integration++)
+				Assert.Equal(Trace(2, integration, 0, gri)[0].OrderBy(p => p.X).ThenBy(p => p.Y), Trace(2, integration, 1, gri)[0].OrderBy(p => p.X).ThenBy(p => p.Y));
+		}
+
+		[Fact]
+		public void ArrowsAreDrawnWhereTheFieldHasVectorsInTheChosenColour()
+		{
+			MainFormRun.Ui(form =>
+			{
+				// 41 x 31 points: the vortex's centre (20, 15) is a grid point with no velocity
+				FlowFieldForm doc = Open(form, 41, 31);
+				ArrowPlotOptions options = MainFormRun.Field<ArrowPlotOptions>(form, "arrowPlotOptions");
+				MainFormRun.Field<NumericUpDown>(options, "nudSize").Value = 0.3m;
+				MainFormRun.Field<NumericUpDown>(options, "nudStepWidth").Value = 10;
+				MainFormRun.Field<NumericUpDown>(options, "nudStepHeight").Value = 5;
+				MainFormRun.Field<Panel>(options, "panelArrowColor").BackColor = Color.Lime;
+				options.UseArrowPlot = true;
+
+				// the drawn pixels next to an arrow's place
+				Func<int, int, Color[]> at = (x, y) => Enumerable.Range(0, 9).Select(i => new Point(x - 1 + i % 3, y - 1 + i / 3))
+					.Where(p => p.X >= 0 && p.Y >= 0).Select(p => doc.ArrowPlotImage.GetPixel(p.X, p.Y)).Where(c => c.A > 32).ToArray();
+				Assert.True(doc.ArrowPlotItem);
+				Assert.NotEmpty(at(20, 10));
+				Assert.All(at(20, 10), c => Assert.True(c.G > 200 && c.R < 60 && c.B < 60));
+
+				MainFormRun.Field<RadioButton>(options, "rbColorCoding").Checked = true;
+
+				// velocity through the LUT: blue at the still centre, red at the fast corner
+				Assert.NotEmpty(at(20, 15));
+				Assert.All(at(20, 15), c => Assert.True(c.B > c.R));
+				Assert.NotEmpty(at(0, 0));
+				Assert.All(at(0, 0), c => Assert.True(c.R > c.B));
+			});
+		}
+
+		[Fact]
+		public void GetColorGivesTheLutsColoursAtAndBetweenItsPoints()
+		{
+			// blue at 0, yellow at 0.25, red at 1
+			TransferPointList lut = new TransferPointList();
+
+			Assert.Equal(Color.Blue.ToArgb(), lut.GetColor(0).ToArgb());
+			Assert.Equal(Color.Yellow.ToArgb(), lut.GetColor(0.25f).ToArgb());
+			Assert.Equal(Color.Red.ToArgb(), lut.GetColor(1).ToArgb());
+			// half way between two points: rounded half to even
+			Assert.Equal(Color.FromArgb(128, 128, 127).ToArgb(), lut.GetColor(0.125f).ToArgb());
+			Assert.Equal(Color.FromArgb(255, 127, 0).ToArgb(), lut.GetColor(0.625f).ToArgb());
+			Assert.Equal(Color.Black.ToArgb(), lut.GetColor(1.5f).ToArgb());
+		}
+	}
+}
