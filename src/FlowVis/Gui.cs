@@ -149,6 +149,12 @@ namespace Flowvis
 
         #region Constructor
 
+        [STAThread]
+        static void Main()
+        {
+            Application.Run(new Gui());
+        }
+
         public Gui()
         {
             InitializeComponent(); //generiert durch VS .NET
@@ -1192,11 +1198,12 @@ namespace Flowvis
             comboBoxStreamlineColor.SelectedIndex = 0;
             comboBoxStreamlineColorAcc_SelectedIndexChanged(null, null);
 
+            // The distance is set before the arrows are switched on: a step of 0 never ends the arrow loop.
+            trackBarArrowsDistance.Value = 150;
+            trackBarArrowsDistance_Scroll(null, null);
             checkBoxArrows.Checked = false;
             checkBoxArrowsLayer_MouseClick(null, null);
             checkBoxArrowsLayer_CheckedChanged(null, null);
-            trackBarArrowsDistance.Value = 150;
-            trackBarArrowsDistance_Scroll(null, null);
             trackBarArrowsSize.Value = 100;
             trackBarArrowsSize_Scroll(null, null);
             comboBoxArrowsColor.SelectedIndex = 0;
@@ -1489,7 +1496,10 @@ namespace Flowvis
         private void Gui_SizeChanged(object sender, EventArgs e)
         {
             // While the user drags, redraws are skipped and ResizeEnd draws once. Maximize and
-            // minimize raise no ResizeBegin, so they still redraw here.
+            // minimize raise no ResizeBegin, so they still redraw here. Autoscaling raises it inside
+            // InitializeComponent, before the renderer exists.
+            if (renderer == null)
+                return;
             if (!isResizing)
                 renderer.Render();
             transferBg.UpdateSize();

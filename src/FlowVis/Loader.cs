@@ -54,7 +54,7 @@ namespace Flowvis
                 for (int j = 0; j < (int)md.gridExpSize.Y; j++)
                 {
                     streamvectors[i, j] = resampledData[i, j].velocity;
-                    // A zero velocity normalizes to non-finite components, and a cell still NaN
+                    // A zero velocity stays zero, and a cell still NaN
                     // after interpolation stays NaN.
                     streamvectors[i, j].Normalize();
                 }
@@ -95,9 +95,9 @@ namespace Flowvis
                     Microsoft.DirectX.Vector3 tmp = data[0, j, i].position;
                    
                     // Converts the position into cell units. Example: gridMinPos.X 0, gridSize.X
-                    // 4, gridExpSize.X 100, position 2 gives 50.
-                    tmp.X = (tmp.X - (md.gridMinPos.X)) / md.gridSize.X*md.gridExpSize.X;
-                    tmp.Y = (tmp.Y - (md.gridMinPos.Y)) / md.gridSize.Y * md.gridExpSize.Y;
+                    // 4, gridExpSize.X 101, position 2 gives 50.
+                    tmp.X = (tmp.X - (md.gridMinPos.X)) / md.gridSize.X*(md.gridExpSize.X - 1);
+                    tmp.Y = (tmp.Y - (md.gridMinPos.Y)) / md.gridSize.Y * (md.gridExpSize.Y - 1);
                     tmp.Z = 0;
                     // Clamped to the valid range so that rounding never indexes outside the array.
                     tmp.X = (tmp.X < 0 ? 0 : tmp.X);
@@ -123,7 +123,7 @@ namespace Flowvis
                 {
                     // Only starts from a known cell whose right neighbour is empty; a run of known
                     // cells just advances by one.
-                    if (resampledData[gridX, gridY].velocity.X.CompareTo(float.NaN) != 0  && gridX + 1 < md.gridExpSize.X && resampledData[gridX+1, gridY].velocity.X.CompareTo(float.NaN) != 0)
+                    if (resampledData[gridX, gridY].velocity.X.CompareTo(float.NaN) != 0  && gridX + 1 < md.gridExpSize.X && resampledData[gridX+1, gridY].velocity.X.CompareTo(float.NaN) == 0)
                         gridX = InterpolateRow(resampledData[gridX, gridY], gridX, gridY);
                     else
                         gridX++;
@@ -138,7 +138,7 @@ namespace Flowvis
                 // filled in.
                 for (int gridY = 0; gridY < (int)md.gridExpSize.Y; )
                 {
-                    if (resampledData[gridX, gridY].velocity.X.CompareTo(float.NaN) != 0 && gridY + 1 < md.gridExpSize.Y && resampledData[gridX, gridY+1].velocity.X.CompareTo(float.NaN) != 0)
+                    if (resampledData[gridX, gridY].velocity.X.CompareTo(float.NaN) != 0 && gridY + 1 < md.gridExpSize.Y && resampledData[gridX, gridY+1].velocity.X.CompareTo(float.NaN) == 0)
                         gridY = Interpolate(resampledData[gridX, gridY], gridX, gridY);
                     else
                         gridY++;
@@ -264,12 +264,11 @@ namespace Flowvis
                         }
                         else
                         {
-                            // Scales by 65536, so 1.0 overflows short, and values of 0.5 or more
-                            // cannot be kept in short's positive range. A NaN cell gives an
-                            // undefined cast result.
-                            vectorData16[i * 4 + j * (int)md.gridExpSize.X * 4] = (short)(((resampledData[i, j].velocity.Length() - _extremWerte.minVelocity) / deltaVel)*4096*16);
-                            vectorData16[1 + i * 4 + j * (int)md.gridExpSize.X * 4] = (short)(((resampledData[i, j].pressure - _extremWerte.minPressure) / deltaPres)*4096*16);
-                            vectorData16[2 + i * 4 + j * (int)md.gridExpSize.X * 4] = (short)(((resampledData[i, j].vorticity - _extremWerte.minVorticity) / deltaVort)*4096*16);
+                            // 0..1 is scaled to the unsigned 16-bit range 0..65535; the bits are kept
+                            // in a short.
+                            vectorData16[i * 4 + j * (int)md.gridExpSize.X * 4] = (short)(ushort)(((resampledData[i, j].velocity.Length() - _extremWerte.minVelocity) / deltaVel)*65535);
+                            vectorData16[1 + i * 4 + j * (int)md.gridExpSize.X * 4] = (short)(ushort)(((resampledData[i, j].pressure - _extremWerte.minPressure) / deltaPres)*65535);
+                            vectorData16[2 + i * 4 + j * (int)md.gridExpSize.X * 4] = (short)(ushort)(((resampledData[i, j].vorticity - _extremWerte.minVorticity) / deltaVort)*65535);
                             vectorData16[3 + i * 4 + j * (int)md.gridExpSize.X * 4] = 0;
                         }
                     }

@@ -159,13 +159,14 @@ namespace Flowvis
 
 		/// <summary>
 		/// Cancels the worker and drops all lines first. ResetView then runs, and only after that
-		/// is rendering enabled again.
+		/// is rendering enabled again and the lines are built anew.
 		/// </summary>
 		public void Reset()
 		{
 			CleanUp();
 			ResetView(true);
 			_bShuttingDown = false;
+			RestartStreamline();
 		}
 
 		/// <summary>
@@ -751,7 +752,6 @@ namespace Flowvis
 					//Make a backup every X points
 					if (backupEveryXCount % 2000 == 0)
 					{
-						backupEveryXCount = 0;
 						backup.X = v.X;
 						backup.Y = v.Y;
 					}

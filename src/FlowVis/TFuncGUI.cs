@@ -192,27 +192,17 @@ namespace Flowvis
         }
 
         /// <summary>
-        /// Draws the gradient into a 4096x1 metafile, rasterizes it to a bitmap and uploads it as a
-        /// managed texture on the shader parameter. The Device must be set first. A new texture is
-        /// created on every call.
+        /// Draws the gradient into a 4096x1 bitmap and uploads it as a managed texture on the
+        /// shader parameter. The Device must be set first. A new texture is created on every call.
         /// </summary>
         public void GenerateTexture(Microsoft.DirectX.Direct3D.Effect effect, string shaderTextureTarget)
         {
-            Graphics g = this.CreateGraphics();
-            IntPtr hdc = g.GetHdc();
-            Metafile metafile = new Metafile(hdc, textureRect, MetafileFrameUnit.Pixel);
-            g.ReleaseHdc(hdc);
-            g.Dispose();
-            g = Graphics.FromImage(metafile);
+            Bitmap bitmap = new Bitmap(textureRect.Width, textureRect.Height);
+            Graphics g = Graphics.FromImage(bitmap);
 
             DrawGradients(g);
 
             g.Dispose();
-            
-            // The thumbnail call rasterizes the metafile at full size; the abort callback is
-            // required by the API and is never used here.
-            Image img = metafile.GetThumbnailImage(metafile.Width, metafile.Height, new Image.GetThumbnailImageAbort(True), IntPtr.Zero);
-            Bitmap bitmap = new Bitmap(img);
             
             Texture transfTexture = new Texture(device, bitmap, Usage.None, Pool.Managed);
             effect.SetValue(shaderTextureTarget, transfTexture);
@@ -222,7 +212,7 @@ namespace Flowvis
         /// Fills each span between neighbouring stops with a horizontal linear gradient, in texture
         /// space. The brush rectangle r2 is one pixel wider on the left than the clip rectangle r.
         /// That way each span's first pixel is left to the previous span, which avoids a seam where
-        /// the brush restarts.
+        /// the brush restarts; the first span starts at pixel 0.
         /// </summary>
         private void DrawGradients(Graphics g)
         {
@@ -232,7 +222,7 @@ namespace Flowvis
             {
                 // Keys are scaled to 4096, and OnPaint rescales that width to the panel.
                 pos = (int)(((double)gradientColors.GetKey(i + 1)) * transferTextureWidth);
-                Rectangle r = new Rectangle(lastPos + 1, 0, pos - lastPos, height);
+                Rectangle r = Rectangle.FromLTRB(i == 0 ? 0 : lastPos + 1, 0, pos + 1, height);
                 Rectangle r2 = new Rectangle(lastPos, 0, pos - lastPos + 1, height);
                 System.Drawing.Drawing2D.LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush(
                     r2, (Color)gradientColors.GetByIndex(i), (Color)gradientColors.GetByIndex(i + 1), 0.0f);
@@ -280,7 +270,7 @@ namespace Flowvis
             }
 
             if (selStart != -1 && selEnd != -1)
-                g.FillRectangle(gradientBrush, selStart, 100, (selEnd - selStart), height-2);
+                g.FillRectangle(gradientBrush, selStart, 1, (selEnd - selStart), height-2);
 
             if (lineStart != -1)
                 g.DrawLine(linePen, lineStart, 0, lineStart, height);
