@@ -14,7 +14,7 @@ namespace FlowVis.Tests
 	{
 		public static string Write(int nx, int ny, int nt, string tag = "SN4DB")
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "flowvis-a2-" + Guid.NewGuid().ToString("N"));
+			string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			string gri = Path.Combine(dir, "vortex.gri");
 			using (BinaryWriter w = new BinaryWriter(File.Create(gri)))

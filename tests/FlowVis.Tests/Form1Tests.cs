@@ -27,7 +27,7 @@ namespace FlowVis.Tests
 		// 3x3 vortex: v = (-y, x), pressure 5 + r^2 (5..7), vorticity 2 + x (1..3)
 		static string WriteVortex()
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "flowvis-form1-" + Guid.NewGuid().ToString("N"));
+			string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "form1-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			using (BinaryWriter gri = new BinaryWriter(File.Create(Path.Combine(dir, "vortex.gri"))))
 			using (BinaryWriter dat = new BinaryWriter(File.Create(Path.Combine(dir, "vortex.00000.dat"))))

@@ -149,7 +149,7 @@ namespace MainForm.Tests
 			MainFormRun.Ui(form =>
 			{
 				FlowFieldForm doc = OpenVortex(form);
-				string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
+				string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Guid.NewGuid().ToString("N") + ".jpg");
 
 				doc.SaveRendered(file);
 

@@ -89,7 +89,7 @@ namespace MainForm.Tests
 		// about the centre, pressure 10 - 0.01 r^2, vorticity 2 + t.
 		public static string Vortex(int nx, int ny, int nt, float x0 = 0, float y0 = 0)
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "mainform-" + Guid.NewGuid().ToString("N"));
+			string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			string gri = Path.Combine(dir, "vortex.gri");
 			using (BinaryWriter w = new BinaryWriter(File.Create(gri)))
