@@ -13,8 +13,8 @@ partial class Module
     private const uint GL_POLYGON = 9;
     private const uint GL_COMPILE = 4864;
     private const uint GL_COLOR_BUFFER_BIT = 16384;
-    private const uint GL_MODELVIEW = 5888;
-    private const uint GL_PROJECTION = 5889;
+    public const uint GL_MODELVIEW = 5888;
+    public const uint GL_PROJECTION = 5889;
     private const int GLUT_LEFT_BUTTON = 0;
 
     private const int DRAW_MODE_RENDER = 2;

@@ -243,13 +243,13 @@ namespace flowvis
 			this.gbColor.Location = new System.Drawing.Point(6, 228);
 			this.gbColor.Size = new System.Drawing.Size(202, 118);
 			this.gbColor.Text = "Arrow Color";
-			this.nudAlpha = newNumeric(gbColor, "Alpha", 90, 0, 1, 2, 0.1m, 1);
+			this.nudAlpha = FlowFieldOptions.newNumeric(gbColor, "Alpha", 90, 0, 1, 2, 0.1m, 1, this.option_Changed);
 			// 
 			// groupBox1
 			// 
-			this.nudSize = newNumeric(groupBox1, "Arrow Size", 352, 0.05m, 10, 2, 0.05m, 1);
-			this.nudStepWidth = newNumeric(groupBox1, "Step Width", 376, 1, 1000, 0, 1, 20);
-			this.nudStepHeight = newNumeric(groupBox1, "Step Height", 400, 1, 1000, 0, 1, 20);
+			this.nudSize = FlowFieldOptions.newNumeric(groupBox1, "Arrow Size", 352, 0.05m, 10, 2, 0.05m, 1, this.option_Changed);
+			this.nudStepWidth = FlowFieldOptions.newNumeric(groupBox1, "Step Width", 376, 1, 1000, 0, 1, 20, this.option_Changed);
+			this.nudStepHeight = FlowFieldOptions.newNumeric(groupBox1, "Step Height", 400, 1, 1000, 0, 1, 20, this.option_Changed);
 			this.groupBox1.Controls.AddRange(new System.Windows.Forms.Control[] { this.useArrowPlotCheckBox, this.drawGridCheckBox, this.gbArrows, this.gbLength, this.gbColor });
 			this.groupBox1.Location = new System.Drawing.Point(8, 8);
 			this.groupBox1.Size = new System.Drawing.Size(213, 430);
@@ -270,27 +270,6 @@ namespace flowvis
 			this.gbLength.ResumeLayout(false);
 			this.gbColor.ResumeLayout(false);
 			this.ResumeLayout(false);
-		}
-
-		// A label and a NumericUpDown on one row of a group box; a change is an option change.
-		private NumericUpDown newNumeric(Control parent, string text, int y, decimal min, decimal max, int decimals, decimal increment, decimal value)
-		{
-			Label label = new Label();
-			label.Location = new System.Drawing.Point(8, y + 2);
-			label.Size = new System.Drawing.Size(100, 16);
-			label.Text = text;
-			NumericUpDown nud = new NumericUpDown();
-			nud.Location = new System.Drawing.Point(110, y);
-			nud.Size = new System.Drawing.Size(80, 20);
-			nud.Minimum = min;
-			nud.Maximum = max;
-			nud.DecimalPlaces = decimals;
-			nud.Increment = increment;
-			nud.Value = value;
-			nud.ValueChanged += new System.EventHandler(this.option_Changed);
-			parent.Controls.Add(label);
-			parent.Controls.Add(nud);
-			return nud;
 		}
 
 		private void choose(PictureBox box)

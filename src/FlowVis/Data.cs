@@ -75,7 +75,7 @@ namespace flowvis
 		{
 			try
 			{
-				int n;
+				int x, y, z, f, t, n;
 				string[] head;
 				float[] pos;
 				using (BinaryReader br = new BinaryReader(File.OpenRead(gri)))
@@ -83,13 +83,13 @@ namespace flowvis
 					head = System.Text.Encoding.ASCII.GetString(br.ReadBytes(40)).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 					if (head.Length < 7 || head[0] != "SN4DB")
 						return false;
-					n = int.Parse(head[1]) * int.Parse(head[2]) * int.Parse(head[3]);
+					x = int.Parse(head[1]); y = int.Parse(head[2]); z = int.Parse(head[3]);
+					f = int.Parse(head[4]); t = int.Parse(head[5]);
+					n = x * y * z;
 					pos = new float[n * 3];
 					for (int i = 0; i < pos.Length; i++)
 						pos[i] = br.ReadSingle();
 				}
-				int x = int.Parse(head[1]), y = int.Parse(head[2]), z = int.Parse(head[3]);
-				int f = int.Parse(head[4]), t = int.Parse(head[5]);
 				string dir = Path.GetDirectoryName(Path.GetFullPath(gri));
 				string name = Path.GetFileNameWithoutExtension(gri);
 

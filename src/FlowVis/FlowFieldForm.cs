@@ -244,7 +244,6 @@ namespace flowvis
 			this.ClientSize = new System.Drawing.Size(400, 300);
 			this.Controls.Add(this.viewPanel);
 			this.Name = "FlowFieldForm";
-			this.GotFocus += new System.EventHandler(this.FlowFieldForm_GotFocus);
 			this.viewPanel.ResumeLayout(false);
 			this.ResumeLayout(false);
 		}
@@ -482,17 +481,6 @@ namespace flowvis
 		{
 			if (MouseImagePosition != null)
 				MouseImagePosition(this, new SelectionEventArgs(new Point(-1, -1)));
-		}
-
-		// DockPanelSuite follows the focus through a Windows hook that does not run under Mono, so its
-		// ActiveDocument would stay the first document: it is made to look at the focus again.
-		private void FlowFieldForm_GotFocus(object sender, EventArgs e)
-		{
-			if (DockPanel != null)
-			{
-				DockPanel.SuspendLayout(true);
-				DockPanel.ResumeLayout(true, true);
-			}
 		}
 
 		private void viewPanel_Resize(object sender, EventArgs e)

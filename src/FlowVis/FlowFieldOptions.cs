@@ -168,8 +168,8 @@ namespace flowvis
 			this.panelColor.Location = new System.Drawing.Point(110, 42);
 			this.panelColor.Size = new System.Drawing.Size(40, 20);
 			this.panelColor.Click += new System.EventHandler(this.panelColor_Click);
-			this.nudAlpha = newNumeric(groupBox1, "Alpha", 66, 0, 1, 2, 0.1m, 1);
-			this.nudSize = newNumeric(groupBox1, "Line Width", 90, 0.5m, 10, 1, 0.5m, 1);
+			this.nudAlpha = newNumeric(groupBox1, "Alpha", 66, 0, 1, 2, 0.1m, 1, this.option_Changed);
+			this.nudSize = newNumeric(groupBox1, "Line Width", 90, 0.5m, 10, 1, 0.5m, 1, this.option_Changed);
 			// 
 			// gbIntegration
 			// 
@@ -187,9 +187,9 @@ namespace flowvis
 			this.gbIntegration.Location = new System.Drawing.Point(6, 116);
 			this.gbIntegration.Size = new System.Drawing.Size(202, 180);
 			this.gbIntegration.Text = "Integration";
-			this.nudStepSize = newNumeric(gbIntegration, "Step Size", 82, 0.001m, 100, 3, 0.01m, 0.05m);
-			this.nudMaxIterations = newNumeric(gbIntegration, "Max. Iterations", 106, 1, 100000, 0, 10, 100);
-			this.nudTimeSteps = newNumeric(gbIntegration, "Time Steps", 130, 0.01m, 1000, 2, 1, 1);
+			this.nudStepSize = newNumeric(gbIntegration, "Step Size", 82, 0.001m, 100, 3, 0.01m, 0.05m, this.option_Changed);
+			this.nudMaxIterations = newNumeric(gbIntegration, "Max. Iterations", 106, 1, 100000, 0, 10, 100, this.option_Changed);
+			this.nudTimeSteps = newNumeric(gbIntegration, "Time Steps", 130, 0.01m, 1000, 2, 1, 1, this.option_Changed);
 			this.chbAdaptiveStepSize.Location = new System.Drawing.Point(8, 154);
 			this.chbAdaptiveStepSize.Size = new System.Drawing.Size(150, 17);
 			this.chbAdaptiveStepSize.Text = "Adaptive Step Size";
@@ -212,10 +212,10 @@ namespace flowvis
 			this.gbSeeding.Location = new System.Drawing.Point(6, 302);
 			this.gbSeeding.Size = new System.Drawing.Size(202, 182);
 			this.gbSeeding.Text = "Seeding";
-			this.nudStepWidth = newNumeric(gbSeeding, "Grid Step Width", 82, 1, 1000, 0, 1, 5);
-			this.nudStepHeight = newNumeric(gbSeeding, "Grid Step Height", 106, 1, 1000, 0, 1, 5);
-			this.nudDistance = newNumeric(gbSeeding, "Distance (dSep)", 130, 0.001m, 1, 3, 0.01m, 0.05m);
-			this.nudTestDistance = newNumeric(gbSeeding, "Test Dist. (dTest)", 154, 0.01m, 1, 2, 0.05m, 0.5m);
+			this.nudStepWidth = newNumeric(gbSeeding, "Grid Step Width", 82, 1, 1000, 0, 1, 5, this.option_Changed);
+			this.nudStepHeight = newNumeric(gbSeeding, "Grid Step Height", 106, 1, 1000, 0, 1, 5, this.option_Changed);
+			this.nudDistance = newNumeric(gbSeeding, "Distance (dSep)", 130, 0.001m, 1, 3, 0.01m, 0.05m, this.option_Changed);
+			this.nudTestDistance = newNumeric(gbSeeding, "Test Dist. (dTest)", 154, 0.01m, 1, 2, 0.05m, 0.5m, this.option_Changed);
 			// 
 			// groupBox1
 			// 
@@ -244,8 +244,9 @@ namespace flowvis
 			this.ResumeLayout(false);
 		}
 
-		// A label and a NumericUpDown on one row of a group box; a change is an option change.
-		private NumericUpDown newNumeric(Control parent, string text, int y, decimal min, decimal max, int decimals, decimal increment, decimal value)
+		// A label and a NumericUpDown on one row of a group box (also of the arrow plot options); a
+		// change is an option change.
+		internal static NumericUpDown newNumeric(Control parent, string text, int y, decimal min, decimal max, int decimals, decimal increment, decimal value, EventHandler changed)
 		{
 			Label label = new Label();
 			label.Location = new System.Drawing.Point(8, y + 2);
@@ -259,7 +260,7 @@ namespace flowvis
 			nud.DecimalPlaces = decimals;
 			nud.Increment = increment;
 			nud.Value = value;
-			nud.ValueChanged += new System.EventHandler(this.option_Changed);
+			nud.ValueChanged += changed;
 			parent.Controls.Add(label);
 			parent.Controls.Add(nud);
 			return nud;

@@ -136,11 +136,11 @@ namespace FlowVis.Tools
 		private static void zoomWindow(int n_Window, double n_CenterX, float n_Zoom)
 		{
 			Module.glutSetWindow(n_Window);
-			Module.glMatrixMode(GL_PROJECTION);
+			Module.glMatrixMode(Module.GL_PROJECTION);
 			Module.glTranslated(n_CenterX, m_Height / 2.0, 0);
 			Module.glScaled(1.0 / n_Zoom, 1.0 / n_Zoom, 1);
 			Module.glTranslated(-n_CenterX, -m_Height / 2.0, 0);
-			Module.glMatrixMode(GL_MODELVIEW);
+			Module.glMatrixMode(Module.GL_MODELVIEW);
 		}
 
 		/// <summary>
@@ -307,7 +307,5 @@ namespace FlowVis.Tools
 
 		private const uint GLUT_RGB = 0;
 		private const uint GLUT_DOUBLE = 2;
-		private const uint GL_MODELVIEW = 5888;
-		private const uint GL_PROJECTION = 5889;
 	}
 }
