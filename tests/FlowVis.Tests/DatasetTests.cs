@@ -1,46 +1,10 @@
 using System;
-using System.Globalization;
 using System.IO;
-using System.Reflection;
-using System.Text;
 using FlowVis;
 using Xunit;
 
 namespace FlowVis.Tests
 {
-	// writes NAME.gri and NAME.0000t.dat: a vortex v = (-y, x) around the grid centre,
-	// pressure 10 - 0.01 r^2, vorticity 2 + t
-	internal static class Vortex
-	{
-		public static string Write(int nx, int ny, int nt, string tag = "SN4DB")
-		{
-			string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			string gri = Path.Combine(dir, "vortex.gri");
-			using (BinaryWriter w = new BinaryWriter(File.Create(gri)))
-			{
-				w.Write(Encoding.ASCII.GetBytes(string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} 1 2 {3} 0.1", tag, nx, ny, nt).PadRight(40)));
-				for (int j = 0; j < ny; j++)
-					for (int i = 0; i < nx; i++)
-						foreach (float f in new float[] { i, j, 0 }) w.Write(f);
-			}
-			for (int t = 0; t < nt; t++)
-				using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(dir, string.Format("vortex.{0:00000}.dat", t)))))
-					for (int j = 0; j < ny; j++)
-						for (int i = 0; i < nx; i++)
-						{
-							float x = i - (nx - 1) / 2f, y = j - (ny - 1) / 2f;
-							foreach (float f in new float[] { -y, x, 0, 10 - 0.01f * (x * x + y * y), 2 + t }) w.Write(f);
-						}
-			return gri;
-		}
-
-		public static T Field<T>(object o, string name)
-		{
-			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-		}
-	}
-
 	public class DatasetTests
 	{
 		[Fact]
@@ -64,7 +28,7 @@ namespace FlowVis.Tests
 		[Fact]
 		public void BadHeaderOrMissingDatFileFails()
 		{
-			Exception bad = Assert.ThrowsAny<Exception>(() => new Dataset(Vortex.Write(4, 3, 1, "sn4db")));
+			Exception bad = Assert.ThrowsAny<Exception>(() => new Dataset(Vortex.Write(4, 3, 1, tag: "sn4db")));
 			Assert.Contains("header", bad.Message);
 
 			string gri = Vortex.Write(4, 3, 2);

@@ -17,7 +17,7 @@ namespace FlowVis.Tests
 		{
 			ArrowPlotRenderer r = new ArrowPlotRenderer(High, Low, new float[] { 30, 30 }, 400, 300, lengthMode, colorMode, ds);
 			r.calculate();
-			return Vortex.Field<ArrowPlotDrawModel.ArrowItem[,]>(r, "m_CalculatedArray");
+			return Form1Tests.Field<ArrowPlotDrawModel.ArrowItem[,]>(r, "m_CalculatedArray");
 		}
 
 		[Fact]

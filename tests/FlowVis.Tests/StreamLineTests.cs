@@ -18,7 +18,7 @@ namespace FlowVis.Tests
 		static ArrayList Lines(IRenderer r)
 		{
 			r.calculate();
-			return Vortex.Field<StreamLines>(r, "m_StreamLines").SLines;
+			return Form1Tests.Field<StreamLines>(r, "m_StreamLines").SLines;
 		}
 
 		static float Distance(PointF a, PointF b)

@@ -23,7 +23,7 @@ namespace MainForm.Tests
 		public void ReadsTheDatasetItsFilesAndTheirRanges()
 		{
 			// the grid lies at x 5..24, y -2..12
-			Data data = Read(MainFormRun.Vortex(20, 15, 2, 5, -2));
+			Data data = Read(Vortex.Write(20, 15, 2, 5, -2));
 
 			Assert.True(data.DatasetLoaded);
 			Assert.Equal("vortex.gri", data.GeometryFile);
@@ -45,7 +45,7 @@ namespace MainForm.Tests
 		[Fact]
 		public void MapsBetweenGridWorldAndPictureAndFindsTheData()
 		{
-			Data data = Read(MainFormRun.Vortex(20, 15, 2, 5, -2));
+			Data data = Read(Vortex.Write(20, 15, 2, 5, -2));
 
 			Vector3 world = data.CalcToWorld(new Point(3, 4));
 			Assert.Equal(new[] { 8f, 2f }, new[] { world.x, world.y });
@@ -71,12 +71,12 @@ namespace MainForm.Tests
 		[Fact]
 		public void AFileThatCantBeReadGivesFalseAndTheStatusBarSaysSo()
 		{
-			string gri = MainFormRun.Vortex(4, 3, 2);
+			string gri = Vortex.Write(4, 3, 2);
 			using (FileStream f = File.OpenWrite(Path.ChangeExtension(gri, null) + ".00001.dat"))
 				f.SetLength(f.Length - 4);
 			Assert.False(new Data().Read(gri, new ProgressBar()));
 
-			string lower = MainFormRun.Vortex(4, 3, 1);
+			string lower = Vortex.Write(4, 3, 1);
 			byte[] bytes = File.ReadAllBytes(lower);
 			bytes[0] = (byte)'s';
 			File.WriteAllBytes(lower, bytes);
@@ -93,7 +93,7 @@ namespace MainForm.Tests
 		[Fact]
 		public void DeletingAFileRenumbersTheRest()
 		{
-			Data data = Read(MainFormRun.Vortex(4, 3, 3));
+			Data data = Read(Vortex.Write(4, 3, 3));
 
 			data.DeleteAdditionalFile(0, new ProgressBar());
 
@@ -110,7 +110,7 @@ namespace MainForm.Tests
 		{
 			MainFormRun.Ui(form =>
 			{
-				MainFormRun.Open(form, MainFormRun.Vortex(20, 15, 2));
+				MainFormRun.Open(form, Vortex.Write(20, 15, 2));
 				DockPanel dock = MainFormRun.Field<DockPanel>(form, "dockManager");
 				Assert.Equal(new[] { "vortex - vortex.00000.dat" }, dock.DocumentsToArray().Select(d => ((Form)d).Text));
 				Assert.Equal("opened file: vortex.gri", MainFormRun.Field<StatusBarPanel>(form, "statusBarPanel").Text);
@@ -124,7 +124,7 @@ namespace MainForm.Tests
 		{
 			MainFormRun.Ui(form =>
 			{
-				MainFormRun.Open(form, MainFormRun.Vortex(20, 15, 2));
+				MainFormRun.Open(form, Vortex.Write(20, 15, 2));
 				DataOptions options = MainFormRun.Field<DataOptions>(form, "dataOptions");
 				CheckedListBox files = MainFormRun.Field<CheckedListBox>(options, "dataListBox");
 				ListBox statistics = MainFormRun.Field<ListBox>(options, "additionalListBox");
@@ -149,7 +149,7 @@ namespace MainForm.Tests
 			MainFormRun.Ui(form =>
 			{
 				MainFormRun.Field<MenuItem>(form, "showAllItem").PerformClick();
-				MainFormRun.Open(form, MainFormRun.Vortex(20, 15, 3));
+				MainFormRun.Open(form, Vortex.Write(20, 15, 3));
 				DockPanel dock = MainFormRun.Field<DockPanel>(form, "dockManager");
 				DataOptions options = MainFormRun.Field<DataOptions>(form, "dataOptions");
 				CheckedListBox files = MainFormRun.Field<CheckedListBox>(options, "dataListBox");

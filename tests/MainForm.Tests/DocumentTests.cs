@@ -14,7 +14,7 @@ namespace MainForm.Tests
 	{
 		static FlowFieldForm OpenVortex(flowvis.MainForm form)
 		{
-			MainFormRun.Open(form, MainFormRun.Vortex(20, 15, 2));
+			MainFormRun.Open(form, Vortex.Write(20, 15, 2));
 			return (FlowFieldForm)MainFormRun.Field<DockPanel>(form, "dockManager").ActiveDocument;
 		}
 

@@ -16,7 +16,7 @@ namespace MainForm.Tests
 	{
 		static FlowFieldForm Open(flowvis.MainForm form, int nx, int ny)
 		{
-			MainFormRun.Open(form, MainFormRun.Vortex(nx, ny, 2));
+			MainFormRun.Open(form, Vortex.Write(nx, ny, 2));
 			return (FlowFieldForm)MainFormRun.Field<DockPanel>(form, "dockManager").ActiveDocument;
 		}
 
@@ -57,7 +57,7 @@ namespace MainForm.Tests
 		static List<PointF[]> Trace(int seeding, int integration, int file = 0, string gri = null)
 		{
 			Data data = new Data();
-			data.Read(gri ?? MainFormRun.Vortex(20, 15, 2, -50, -20), new ProgressBar());
+			data.Read(gri ?? Vortex.Write(20, 15, 2, -50, -20), new ProgressBar());
 			Integration integrator = new Integration(data);
 			integrator.InitIntegrator(file, new Rectangle(0, 0, 19, 14), new Size(19, 14), 100, 1, 0.05f, 0.1f, 0.5f, integration, seeding, false);
 			SeedPointList seeds = new SeedPointList(new ArrayList { new Point(14, 7), new Point(9, 11) });
@@ -108,7 +108,7 @@ namespace MainForm.Tests
 		public void ALaterTimeStepIsTracedInItsOwnFile()
 		{
 			// the second file turns the other way round: its streamlines are the first file's
-			string gri = MainFormRun.Vortex(20, 15, 2, -50, -20);
+			string gri = Vortex.Write(20, 15, 2, -50, -20);
 			string second = Path.ChangeExtension(gri, null) + ".00001.dat";
 			byte[] values = File.ReadAllBytes(second);
 			for (int i = 0; i < values.Length; i += 20)

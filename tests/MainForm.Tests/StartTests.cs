@@ -1,9 +1,7 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
@@ -83,31 +81,6 @@ namespace MainForm.Tests
 				foreach (Control grandChild in Controls(child))
 					yield return grandChild;
 			}
-		}
-
-		// Writes NAME.gri and NAME.0000t.dat: nx*ny points (x0 + i, y0 + j, 0), the vortex v = (-y, x)
-		// about the centre, pressure 10 - 0.01 r^2, vorticity 2 + t.
-		public static string Vortex(int nx, int ny, int nt, float x0 = 0, float y0 = 0)
-		{
-			string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			string gri = Path.Combine(dir, "vortex.gri");
-			using (BinaryWriter w = new BinaryWriter(File.Create(gri)))
-			{
-				w.Write(Encoding.ASCII.GetBytes(string.Format(CultureInfo.InvariantCulture, "SN4DB {0} {1} 1 2 {2} 0.1", nx, ny, nt).PadRight(40)));
-				for (int j = 0; j < ny; j++)
-					for (int i = 0; i < nx; i++)
-						foreach (float f in new float[] { x0 + i, y0 + j, 0 }) w.Write(f);
-			}
-			for (int t = 0; t < nt; t++)
-				using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(dir, string.Format("vortex.{0:00000}.dat", t)))))
-					for (int j = 0; j < ny; j++)
-						for (int i = 0; i < nx; i++)
-						{
-							float x = i - (nx - 1) / 2f, y = j - (ny - 1) / 2f;
-							foreach (float f in new float[] { -y, x, 0, 10 - 0.01f * (x * x + y * y), 2 + t }) w.Write(f);
-						}
-			return gri;
 		}
 	}
 
