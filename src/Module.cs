@@ -16,6 +16,7 @@ partial class Module
     public const uint GL_MODELVIEW = 5888;
     public const uint GL_PROJECTION = 5889;
     private const int GLUT_LEFT_BUTTON = 0;
+    private const int GLUT_DOWN = 0;
 
     private const int DRAW_MODE_RENDER = 2;
     private const int CANVAS_MODE_MAIN = 0;
@@ -587,19 +588,17 @@ partial class Module
 
     }
 
-    /// <summary>
-    /// The button state is not checked, so both the press and the release of the left button add a
-    /// point, giving two equal entries per click.
-    /// </summary>
     public static void mouseProcessing(int button, int state, int x, int y)
     {
 
         // left mouse button has been clicked --> set SeedPoint
-        if (button == GLUT_LEFT_BUTTON)
+        if (button == GLUT_LEFT_BUTTON && state == GLUT_DOWN)
         {
             // x and y are window coordinates of the clicked window, with the origin at the top
-            // left, which matches the flipped projection set up in reshape2.
-            Point p = new Point(x, y);
+            // left, which matches the flipped projection set up in reshape2; they are mapped back
+            // through the zoom that GlutWindow applied about the canvas centre.
+            double centerX = glutGetWindow() == GlutWindow.m_glutMainWindow ? GlutWindow.m_Width / 2.0 : GlutWindow.m_Width / 4.0;
+            Point p = new Point((int)System.Math.Round(centerX + (x - centerX) * GlutWindow.m_AppliedZoom), (int)System.Math.Round(GlutWindow.m_Height / 2.0 + (y - GlutWindow.m_Height / 2.0) * GlutWindow.m_AppliedZoom));
 
             // if the current window is the left canvas, add the current seed point to the arry list of the left canvas
             if (GlutWindow.m_glutLeftWindow == glutGetWindow())
@@ -676,6 +675,7 @@ partial class Module
         // again for the halves.
         GlutWindow.m_Width = n_Width;
         GlutWindow.m_Height = n_Height;
+        GlutWindow.m_AppliedZoom = 1.0f;
 
         // Seed points are stored in pixel coordinates of the old size, so they are dropped rather
         // than left at wrong places after a resize.

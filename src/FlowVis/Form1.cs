@@ -320,19 +320,18 @@ namespace FlowVis
 
 			lab_DatasetName.Text = fi.Name;
 			
-			// Each scalar entry gets its range appended to the text already in the foreground
-			// list, and the same text is copied into the background list. Both lists therefore
-			// need the same items at indices 1 to 3. Each new load appends another range to the
-			// text already there.
-			items = (String)cob_ForegroundColor.Items[1 ] + "  " + m_Dataset.MinimumSkalarValues[Dataset.PRESSURE].ToString()  + " to " + m_Dataset.MaximumSkalarValues[Dataset.PRESSURE].ToString();
+			// Each scalar entry shows its name and this dataset's range in the foreground list,
+			// and the same text is copied into the background list. Both lists therefore need the
+			// same items at indices 1 to 3.
+			items = ((String)cob_ForegroundColor.Items[1 ]).Split(' ')[0] + "  " + m_Dataset.MinimumSkalarValues[Dataset.PRESSURE].ToString()  + " to " + m_Dataset.MaximumSkalarValues[Dataset.PRESSURE].ToString();
 			cob_ForegroundColor.Items[1]  = items;
 			cob_BackgroundColor.Items[1]  = items;
 			
-			items = (String)cob_ForegroundColor.Items[2 ] + "  " + m_Dataset.MinimumSkalarValues[Dataset.VORTICITY].ToString() + " to " + m_Dataset.MaximumSkalarValues[Dataset.VORTICITY].ToString();
+			items = ((String)cob_ForegroundColor.Items[2 ]).Split(' ')[0] + "  " + m_Dataset.MinimumSkalarValues[Dataset.VORTICITY].ToString() + " to " + m_Dataset.MaximumSkalarValues[Dataset.VORTICITY].ToString();
 			cob_ForegroundColor.Items[2]  = items;
 			cob_BackgroundColor.Items[2]  = items;
 			
-			items = (String)cob_ForegroundColor.Items[3 ] + "  " + m_Dataset.MinimumSkalarValues[Dataset.SPEED].ToString()    + " to " + m_Dataset.MaximumSkalarValues[Dataset.SPEED].ToString();
+			items = ((String)cob_ForegroundColor.Items[3 ]).Split(' ')[0] + "  " + m_Dataset.MinimumSkalarValues[Dataset.SPEED].ToString()    + " to " + m_Dataset.MaximumSkalarValues[Dataset.SPEED].ToString();
 			cob_ForegroundColor.Items[3]  = items;
 			cob_BackgroundColor.Items[3]  = items;
 
@@ -716,6 +715,7 @@ namespace FlowVis
 						// After a failed read the dataset is set to null, so rendering actions
 						// must not be used until a file loads.
 						m_Dataset = null;
+						setGUIElementsToNoDataLoadedStatus();
 					}
 				}
 			}

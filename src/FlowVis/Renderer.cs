@@ -230,6 +230,9 @@ namespace Flowvis
 				return;
 
 			_bRendering = true;
+			// The worker renders too; a render cut short by an exception must not leave _bRendering set.
+			try
+			{
 			do
 			{
 				// Pumps messages so mouse input can change the targets while the view animates.
@@ -298,7 +301,9 @@ namespace Flowvis
 					_effect.Technique = "Streamlines";
 					_device.VertexFormat = CustomVertex.PositionColored.Format;
 
-					_streamlines.ForEach(RenderStreamline);
+					// the worker adds lines while they are drawn, so both hold the list's lock
+					lock (_streamlines)
+						_streamlines.ForEach(RenderStreamline);
 				}
 
 				_device.EndScene();
@@ -306,7 +311,11 @@ namespace Flowvis
 			} while (Math.Abs(_camViewPos.X - _camPos.X) > 0.005 || Math.Abs(_camViewPos.Y - _camPos.Y) > 0.005
 				|| Math.Abs(_fTargetAlpha - _fAlpha) > 0.005 || Math.Abs(_targetBeta - _fBeta) > 0.005
 				|| Math.Abs(_fTargetZoom - _fZoom) > 0.005 || Math.Abs(_camViewPos.X - _camPos.X) > 0.005 || Math.Abs(_camViewPos.Y - _camPos.Y) > 0.005);
-			_bRendering = false;
+			}
+			finally
+			{
+				_bRendering = false;
+			}
 		}
 		#endregion
 		#region Initializing and Resetting Graphics
@@ -657,7 +666,8 @@ namespace Flowvis
 				VertexBuffer vb = new VertexBuffer(typeof(CustomVertex.PositionColored), _streamlineVertices.Count, _device, Usage.Dynamic, CustomVertex.PositionColored.Format, Pool.Default);
 				OnCreateStreamline(vb, null);
 				vb.Created += new System.EventHandler(OnCreateStreamline);
-				_streamlines.Add(new Streamline(vb, samplepoints, _streamlineVertices.Count));
+				lock (_streamlines)
+					_streamlines.Add(new Streamline(vb, samplepoints, _streamlineVertices.Count));
 			}
 		}
 
@@ -1135,7 +1145,7 @@ namespace Flowvis
 
 		/// <summary>
 		/// Waits for the worker to finish before dropping lines, because the worker adds to
-		/// _streamlines and _samplePointGrid without locking.
+		/// _streamlines and _samplePointGrid while it runs.
 		/// </summary>
 		private void StopStreamline()
 		{

@@ -167,15 +167,7 @@ namespace FlowVis
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
-            int width, height;
-            if (textBox1.Text.Trim().Length == 0) {
-                MessageBox.Show("Please choose a file.", "Save");
-                return;
-            }
-            if (!int.TryParse(maskedTextBox2.Text.Trim(), out width) || !int.TryParse(maskedTextBox1.Text.Trim(), out height) || width <= 0 || height <= 0) {
-                MessageBox.Show("Width and height must be positive numbers.", "Save");
-                return;
-            }
+            int width = int.Parse(maskedTextBox2.Text.Trim()), height = int.Parse(maskedTextBox1.Text.Trim());
             using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(width, height)) {
                 renderer.DrawToBitmap(bmp, new System.Drawing.Rectangle(0, 0, width, height));
                 bmp.Save(textBox1.Text, System.Drawing.Imaging.ImageFormat.Bmp);

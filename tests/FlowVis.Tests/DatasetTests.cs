@@ -17,9 +17,9 @@ namespace FlowVis.Tests
 			// pressure 10 - 0.01 r^2 with r^2 from 0.25 to 9.5^2 + 7^2
 			Assert.Equal(10 - 0.01f * 139.25f, ds.MinimumSkalarValues[Dataset.PRESSURE], 4);
 			Assert.Equal(10 - 0.01f * 0.25f, ds.MaximumSkalarValues[Dataset.PRESSURE], 4);
-			// the last time step's vorticity, 3 everywhere
+			// the last time step's vorticity, 3 + i/4
 			Assert.Equal(3f, ds.MinimumSkalarValues[Dataset.VORTICITY]);
-			Assert.Equal(3f, ds.MaximumSkalarValues[Dataset.VORTICITY]);
+			Assert.Equal(7.75f, ds.MaximumSkalarValues[Dataset.VORTICITY]);
 			Assert.Equal(0.5f, ds.MinimumSkalarValues[Dataset.SPEED], 4);
 			Assert.Equal((float)Math.Sqrt(139.25), ds.MaximumSkalarValues[Dataset.SPEED], 4);
 			Assert.Equal(-1f, ds.getFlowVector(0, 7, 0).Y, 4);

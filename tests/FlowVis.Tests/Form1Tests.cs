@@ -1,8 +1,7 @@
 using System;
 using System.ComponentModel;
-using System.IO;
+using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
 using FlowVis;
 using Xunit;
@@ -24,25 +23,6 @@ namespace FlowVis.Tests
 				.Invoke(control, new object[] { e });
 		}
 
-		// 3x3 vortex: v = (-y, x), pressure 5 + r^2 (5..7), vorticity 2 + x (1..3)
-		static string WriteVortex()
-		{
-			string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "form1-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			using (BinaryWriter gri = new BinaryWriter(File.Create(Path.Combine(dir, "vortex.gri"))))
-			using (BinaryWriter dat = new BinaryWriter(File.Create(Path.Combine(dir, "vortex.00000.dat"))))
-			{
-				gri.Write(Encoding.ASCII.GetBytes("SN4DB 3 3 1 2 1 0.1".PadRight(40)));
-				for (int y = -1; y <= 1; y++)
-					for (int x = -1; x <= 1; x++)
-					{
-						foreach (float f in new float[] { x + 1, y + 1, 0 }) gri.Write(f);
-						foreach (float f in new float[] { -y, x, 0, 5 + x * x + y * y, 2 + x }) dat.Write(f);
-					}
-			}
-			return Path.Combine(dir, "vortex.gri");
-		}
-
 		[Fact]
 		public void NewForm1HasNoDatasetAndDisabledRenderingControls()
 		{
@@ -57,27 +37,42 @@ namespace FlowVis.Tests
 		}
 
 		[Fact]
-		public void LoadShowsNameAndScalarRangesInTheColourCombos()
+		public void LoadShowsNameAndScalarRangesAndAFailedLoadTheNoDataState()
 		{
 			Form1 form = new Form1();
 			OpenFileDialog dialog = Field<OpenFileDialog>(form, "openFileDia_Load");
-			string gri = WriteVortex();
-			dialog.FileName = gri;
+			// the failed load's message box is closed as a user would
+			Timer close = new Timer { Interval = 100 };
+			close.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) if (f != form) f.Close(); };
+			close.Start();
 
-			Raise(dialog, "OnFileOk", new CancelEventArgs());
+			foreach (string gri in new[] { Vortex.Write(3, 3, 1), Vortex.Write(5, 4, 1) })
+			{
+				dialog.FileName = gri;
+				Raise(dialog, "OnFileOk", new CancelEventArgs());
+			}
 
 			Assert.NotNull(Field<Dataset>(form, "m_Dataset"));
 			Assert.True(Field<Button>(form, "but_RenderForeGround").Enabled);
 			Assert.Equal("vortex.gri", Field<Label>(form, "lab_DatasetName").Text);
+			// the second dataset's ranges only: x -2..2, y -1.5..1.5, vorticity 2 + i/4
 			foreach (string combo in new[] { "cob_ForegroundColor", "cob_BackgroundColor" })
 			{
 				ComboBox.ObjectCollection items = Field<ComboBox>(form, combo).Items;
 				Assert.Equal("constant", items[0]);
-				Assert.Equal("pressure  5 to 7", items[1]);
-				Assert.Equal("vorticity  1 to 3", items[2]);
-				Assert.StartsWith("speed  0 to 1.41", (string)items[3]);
+				Assert.Equal("pressure  9.9375 to 9.9975", items[1]);
+				Assert.Equal("vorticity  2 to 3", items[2]);
+				Assert.Equal("speed  0.5 to 2.5", items[3]);
 			}
-			Directory.Delete(Path.GetDirectoryName(gri), true);
+
+			dialog.FileName = Vortex.Write(3, 3, 1, tag: "sn4db");
+			Raise(dialog, "OnFileOk", new CancelEventArgs());
+			close.Stop();
+
+			Assert.Null(Field<Dataset>(form, "m_Dataset"));
+			Assert.False(Field<Button>(form, "but_RenderForeGround").Enabled);
+			Assert.False(Field<Button>(form, "but_RenderBackGround").Enabled);
+			Assert.Equal("No Data loaded", Field<Label>(form, "lab_DatasetName").Text);
 		}
 
 		[Fact]

@@ -82,7 +82,7 @@ namespace FlowVis.Tests
 		}
 
 		[Fact]
-		public void LeftClickAddsASeedToTheCurrentWindowOnly()
+		public void LeftClickAddsOneSeedToTheCurrentWindowAtThePointUnderThePointer()
 		{
 			Form1 form = NewFormWithGlutDrawn();
 			Thread.Sleep(500);
@@ -92,11 +92,27 @@ namespace FlowVis.Tests
 				: current == GlutWindow.m_glutRightWindow ? GlutWindow.m_SeedPointsRightCanvas : GlutWindow.m_SeedPointsMainCanvas;
 			int total = GlutWindow.m_SeedPointsMainCanvas.Count + GlutWindow.m_SeedPointsLeftCanvas.Count + GlutWindow.m_SeedPointsRightCanvas.Count;
 
+			// press and release of the left button, then a right click
 			Module.mouseProcessing(0, 0, 12, 34);
+			Module.mouseProcessing(0, 1, 12, 34);
 			Module.mouseProcessing(2, 0, 56, 78);
 
 			Assert.Equal(new Point(12, 34), seeds[seeds.Count - 1]);
 			Assert.Equal(total + 1, GlutWindow.m_SeedPointsMainCanvas.Count + GlutWindow.m_SeedPointsLeftCanvas.Count + GlutWindow.m_SeedPointsRightCanvas.Count);
+
+			// two zoom-ins scale the picture by 1 / 0.81 about the canvas centre
+			Button zoomIn = Form1Tests.Field<Button>(form, "but_ZoomIn");
+			Form1Tests.Raise(zoomIn, "OnClick", System.EventArgs.Empty);
+			Form1Tests.Raise(zoomIn, "OnClick", System.EventArgs.Empty);
+			for (int i = 0; i < 300 && System.Math.Abs(GlutWindow.m_AppliedZoom - 0.81f) > 1e-4; i++)
+				Thread.Sleep(10);
+			Thread.Sleep(200);
+			current = Module.glutGetWindow();
+			int centerX = (int)(current == GlutWindow.m_glutMainWindow ? GlutWindow.m_Width / 2 : GlutWindow.m_Width / 4), centerY = (int)GlutWindow.m_Height / 2;
+			Module.mouseProcessing(0, 0, centerX + 100, centerY - 100);
+			seeds = current == GlutWindow.m_glutLeftWindow ? GlutWindow.m_SeedPointsLeftCanvas
+				: current == GlutWindow.m_glutRightWindow ? GlutWindow.m_SeedPointsRightCanvas : GlutWindow.m_SeedPointsMainCanvas;
+			Assert.Equal(new Point(centerX + 81, centerY - 81), seeds[seeds.Count - 1]);
 		}
 	}
 }

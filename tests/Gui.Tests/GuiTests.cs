@@ -52,7 +52,6 @@ namespace Gui.Tests
 		}
 
 		static Form s_host;
-		static readonly string s_dir = Path.Combine(Path.GetTempPath(), "guitests-" + Guid.NewGuid().ToString("N"));
 
 		// All tests run in the message loop of one UI thread (WinForms under Mono posts to the first one), as in Main.
 		static void Ui(Action<Flowvis.Gui> test)
@@ -87,30 +86,16 @@ namespace Gui.Tests
 				finally { g.Close(); g.Dispose(); }
 			}));
 			Assert.True(run.AsyncWaitHandle.WaitOne(60000), "hangs");
-			Directory.Delete(s_dir, true);
 			if (error != null) throw new Exception(error.ToString());
 		}
 
-		// A small vortex: nx*ny points (i, j*dy, 0); velocity (-y, x, 0) about the centre, pressure 10-0.01r^2,
-		// vorticity 1+0.1i. Returns the grid and data file names.
+		// The shared vortex (tests/Shared/Vortex.cs), one time step, points j*dy apart in y: the grid and the
+		// data file. A broken data file loses its second half.
 		static string[] Write(int nx, int ny, float dy = 1, bool broken = false)
 		{
-			string dir = Path.Combine(s_dir, Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			string gri = Path.Combine(dir, "v.gri"), dat = Path.Combine(dir, "v.00000.dat");
-			using (BinaryWriter w = new BinaryWriter(File.Create(gri)))
-			{
-				w.Write(System.Text.Encoding.ASCII.GetBytes(string.Format("SN4DB {0} {1} 1 2 1 0.1", nx, ny).PadRight(40)));
-				for (int j = 0; j < ny; j++)
-					for (int i = 0; i < nx; i++) { w.Write((float)i); w.Write(j * dy); w.Write(0f); }
-			}
-			using (BinaryWriter w = new BinaryWriter(File.Create(dat)))
-				for (int j = 0; j < (broken ? ny / 2 : ny); j++)
-					for (int i = 0; i < nx; i++)
-					{
-						float x = i - (nx - 1) / 2f, y = j * dy - (ny - 1) * dy / 2;
-						w.Write(-y); w.Write(x); w.Write(0f); w.Write(10 - 0.01f * (x * x + y * y)); w.Write(1 + 0.1f * i);
-					}
+			string gri = Vortex.Write(nx, ny, 1, dy: dy), dat = Path.ChangeExtension(gri, ".00000.dat");
+			if (broken)
+				using (FileStream f = File.OpenWrite(dat)) f.SetLength(f.Length / 2);
 			return new[] { gri, dat };
 		}
 
@@ -177,6 +162,27 @@ namespace Gui.Tests
 		}
 
 		[Fact]
+		public void Rendering_while_the_worker_builds_the_lines_neither_throws_nor_stops_the_load()
+		{
+			Ui(g =>
+			{
+				// the README's dataset, rendered again and again (as a mouse move over a strip does) until the lines are built
+				string gri = Vortex.Write(20, 15, 2);
+				BackgroundWorker load = C<BackgroundWorker>(g, "backgroundWorkerLoad");
+				load.RunWorkerAsync(new[] { gri, Path.ChangeExtension(gri, ".00000.dat") });
+				Pump(() =>
+				{
+					for (int i = 0; i < 1000; i++)
+						R(g).Render();
+					return !load.IsBusy && !((BackgroundWorker)F(R(g), "bwSteamlineCreator")).IsBusy;
+				});
+
+				Assert.True(C<Panel>(g, "panelSettings").Enabled && C<CheckBox>(g, "checkBoxArrows").Checked);
+				Assert.True(Lines(g).Length > 1);
+			});
+		}
+
+		[Fact]
 		public void Loading_finds_extremes_and_resamples_onto_a_grid_without_empty_cells()
 		{
 			Ui(g =>
@@ -187,7 +193,7 @@ namespace Gui.Tests
 				Assert.Equal(new Vector3(10, 10, 1), l.MainData.gridExpSize);
 				Assert.Equal(10 - 0.01f * (4.5f * 4.5f + 4.5f * 4.5f), l.ExtremWerte.minPressure, 4);
 				Assert.Equal(10 - 0.01f * (0.5f * 0.5f + 1.5f * 1.5f), l.ExtremWerte.maxPressure, 4);
-				Assert.Equal(1.9f, l.ExtremWerte.maxVorticity, 4);
+				Assert.Equal(2 + 9 / 4f, l.ExtremWerte.maxVorticity, 4);
 				Assert.Equal((float)Math.Sqrt(0.5 * 0.5 + 1.5 * 1.5), l.ExtremWerte.minVelocity, 4);
 
 				// cell (2, 4) lies between the samples of rows 3 and 6 (y = -1.5 and 4.5, x = -2.5)

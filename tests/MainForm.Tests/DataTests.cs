@@ -38,8 +38,8 @@ namespace MainForm.Tests
 			Assert.Equal((float)Math.Sqrt(139.25), data.MaximumVectorsLength[1], 4);
 			Assert.Equal(10 - 1.3925f, data.MinimumScalarValue[0], 4);
 			Assert.Equal(1.39f, data.RangeScalarValue[0], 4);
-			// file f's scalar i at NF * f + i: vorticity 2 + t
-			Assert.Equal(new[] { 2f, 2f, 3f, 3f }, new[] { data.MinimumScalarValue[1], data.MaximumScalarValue[1], data.MinimumScalarValue[3], data.MaximumScalarValue[3] });
+			// file f's scalar i at NF * f + i: vorticity 2 + t + i/4
+			Assert.Equal(new[] { 2f, 6.75f, 3f, 7.75f }, new[] { data.MinimumScalarValue[1], data.MaximumScalarValue[1], data.MinimumScalarValue[3], data.MaximumScalarValue[3] });
 		}
 
 		[Fact]
@@ -52,13 +52,13 @@ namespace MainForm.Tests
 			// in a 190 x 140 picture of the whole grid, one grid step is 10 pixels
 			Assert.Equal(new Point(30, 40), data.WorldToCalc(world, 190, 140, data.CalcToWorld(new Point(0, 0)), data.CalcToWorld(new Point(19, 14))));
 
-			// grid point (3, 4) is (-6.5, -3) from the centre: v = (3, -6.5), pressure 10 - 0.01 * 51.25
+			// grid point (3, 4) is (-6.5, -3) from the centre: v = (3, -6.5), pressure 10 - 0.01 * 51.25, vorticity 2.75 + t
 			DataItem item = data.GetDataItemFromWorldPos(world);
 			Assert.True(item.HasVector && item.HasLength && item.HasAngle);
 			Assert.Equal(new[] { 3f, -6.5f }, new[] { item.PositionVector[0].x, item.PositionVector[0].y });
 			Assert.Equal((float)Math.Sqrt(51.25), item.PositionVectorLength[1], 4);
 			Assert.Equal(Math.Atan2(-6.5, 3), item.PositionVectorAngle[0], 4);
-			Assert.Equal(new[] { 10 - 0.5125f, 2f, 10 - 0.5125f, 3f }, item.ScalarField.Select(f => (float)Math.Round(f, 4)));
+			Assert.Equal(new[] { 10 - 0.5125f, 2.75f, 10 - 0.5125f, 3.75f }, item.ScalarField.Select(f => (float)Math.Round(f, 4)));
 
 			// half way to the next grid point in x the vector lies between both
 			DataItem between = data.GetDataItemFromWorldPos(new Vector3(8.5f, 2, 0));
@@ -100,9 +100,9 @@ namespace MainForm.Tests
 			Assert.Equal(new[] { "vortex.00001.dat", "vortex.00002.dat" }, data.FileArray.Cast<string>());
 			Assert.Equal(0, data.getFileID("vortex.00001.dat"));
 			Assert.Equal(-1, data.getFileID("vortex.00000.dat"));
-			// the statistics and the data move along: vorticity 2 + t
+			// the statistics and the data move along: vorticity 2 + t + i/4
 			Assert.Equal(new[] { 3f, 4f }, new[] { data.MinimumScalarValue[1], data.MinimumScalarValue[3] });
-			Assert.Equal(new[] { 3f, 4f }, data.GetDataItemFromWorldPos(new Vector3(1, 1, 0)).ScalarField.Where((v, i) => i % 2 == 1));
+			Assert.Equal(new[] { 3.25f, 4.25f }, data.GetDataItemFromWorldPos(new Vector3(1, 1, 0)).ScalarField.Where((v, i) => i % 2 == 1));
 		}
 
 		[Fact]
@@ -137,9 +137,9 @@ namespace MainForm.Tests
 				files.SelectedIndex = 1;
 				string[] lines = statistics.Items.Cast<string>().ToArray();
 				Assert.Equal("file: vortex.00001.dat nr: 1", lines[0]);
-				// vorticity 2 + t is 3 in the second file
+				// vorticity 2 + t + i/4 is 3 to 7.75 in the second file
 				Assert.Contains("Minimum Scalar1: 3", lines);
-				Assert.Contains("Range Scalar1: 0", lines);
+				Assert.Contains("Range Scalar1: 4.75", lines);
 			});
 		}
 

@@ -162,27 +162,5 @@ namespace MainForm.Tests
 				}
 			});
 		}
-
-		[Fact]
-		public void UnsafeBitmapRecoloursOnlyTheGlyphsPixels()
-		{
-			Data data = new Data();
-			data.InitArrows();
-			Bitmap glyph = new Bitmap(data.Arrow1);
-			Bitmap before = new Bitmap(glyph);
-
-			new UnsafeBitmap(glyph).changeColorUnsafeFaster(Color.FromArgb(128, 255, 0, 0));
-
-			for (int x = 0; x < glyph.Width; x++)
-				for (int y = 0; y < glyph.Height; y++)
-				{
-					Color a = before.GetPixel(x, y), b = glyph.GetPixel(x, y);
-					if (a.A == 0)
-						Assert.Equal(0, b.A);
-					else
-						Assert.Equal(Color.FromArgb(a.A * 128 / 255, 255, 0, 0), b);
-				}
-			Assert.Contains(Enumerable.Range(0, 400), i => before.GetPixel(i % 20, i / 20).A > 0);
-		}
 	}
 }

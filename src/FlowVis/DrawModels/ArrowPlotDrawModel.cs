@@ -115,8 +115,9 @@ namespace FlowVis.DrawModels
                     }
                     else
                     {
-                        //caclculate the angel of the arrow, signed, from +x towards its direction
-                        actArrowAngle = System.Math.Atan2(actArrowItem.arrowDirection.Y, actArrowItem.arrowDirection.X) * 180.0 / System.Math.PI;
+                        //caclculate the angel of the arrow
+                        actArrowAngle = Vector3.Angle(actArrowItem.arrowDirection, m_StandardArrowDirection);
+                        if (actArrowItem.arrowDirection.Y < 0) actArrowAngle = -actArrowAngle;
 
                         Module.glPushMatrix();
                         Module.glColor3d((double)actArrowItem.color.R / 255, (double)actArrowItem.color.G / 255, (double)actArrowItem.color.B / 255);

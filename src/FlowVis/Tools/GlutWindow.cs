@@ -66,6 +66,8 @@ namespace FlowVis.Tools
 
 		private static int s_Started;
 		private static float m_Zoom = 1.0f;
+		// the zoom applied to the projections since the last reshape; clicks are mapped back through it
+		public static float m_AppliedZoom = 1.0f;
 		private static bool m_Redisplay;
 
 		/// <summary>
@@ -124,6 +126,7 @@ namespace FlowVis.Tools
 			m_Zoom = 1.0f;
 			if (zoom != 1.0f)
 			{
+				m_AppliedZoom *= zoom;
 				zoomWindow(m_glutMainWindow, m_Width / 2.0, zoom);
 				zoomWindow(m_glutLeftWindow, m_Width / 4.0, zoom);
 				zoomWindow(m_glutRightWindow, m_Width / 4.0, zoom);

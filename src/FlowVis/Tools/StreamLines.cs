@@ -11,8 +11,7 @@ namespace FlowVis.Tools
         /// <summary>
         /// n_Dsep and n_Dtest come in pixels of the image; the grid structure keeps them in grid cells.
         /// </summary>
-        protected StreamLines(Dataset n_Dataset, float n_StepSize, float n_ImageWidth, float n_ImageHeight, System.Drawing.Color n_HighColor, System.Drawing.Color n_LowColor, float n_Dsep, float n_Dtest, byte n_ColorMode)
-        {
+        protected StreamLines(Dataset n_Dataset, float n_StepSize, float n_ImageWidth, float n_ImageHeight, System.Drawing.Color n_HighColor, System.Drawing.Color n_LowColor, float n_Dsep, float n_Dtest, byte n_ColorMode) {
             m_Dataset = n_Dataset;
             m_StepSize = n_StepSize;
             m_ImageWidth = n_ImageWidth;
