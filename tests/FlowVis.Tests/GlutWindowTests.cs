@@ -87,9 +87,10 @@ namespace FlowVis.Tests
 			Form1 form = NewFormWithGlutDrawn();
 			Thread.Sleep(500);
 
+			System.Func<int, ArrayList> seedsOf = window => window == GlutWindow.m_glutLeftWindow ? GlutWindow.m_SeedPointsLeftCanvas
+				: window == GlutWindow.m_glutRightWindow ? GlutWindow.m_SeedPointsRightCanvas : GlutWindow.m_SeedPointsMainCanvas;
 			int current = Module.glutGetWindow();
-			ArrayList seeds = current == GlutWindow.m_glutLeftWindow ? GlutWindow.m_SeedPointsLeftCanvas
-				: current == GlutWindow.m_glutRightWindow ? GlutWindow.m_SeedPointsRightCanvas : GlutWindow.m_SeedPointsMainCanvas;
+			ArrayList seeds = seedsOf(current);
 			int total = GlutWindow.m_SeedPointsMainCanvas.Count + GlutWindow.m_SeedPointsLeftCanvas.Count + GlutWindow.m_SeedPointsRightCanvas.Count;
 
 			// press and release of the left button, then a right click
@@ -110,8 +111,7 @@ namespace FlowVis.Tests
 			current = Module.glutGetWindow();
 			int centerX = (int)(current == GlutWindow.m_glutMainWindow ? GlutWindow.m_Width / 2 : GlutWindow.m_Width / 4), centerY = (int)GlutWindow.m_Height / 2;
 			Module.mouseProcessing(0, 0, centerX + 100, centerY - 100);
-			seeds = current == GlutWindow.m_glutLeftWindow ? GlutWindow.m_SeedPointsLeftCanvas
-				: current == GlutWindow.m_glutRightWindow ? GlutWindow.m_SeedPointsRightCanvas : GlutWindow.m_SeedPointsMainCanvas;
+			seeds = seedsOf(current);
 			Assert.Equal(new Point(centerX + 81, centerY - 81), seeds[seeds.Count - 1]);
 		}
 	}

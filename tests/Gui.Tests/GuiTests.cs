@@ -167,9 +167,8 @@ namespace Gui.Tests
 			Ui(g =>
 			{
 				// the README's dataset, rendered again and again (as a mouse move over a strip does) until the lines are built
-				string gri = Vortex.Write(20, 15, 2);
 				BackgroundWorker load = C<BackgroundWorker>(g, "backgroundWorkerLoad");
-				load.RunWorkerAsync(new[] { gri, Path.ChangeExtension(gri, ".00000.dat") });
+				load.RunWorkerAsync(Write(20, 15));
 				Pump(() =>
 				{
 					for (int i = 0; i < 1000; i++)
