@@ -156,7 +156,9 @@ namespace FlowVis
             // Draws at once rather than waiting for a paint message, then refreshes the main panel
             // so it shows the edited function.
             if (m_TF != null) {
-                Native.DrawTF(m_TF, this.CreateGraphics(), this.Width, this.Height);
+                using (Graphics g = this.CreateGraphics()) {
+                    Native.DrawTF(m_TF, g, this.Width, this.Height);
+                }
             }                
 
             if (m_panelMainTF != null) {
@@ -232,10 +234,11 @@ namespace FlowVis
         }
 
         /// <summary>
-        /// Intercepts closing and only hides the window,
+        /// Intercepts closing by the user and only hides the window,
         /// so that it can be shown again later.
         /// </summary>
         private void TFEdit_FormClosing(object sender, FormClosingEventArgs e) {
+            if (e.CloseReason != CloseReason.UserClosing) return;
             this.Hide();
             e.Cancel = true;
         }
