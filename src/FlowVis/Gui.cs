@@ -993,10 +993,10 @@ namespace Flowvis
         /// <param name="worker">BackgroundWorker zur asynchronen Auslieferung des Ladefortschrittes</param>
         private Loader LoadFile(string[] filenames, BackgroundWorker worker, DoWorkEventArgs e)
         {
-            
+            BinaryReader binReader = null;
             try
             {
-                BinaryReader binReader = new BinaryReader(File.OpenRead(filenames[0]));
+                binReader = new BinaryReader(File.OpenRead(filenames[0]));
                 
                 //Grid-File
                 byte[] first = binReader.ReadBytes(40);
@@ -1017,14 +1017,15 @@ namespace Flowvis
                 }
 
                 // Token 0 is skipped. Tokens 1 to 6 are the X, Y and Z counts, the value count,
-                // the time step count and the step duration, in that order. A header with fewer
-                // than seven tokens throws, and the catch below reports it.
+                // the time step count and the step duration, in that order; the duration is read
+                // with a decimal point in any locale. A header with fewer than seven tokens throws,
+                // and the catch below reports it.
                 string[] parts = value.Split(' ');
                 // The min position starts at float.MaxValue and the max at float.MinValue, so the
                 // first sample read replaces both. gridExpSize is left zero here and is never set
                 // in this method.
                 _mainData = new MainData(ushort.Parse(parts[1]), ushort.Parse(parts[2]), ushort.Parse(parts[3]),
-                    int.Parse(parts[4]), int.Parse(parts[5]), float.Parse(parts[6]),
+                    int.Parse(parts[4]), int.Parse(parts[5]), float.Parse(parts[6], System.Globalization.CultureInfo.InvariantCulture),
                     new Vector3(float.MaxValue, float.MaxValue, float.MaxValue),
                     new Vector3(float.MinValue, float.MinValue, float.MinValue), new Vector3(), new Vector3());
                 // The array is indexed [z, y, x], so k (X) changes fastest. The file must store
@@ -1054,10 +1055,10 @@ namespace Flowvis
                             if (dataSamples[i, j, k].position.Z > _mainData.gridMaxPos.Z) _mainData.gridMaxPos.Z = dataSamples[i, j, k].position.Z;
                             if (dataSamples[i, j, k].position.Z < _mainData.gridMinPos.Z) _mainData.gridMinPos.Z = dataSamples[i, j, k].position.Z;
                         }
-                        // The grid pass fills 0 to 50 percent. Progress uses only j, so it
-                        // restarts from 0 for every Z slice. For example, with countY = 200 and j
-                        // = 100 it reports 25.
-                        worker.ReportProgress((int)(((float)j / _mainData._countY) * 50));
+                        // The grid pass fills 0 to 50 percent. Progress counts the rows of all Z
+                        // slices. For example, with countZ = 1, countY = 200 and j = 100 it
+                        // reports 25.
+                        worker.ReportProgress((int)(((float)(i * _mainData._countY + j) / (_mainData._countZ * _mainData._countY)) * 50));
                     }
                 }
 
@@ -1113,7 +1114,7 @@ namespace Flowvis
                                 _extremWerte.minVorticity = dataSamples[i, j, k].vorticity;
                         }
                         // The data pass adds 50, so it fills the 50 to 100 percent half.
-                        worker.ReportProgress((int)(((float)j / _mainData._countY) * 50) + 50);
+                        worker.ReportProgress((int)(((float)(i * _mainData._countY + j) / (_mainData._countZ * _mainData._countY)) * 50) + 50);
                     }
                 }
 
@@ -1137,6 +1138,12 @@ namespace Flowvis
                 ShowErrorMsg(e2);
                 e.Cancel = true;
                 return null;
+            }
+            finally
+            {
+                // A cancelled or failed load closes the file it was reading too.
+                if (binReader != null)
+                    binReader.Close();
             }
         }
 

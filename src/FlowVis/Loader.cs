@@ -286,12 +286,11 @@ namespace Flowvis
                 texture.UnlockRectangle(0);
                 return texture;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                // On failure this shows only the stack trace and returns null, and the Loader
-                // keeps a null texture.
-                System.Windows.Forms.MessageBox.Show(ex.StackTrace);
-                return null;
+                // A failure is passed on, so the caller's load fails and reports it, and no Loader
+                // with a null texture is kept.
+                throw;
             }
         }
 
@@ -325,10 +324,9 @@ namespace Flowvis
                 texture.UnlockRectangle(0);
                 return texture;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                System.Windows.Forms.MessageBox.Show(ex.StackTrace);
-                return null;
+                throw;
             }
         }
 

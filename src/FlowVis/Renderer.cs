@@ -472,16 +472,14 @@ namespace Flowvis
 		}
 
 		//streamlines
-		private void OnCreateStreamline(object sender, EventArgs e)
+		private void OnCreateStreamline(VertexBuffer vertexBuffer, CustomVertex.PositionColored[] vertices)
 		{
-			VertexBuffer vertexBuffer = (VertexBuffer)sender;
 			try
 			{
-				// Copies the shared _streamlineVertices list. This is correct only right after the
-				// line is built, because a later Created event would copy whatever line that list
-				// holds then.
+				// Copies the line's own vertices, taken from _streamlineVertices when it was built,
+				// so a later Created event refills each buffer with its own line.
 				CustomVertex.PositionColored[] verts = (CustomVertex.PositionColored[])vertexBuffer.Lock(0, 0);
-				_streamlineVertices.ToArray().CopyTo(verts, 0);
+				vertices.CopyTo(verts, 0);
 				vertexBuffer.Unlock();
 
 			}
@@ -664,8 +662,9 @@ namespace Flowvis
 				// The buffer is in the default pool and has to be filled again after a device
 				// reset, which is why the Created handler is hooked up.
 				VertexBuffer vb = new VertexBuffer(typeof(CustomVertex.PositionColored), _streamlineVertices.Count, _device, Usage.Dynamic, CustomVertex.PositionColored.Format, Pool.Default);
-				OnCreateStreamline(vb, null);
-				vb.Created += new System.EventHandler(OnCreateStreamline);
+				CustomVertex.PositionColored[] vertices = _streamlineVertices.ToArray();
+				OnCreateStreamline(vb, vertices);
+				vb.Created += delegate { OnCreateStreamline(vb, vertices); };
 				lock (_streamlines)
 					_streamlines.Add(new Streamline(vb, samplepoints, _streamlineVertices.Count));
 			}
@@ -1223,7 +1222,7 @@ namespace Flowvis
 		{
 			set
 			{
-				_fZoom = value;
+				_fZoom = _fTargetZoom = value;
 
 			}
 			get { return _fZoom; }

@@ -33,6 +33,7 @@ namespace Flowvis
         private Pen backgroundRasterPen = new Pen(Color.FromArgb(55, 55, 55));
         private SolidBrush gradientBrush = new SolidBrush(Color.FromArgb(128, Color.White));
         private Device device = null;
+        private Texture transfTexture = null;
         private float transferTextureWidth = 4096;
         /// <summary>
         /// Keys are doubles, so the list orders stops left to right; positions compared with exact
@@ -193,7 +194,8 @@ namespace Flowvis
 
         /// <summary>
         /// Draws the gradient into a 4096x1 bitmap and uploads it as a managed texture on the
-        /// shader parameter. The Device must be set first. A new texture is created on every call.
+        /// shader parameter. The Device must be set first. A new texture is created on every call,
+        /// and the previous one is released once the effect holds the new one.
         /// </summary>
         public void GenerateTexture(Microsoft.DirectX.Direct3D.Effect effect, string shaderTextureTarget)
         {
@@ -204,8 +206,12 @@ namespace Flowvis
 
             g.Dispose();
             
-            Texture transfTexture = new Texture(device, bitmap, Usage.None, Pool.Managed);
+            Texture previous = transfTexture;
+            transfTexture = new Texture(device, bitmap, Usage.None, Pool.Managed);
+            bitmap.Dispose();
             effect.SetValue(shaderTextureTarget, transfTexture);
+            if (previous != null)
+                previous.Dispose();
         }
 
         /// <summary>
@@ -231,6 +237,7 @@ namespace Flowvis
                 g.SetClip(r);
                 g.FillRectangle(brush, r2);
                 g.SetClip(prev);
+                brush.Dispose();
                 lastPos = pos;
             }
         }
@@ -256,7 +263,8 @@ namespace Flowvis
             width = this.Width;
 
             BufferedGraphicsContext context = BufferedGraphicsManager.Current;
-            BufferedGraphics graph = context.Allocate(this.CreateGraphics(), this.DisplayRectangle);
+            Graphics target = this.CreateGraphics();
+            BufferedGraphics graph = context.Allocate(target, this.DisplayRectangle);
             Graphics g = graph.Graphics;
 
             // In fixed-color mode the gradient and stops are hidden, and only the marking overlays
@@ -277,10 +285,11 @@ namespace Flowvis
             if (lineEnd != -1)
                 g.DrawLine(linePen, lineEnd, 0, lineEnd, height);
 
-            // Double-buffered drawing is used to avoid flicker; the buffer is disposed after each
-            // paint.
+            // Double-buffered drawing is used to avoid flicker; the buffer and the panel's Graphics
+            // are disposed after each paint.
             graph.Render();
             graph.Dispose();
+            target.Dispose();
         }
 
         private bool True()

@@ -163,6 +163,7 @@ namespace Microsoft.DirectX.Direct3D
 
 		public GraphicsStream LockRectangle(int level, LockFlags flags) { return new GraphicsStream(m_bytes); }
 		public void UnlockRectangle(int level) { }
+		public void Dispose() { }
 	}
 
 	public struct CustomVertex

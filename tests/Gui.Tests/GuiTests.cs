@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -187,8 +188,12 @@ namespace Gui.Tests
 			Ui(g =>
 			{
 				// 10 x 4 points 3 apart in y on a 10 x 10 grid: rows 1, 2, 4, 5, 7, 8 are filled in between
+				// (read under a locale with a decimal comma: the header's "0.1" is still a tenth)
+				CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("fr-FR");
 				Load(g, Write(10, 4, 3));
+				CultureInfo.DefaultThreadCurrentCulture = null;
 				Loader l = C<Loader>(g, "loader");
+				Assert.Equal(0.1f, l.MainData._fDuration);
 				Assert.Equal(new Vector3(10, 10, 1), l.MainData.gridExpSize);
 				Assert.Equal(10 - 0.01f * (4.5f * 4.5f + 4.5f * 4.5f), l.ExtremWerte.minPressure, 4);
 				Assert.Equal(10 - 0.01f * (0.5f * 0.5f + 1.5f * 1.5f), l.ExtremWerte.maxPressure, 4);
@@ -249,6 +254,12 @@ namespace Gui.Tests
 				Load(g, Write(20, 15));
 				var plain = Lines(g);
 				Assert.All(plain.SelectMany(l => l), v => Assert.Equal(255, Color.FromArgb(v.Color).A));
+
+				// a device reset raises Created on each line's buffer: each keeps its own vertices
+				string before = Sig(plain);
+				foreach (object s in (IList)F(R(g), "_streamlines"))
+					((EventHandler)F(F(s, "vb"), "Created"))(F(s, "vb"), EventArgs.Empty);
+				Assert.Equal(before, Sig(Lines(g)));
 
 				CheckBox tap = C<CheckBox>(g, "checkBoxTapering");
 				tap.Checked = true;
