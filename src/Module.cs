@@ -657,9 +657,8 @@ partial class Module
 
         glutSetWindow(GlutWindow.m_glutRightWindow);
 
-        // The right half starts one pixel past the middle, so for a width of 500 it covers
-        // 251..500 and the last column falls outside the window.
-        glutPositionWindow((int)(n_Width / 2) + 1, 0);
+        // The right half starts at the middle, so for a width of 500 it covers 250..499.
+        glutPositionWindow((int)(n_Width / 2), 0);
 
         // Set Viewport to window dimensions
         glutReshapeWindow(n_Width / 2, n_Height);

@@ -19,7 +19,8 @@ namespace FlowVis
         };
 
         /// <summary>
-        /// Indexes into the extra scalar values and into the min/max arrays.
+        /// Indexes into the extra scalar values and into the min/max arrays. SPEED indexes only the
+        /// min/max arrays, whose ranges of a third and further scalar follow it one slot later.
         /// </summary>
         public static UInt16 PRESSURE = 0;
         public static UInt16 VORTICITY = 1;
@@ -184,6 +185,12 @@ namespace FlowVis
                 m_RightButtomPos = null;
                 m_LeftUpperPos = null;
 
+                // the file being read is closed on this path too
+                if (t_FileStream != null)
+                {
+                    t_FileStream.Close();
+                }
+
                 throw new Exception(t_Exception.Message, t_Exception);
             }
 
@@ -343,7 +350,7 @@ namespace FlowVis
         /* direct access to an extra skalar value of an dataset item
          * 
          * @param n_Coords the dimension of the current point
-         * @param n_ValueType the valuetype we need e.g. Dataset.[PRESSURE | VORTICITY | SPEED]
+         * @param n_ValueType the valuetype we need e.g. Dataset.[PRESSURE | VORTICITY]
          * @return the value
          */
         public float getExtraSkalarValue(UInt16[] n_Coords, UInt16 n_ValueType)
@@ -362,7 +369,7 @@ namespace FlowVis
          * @param n_X the x coord
          * @param n_Y the y coord
          * @param n_Z the z coord
-         * @param n_ValueType the valuetype we need e.g. Dataset.[PRESSURE | VORTICITY | SPEED]
+         * @param n_ValueType the valuetype we need e.g. Dataset.[PRESSURE | VORTICITY]
          * @return the value
          */
         public float getExtraSkalarValue(UInt16 n_X, UInt16 n_Y, UInt16 n_Z, UInt16 n_ValueType)
@@ -550,7 +557,7 @@ namespace FlowVis
         /// </summary>
         private void loadDATData(BinaryReader n_FileReader)
         {
-            int t_ExtraSkalarIndex;
+            int t_ExtraSkalarIndex, t_RangeIndex;
             float t_TempValue = 0.0f;
             float[] t_MinValues = null;
             float[] t_MaxValues = null;
@@ -587,9 +594,11 @@ namespace FlowVis
                         {
                             t_TempValue = n_FileReader.ReadSingle();
                             setExtraSkalarValue((UInt16)x, (UInt16)y, (UInt16)z, (UInt16)t_ExtraSkalarIndex, t_TempValue);
-                            // Tracks the range of each scalar separately.
-                            t_MinValues[t_ExtraSkalarIndex] = Math.Min(t_MinValues[t_ExtraSkalarIndex], t_TempValue);
-                            t_MaxValues[t_ExtraSkalarIndex] = Math.Max(t_MaxValues[t_ExtraSkalarIndex], t_TempValue);
+                            // Tracks the range of each scalar separately; from the third scalar on the
+                            // range sits one slot later, after the speed's slot SPEED.
+                            t_RangeIndex = (t_ExtraSkalarIndex < SPEED) ? t_ExtraSkalarIndex : t_ExtraSkalarIndex + 1;
+                            t_MinValues[t_RangeIndex] = Math.Min(t_MinValues[t_RangeIndex], t_TempValue);
+                            t_MaxValues[t_RangeIndex] = Math.Max(t_MaxValues[t_RangeIndex], t_TempValue);
                         }
 
                     }

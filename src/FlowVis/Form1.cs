@@ -375,9 +375,9 @@ namespace FlowVis
 			}
 			else if (this.tac_RenderingMode.SelectedTab.Equals (this.tap_Streamlines))
 			{
-				// Example: Dsep 2 % of a 600-pixel window gives dsep = 0.02 * 600 = 12; Dtest 50 %
-				// of that gives dtest = 6.
-				float dsep  = (float)((float)(Decimal.ToDouble (this.nud_Dsep.Value)/100) * GlutWindow.m_Width);
+				// Example: Dsep 2 % of a 600-pixel canvas gives dsep = 0.02 * 600 = 12 (6 on a half
+				// canvas); Dtest 50 % of that gives dtest = 6.
+				float dsep  = (float)((float)(Decimal.ToDouble (this.nud_Dsep.Value)/100) * width);
 				float dtest = (float)(Double.Parse (this.nud_Dtest.Value.ToString ())/100)*dsep;
 				if (this.rab_GridBased.Checked)
 				{
@@ -632,9 +632,9 @@ namespace FlowVis
 				else
 				{
 					// Colour index n refers to scalar slot n-1 because index 0 is the constant
-					// colour; this needs a loaded dataset.
-					fgMax = m_Dataset.MaximumSkalarValues [this.cob_ForegroundColor.SelectedIndex-1];
-					fgMin = m_Dataset.MinimumSkalarValues [this.cob_ForegroundColor.SelectedIndex-1];
+					// colour; without a loaded dataset there is no range (0 to 0).
+					fgMax = (m_Dataset != null) ? m_Dataset.MaximumSkalarValues [this.cob_ForegroundColor.SelectedIndex-1] : 0;
+					fgMin = (m_Dataset != null) ? m_Dataset.MinimumSkalarValues [this.cob_ForegroundColor.SelectedIndex-1] : 0;
 					// The scalar name is read from the arrow length list at the same index, so
 					// that list must keep the same order as the colour lists.
 					fgColorMapSkalar = (String) this.cob_ArrowLength.Items [this.cob_ForegroundColor.SelectedIndex];
@@ -649,8 +649,8 @@ namespace FlowVis
 				}
 				else
 				{
-					bgMax = m_Dataset.MaximumSkalarValues [this.cob_BackgroundColor.SelectedIndex-1];
-					bgMin = m_Dataset.MinimumSkalarValues [this.cob_BackgroundColor.SelectedIndex-1];
+					bgMax = (m_Dataset != null) ? m_Dataset.MaximumSkalarValues [this.cob_BackgroundColor.SelectedIndex-1] : 0;
+					bgMin = (m_Dataset != null) ? m_Dataset.MinimumSkalarValues [this.cob_BackgroundColor.SelectedIndex-1] : 0;
 					bgColorMapSkalar = (String) this.cob_ArrowLength.Items [this.cob_BackgroundColor.SelectedIndex];
 				}
 				
@@ -712,10 +712,8 @@ namespace FlowVis
 						                 MessageBoxButtons.OK,
 						                 MessageBoxIcon.Error);
 						
-						// After a failed read the dataset is set to null, so rendering actions
-						// must not be used until a file loads.
-						m_Dataset = null;
-						setGUIElementsToNoDataLoadedStatus();
+						// A failed read keeps the dataset loaded before, if any, and the
+						// controls as they are for it.
 					}
 				}
 			}
@@ -747,6 +745,8 @@ namespace FlowVis
 				
 				lGB = new LinearGradientBrush (rect, this.colDia_ForegroundHighColor.Color, this.colDia_ForegroundLowColor.Color, LinearGradientMode.Vertical);
 				pgraphics.FillRectangle (lGB, rect);
+				lGB.Dispose ();
+				pgraphics.Dispose ();
 			}
 			
 			else if (((Panel) sender).Equals (this.pan_BackGroundLegend))
@@ -756,6 +756,8 @@ namespace FlowVis
 				
 				dLGB  = new LinearGradientBrush (dRect, this.colDia_BackgroundHighColor.Color, this.colDia_BackgroundLowColor.Color, LinearGradientMode.Vertical);
 				dGraphics.FillRectangle (dLGB, dRect);
+				dLGB.Dispose ();
+				dGraphics.Dispose ();
 			}
 		}
 		/// <summary>

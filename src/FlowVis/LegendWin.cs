@@ -260,6 +260,8 @@ namespace FlowVis
 					System.Drawing.Drawing2D.LinearGradientMode.Vertical);
 
 				forePaintGraphic.FillRectangle(forebrush, totalMoveArea);
+				forebrush.Dispose();
+				forePaintGraphic.Dispose();
 			}
 			else if(((Panel)sender).Equals(pan_BackGround))
 			{	
@@ -269,6 +271,8 @@ namespace FlowVis
 					System.Drawing.Drawing2D.LinearGradientMode.Vertical);
 
 				backPaintGraphic.FillRectangle(backbrush, totalMoveArea);
+				backbrush.Dispose();
+				backPaintGraphic.Dispose();
 			}
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using FlowVis;
 using Xunit;
 
@@ -23,6 +24,25 @@ namespace FlowVis.Tests
 			Assert.Equal(0.5f, ds.MinimumSkalarValues[Dataset.SPEED], 4);
 			Assert.Equal((float)Math.Sqrt(139.25), ds.MaximumSkalarValues[Dataset.SPEED], 4);
 			Assert.Equal(-1f, ds.getFlowVector(0, 7, 0).Y, 4);
+		}
+
+		[Fact]
+		public void AThirdScalarKeepsItsRangeApartFromTheSpeed()
+		{
+			// two points, speeds 3 and 5, three scalars each
+			string gri = Path.Combine(Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data-" + Guid.NewGuid().ToString("N"))).FullName, "three.gri");
+			File.WriteAllBytes(gri, System.Text.Encoding.ASCII.GetBytes("SN4DB 2 1 1 3 1 0.1".PadRight(40)).Concat(Floats(0, 0, 0, 1, 0, 0)).ToArray());
+			File.WriteAllBytes(Path.ChangeExtension(gri, ".00000.dat"), Floats(3, 0, 0, 1, 2, 100, 0, 5, 0, 4, 6, 200).ToArray());
+
+			Dataset ds = new Dataset(gri);
+
+			Assert.Equal(new float[] { 1, 2, 3, 100 }, ds.MinimumSkalarValues);
+			Assert.Equal(new float[] { 4, 6, 5, 200 }, ds.MaximumSkalarValues);
+		}
+
+		static System.Collections.Generic.IEnumerable<byte> Floats(params float[] values)
+		{
+			return values.SelectMany(BitConverter.GetBytes);
 		}
 
 		[Fact]

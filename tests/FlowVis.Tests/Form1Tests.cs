@@ -34,10 +34,18 @@ namespace FlowVis.Tests
 			Assert.False(Field<Button>(form, "but_RenderBackGround").Enabled);
 			Assert.False(Field<GroupBox>(form, "grb_Zoom").Enabled);
 			Assert.Equal("No Data loaded", Field<Label>(form, "lab_DatasetName").Text);
+
+			// the legend of a picked scalar shows its name without a range
+			Field<ComboBox>(form, "cob_ForegroundColor").SelectedIndex = 1;
+			Field<MenuItem>(form, "mei_Legend").PerformClick();
+			LegendWin legend = Application.OpenForms.OfType<LegendWin>().Single();
+			Assert.Equal("PRESSURE", Field<Label>(legend, "lab_ForegroundLegend").Text);
+			Assert.Equal("", Field<Label>(legend, "lab_ForegroundMaxValue").Text);
+			legend.Close();
 		}
 
 		[Fact]
-		public void LoadShowsNameAndScalarRangesAndAFailedLoadTheNoDataState()
+		public void LoadShowsNameAndScalarRangesAndAFailedLoadKeepsTheEarlierDataset()
 		{
 			Form1 form = new Form1();
 			OpenFileDialog dialog = Field<OpenFileDialog>(form, "openFileDia_Load");
@@ -65,14 +73,15 @@ namespace FlowVis.Tests
 				Assert.Equal("speed  0.5 to 2.5", items[3]);
 			}
 
+			Dataset loaded = Field<Dataset>(form, "m_Dataset");
 			dialog.FileName = Vortex.Write(3, 3, 1, tag: "sn4db");
 			Raise(dialog, "OnFileOk", new CancelEventArgs());
 			close.Stop();
 
-			Assert.Null(Field<Dataset>(form, "m_Dataset"));
-			Assert.False(Field<Button>(form, "but_RenderForeGround").Enabled);
-			Assert.False(Field<Button>(form, "but_RenderBackGround").Enabled);
-			Assert.Equal("No Data loaded", Field<Label>(form, "lab_DatasetName").Text);
+			Assert.Same(loaded, Field<Dataset>(form, "m_Dataset"));
+			Assert.True(Field<Button>(form, "but_RenderForeGround").Enabled);
+			Assert.True(Field<Button>(form, "but_RenderBackGround").Enabled);
+			Assert.Equal("vortex.gri", Field<Label>(form, "lab_DatasetName").Text);
 		}
 
 		[Fact]

@@ -62,6 +62,25 @@ namespace FlowVis.Tests
 		}
 
 		[Fact]
+		public void EvenlySpacedLinesOnAHalfCanvasTakeDsepFromItsWidth()
+		{
+			Form1 form = NewFormWithGlutDrawn();
+			OpenFileDialog dialog = Form1Tests.Field<OpenFileDialog>(form, "openFileDia_Load");
+			dialog.FileName = Vortex.Write(20, 15, 1);
+			Form1Tests.Raise(dialog, "OnFileOk", new System.ComponentModel.CancelEventArgs());
+			Form1Tests.Field<TabControl>(form, "tac_RenderingMode").SelectedTab = Form1Tests.Field<TabPage>(form, "tap_Streamlines");
+			Check(form, "rab_EvenlyBased");
+			Form1Tests.Field<NumericUpDown>(form, "nud_Dsep").Value = 10;
+			Check(form, "rab_LeftCanvas");
+			Form1Tests.Raise(Form1Tests.Field<Button>(form, "but_RenderForeGround"), "OnClick", System.EventArgs.Empty);
+			Check(form, "rab_MainCanvas");
+
+			// 10 % of the half canvas's width, Dtest half of that
+			Assert.Equal(0.1f * (float)GlutWindow.m_Width / 2, Form1Tests.Field<float>(GlutWindow.m_LeftCanvasRenderer, "m_Dsep"), 3);
+			Assert.Equal(0.05f * (float)GlutWindow.m_Width / 2, Form1Tests.Field<float>(GlutWindow.m_LeftCanvasRenderer, "m_Dtest"), 3);
+		}
+
+		[Fact]
 		public void ClearSeedsClearsOnlyTheChosenCanvasAndClearAllEveryCanvas()
 		{
 			Form1 form = NewFormWithGlutDrawn();

@@ -43,6 +43,25 @@ namespace FlowVis.Tests
 		}
 
 		[Fact]
+		public void ArrowsBuiltThroughTheSettersAreDrawn()
+		{
+			ArrowPlotRenderer r = new ArrowPlotRenderer { ArrowCount = new float[] { 2, 1 }, ImageWidth = 400, ImageHeight = 300 };
+			ArrowPlotDrawModel model = Form1Tests.Field<ArrowPlotDrawModel>(r, "m_DrawModel");
+			ArrowPlotDrawModel.ArrowItem arrow = new ArrowPlotDrawModel.ArrowItem { arrowPosition = new FlowVis.Tools.Vector3(100, 150, 0), arrowDirection = new FlowVis.Tools.Vector3(0, -1, 0), length = 1, color = High };
+			model.CalculatedArray = new ArrowPlotDrawModel.ArrowItem[,] { { arrow }, { arrow } };
+
+			r.render();
+		}
+
+		[Fact]
+		public void AngleOfParallelVectorsIs0Or180()
+		{
+			FlowVis.Tools.Vector3 v = new FlowVis.Tools.Vector3(1, 1, 0);
+			Assert.Equal(0f, FlowVis.Tools.Vector3.Angle(v, new FlowVis.Tools.Vector3(2, 2, 0)));
+			Assert.Equal(180f, FlowVis.Tools.Vector3.Angle(v, new FlowVis.Tools.Vector3(-1, -1, 0)));
+		}
+
+		[Fact]
 		public void SpeedLengthAndColourScaleBetweenLowAndHigh()
 		{
 			ArrowPlotDrawModel.ArrowItem[,] a = Arrows(new Dataset(Vortex.Write(20, 15, 2)), ArrowPlotRenderer.SPEED, ArrowPlotRenderer.SPEED);

@@ -104,6 +104,14 @@ namespace FlowVis.Tests
 		}
 
 		[Fact]
+		public void RenderBeforeAnyLineIsCalculatedDrawsNothing()
+		{
+			new GridBasedStreamLineRenderer().render();
+			new EvenlyBasedStreamLineRenderer().render();
+			new InteractivStreamLineRenderer().render();
+		}
+
+		[Fact]
 		public void EulerAndRungeKuttaTraceDifferentLines()
 		{
 			ArrayList seeds = new ArrayList { new Point(100, 140) };
@@ -140,18 +148,22 @@ namespace FlowVis.Tests
 		[Fact]
 		public void CheckPointRefusesOutsideAndNearOtherLinesButNotTheLinesOwnLastPoints()
 		{
-			DomainGridStructure grid = new DomainGridStructure(new ushort[] { 20, 15, 1 }, 2f, 1f);
-			for (float x = 2; x <= 5; x += 0.1f)
+			ushort[] dims = { 20, 15, 1 };
+			// built at once or through the properties
+			foreach (DomainGridStructure grid in new[] { new DomainGridStructure(dims, 2f, 1f), new DomainGridStructure { VolumeDimension = dims, Dsep = 2f, Dtest = 1f } })
 			{
-				Assert.True(grid.checkPoint(x, 4));
-				grid.addPoint(x, 4);
-			}
+				for (float x = 2; x <= 5; x += 0.1f)
+				{
+					Assert.True(grid.checkPoint(x, 4));
+					grid.addPoint(x, 4);
+				}
 
-			Assert.False(grid.checkPoint(-0.1f, 4));
-			Assert.False(grid.checkPoint(10, 14.5f));
-			// a new line beside the first
-			Assert.False(grid.checkPoint(3, 4.5f));
-			Assert.True(grid.checkPoint(3, 5.5f));
+				Assert.False(grid.checkPoint(-0.1f, 4));
+				Assert.False(grid.checkPoint(10, 14.5f));
+				// a new line beside the first
+				Assert.False(grid.checkPoint(3, 4.5f));
+				Assert.True(grid.checkPoint(3, 5.5f));
+			}
 		}
 	}
 }

@@ -84,6 +84,7 @@ namespace FlowVis.DrawModels
 
         public ArrowPlotDrawModel()
         {
+            m_StandardArrowDirection = new Vector3(1.0f, 0.0f, 0.0f);
         }
 
         /// <summary>

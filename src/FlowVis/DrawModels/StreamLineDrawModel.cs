@@ -32,10 +32,15 @@ namespace FlowVis.DrawModels
 		}
 
 		/// <summary>
-		/// Draws each streamline as a line strip through its points, each point in its own colour.
+		/// Draws each streamline as a line strip through its points, each point in its own colour;
+		/// a model without streamlines draws nothing.
 		/// </summary>
 		public void draw()
 		{
+			if (m_StreamLines == null)
+			{
+				return;
+			}
 			foreach (StreamLines.StreamLine line in m_StreamLines.SLines)
 			{
 				// a strip needs two points (Mesa drops later strips after many empty ones)

@@ -107,8 +107,8 @@ namespace FlowVis.Renderer
             m_Dataset = null;
 
             // Here the arrow count is null, so calculate must not run before ArrowCount and a
-            // dataset are given.
-            m_DrawModel = new ArrowPlotDrawModel(m_ArrowCount, m_ImageWidth, m_ImageHeight);
+            // dataset are given; the draw model gets them through the setters.
+            m_DrawModel = new ArrowPlotDrawModel();
             m_CalculatedArray = null;
         }
         #endregion

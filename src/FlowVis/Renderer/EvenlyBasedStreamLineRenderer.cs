@@ -74,6 +74,7 @@ namespace FlowVis.Renderer
 		//constructor for invoking of setter
 		public EvenlyBasedStreamLineRenderer()
 		{
+			m_DrawModel = new StreamLineDrawModel();
 		}
 
 		/// <summary>

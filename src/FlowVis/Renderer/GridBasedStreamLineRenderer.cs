@@ -79,6 +79,7 @@ public class GridBasedStreamLineRenderer : FlowVis.Interfaces.IRenderer
   {
     m_HighColor = new Color();
     m_LowColor = new Color();
+    m_DrawModel = new StreamLineDrawModel();
   }
 
   /// <summary>

@@ -75,6 +75,7 @@ public class InteractivStreamLineRenderer : FlowVis.Interfaces.IRenderer
   {
     m_HighColor = new Color();
     m_LowColor = new Color();
+    m_DrawModel = new StreamLineDrawModel();
   }
 
   /// <summary>

@@ -43,12 +43,22 @@ namespace FlowVis.Tools
             set {
 
                 this.m_VolumeDimension = value;
+                // A new volume gets a new empty grid, cut as the constructor does.
+                m_GridStructure = Array.CreateInstance(typeof(ArrayList), m_VolumeDimension[0], m_VolumeDimension[1]);
+                m_GridLengthX = (float)m_VolumeDimension[0] / m_Dsep;
+                m_GridLengthY = (float)m_VolumeDimension[1] / m_Dsep;
             }
         }
         public float Dsep {
 
             get { return this.m_Dsep; }
-            set { this.m_Dsep = value; }
+            set {
+                this.m_Dsep = value;
+                // A new Dsep cuts a new empty grid for the volume set before, if any.
+                if (this.m_VolumeDimension != null) {
+                    this.VolumeDimension = this.m_VolumeDimension;
+                }
+            }
         }
         public float Dtest {
             get { return this.m_Dtest; }

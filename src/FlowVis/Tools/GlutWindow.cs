@@ -100,7 +100,7 @@ namespace FlowVis.Tools
 			Module.glutMouseFunc(s_MouseProcessing);
 			Module.initScene();
 
-			m_glutRightWindow = Module.glutCreateSubWindow(m_glutMainWindow, n_Width / 2 + 1, 0, n_Width / 2, n_Height);
+			m_glutRightWindow = Module.glutCreateSubWindow(m_glutMainWindow, n_Width / 2, 0, n_Width / 2, n_Height);
 			Module.glutDisplayFunc(s_DisplayRightCanvas);
 			Module.glutMouseFunc(s_MouseProcessing);
 			Module.initScene();

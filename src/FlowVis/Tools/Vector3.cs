@@ -331,9 +331,10 @@ namespace FlowVis.Tools
         /// <returns>The angle between to vectors as float value.</returns>
         public static float Angle(Vector3 v1, Vector3 v2)
         {
-            // If either vector has zero length the angle is reported as 0 degrees rather than NaN.
+            // If either vector has zero length the angle is reported as 0 degrees rather than NaN;
+            // the cosine is kept in -1..1, which rounding can leave for parallel vectors.
             if (v1.magnitude() * v2.magnitude() != 0)
-                return (float)(System.Math.Acos((double)(Multiply(v1, v2) / (v1.magnitude() * v2.magnitude()))) * 180.0 / System.Math.PI);
+                return (float)(System.Math.Acos(System.Math.Max(-1.0, System.Math.Min(1.0, (double)(Multiply(v1, v2) / (v1.magnitude() * v2.magnitude()))))) * 180.0 / System.Math.PI);
             else
                 return 0;
         }
