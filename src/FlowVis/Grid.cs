@@ -159,17 +159,18 @@ namespace flowvis
         public void Paint(string nr)
         {
             // Image test -> create bitmap
-            Bitmap bmpFarbe = new Bitmap(screenWidth, screenHeight);
-            Graphics g = Graphics.FromImage(bmpFarbe);
+            using Bitmap bmpFarbe = new Bitmap(screenWidth, screenHeight);
+            using Graphics g = Graphics.FromImage(bmpFarbe);
 
-            int stepSize = (int) Math.Round(screenHeight / dSep); 
+            // pixels per world unit
+            float stepSize = screenHeight / rangeHeight;
 
             for (int x = 0; x < dSepGrid.GetLength(0); x++)
             {
                 for (int y = 0; y < dSepGrid.GetLength(1); y++)
                 {
                     if (dSepGrid[x, y] != null)
-                        g.DrawRectangle(new Pen(Color.White), x*dSep*stepSize, y*dSep*stepSize, dSep, dSep);
+                        g.DrawRectangle(Pens.White, x*dSep*stepSize, y*dSep*stepSize, dSep*stepSize, dSep*stepSize);
                 }
             }
             bmpFarbe.Save("grid" + nr + ".jpg", System.Drawing.Imaging.ImageFormat.Jpeg);

@@ -383,6 +383,9 @@ namespace flowvis
 				{
 					if (side == -1)						/* in first loop set seedPoint=StartPoint of streamLine and continue circling counterclockwise*/
 					{
+						// every point of this line has been tried: the next queued line is taken below
+						if (j == sampledPoints.Length)
+							break;
 						firstPoint = sampledPoints[j++];
 						firstPointVector = new Vector3(firstPoint.X, firstPoint.Y, 0);
 						dataItem2 = data.GetDataItemFromWorldPos(firstPointVector);
@@ -398,12 +401,10 @@ namespace flowvis
 					// A candidate must be at least dSepWorld from every stored sample, and the
 					// sample point it came from must have a length.
 					searchSeedPoint = dSepGrid.IsSeedPoint(newSeedPoint) && dataItem2.HasLength;
-					
-					j++;
 				}
-				while ((!searchSeedPoint) && j < sampledPoints.Length);
+				while (!searchSeedPoint);
                 
-                if (searchSeedPoint && j < sampledPoints.Length)
+                if (searchSeedPoint)
 				{
                     if (calculateEvenlySpacedStreamLine(newSeedPoint))
 					{
@@ -416,6 +417,7 @@ namespace flowvis
 					freshSampledStreamLine = (Graph)sampledSLQueue.Dequeue();
 					sampledPoints = freshSampledStreamLine.PathPoints;
 					j = 0;
+					side = -1;
 					lastSampledPointReached = sampledPoints.Length;
 					// Counts the queued lines taken after the first one, not the lines drawn.
 					seededStreamLines++;

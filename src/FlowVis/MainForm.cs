@@ -653,18 +653,19 @@ namespace flowvis
 							float maxmin = 0;
 							float minimum = 0;
 							float valtex = 0;
+							int fid = activeDoc.AdditionalFileNumber;
 
-							// Velocity always uses file 0's length range. An unlisted coding type
-							// leaves minimum and range at 0.
+							// The ranges of the document's file (its scalar i at NF * fid + i). An
+							// unlisted coding type leaves minimum and range at 0.
 							switch (backgroundOptions.ColorCodingType) {
-								case "Velocity" :	minimum = (float)data.MinimumVectorsLength[0];
-													maxmin = (float)data.RangeVectorsLength[0];
+								case "Velocity" :	minimum = (float)data.MinimumVectorsLength[fid];
+													maxmin = (float)data.RangeVectorsLength[fid];
 													break;
-								case "Pressure" :	minimum = (float)data.MinimumScalarValue[0];
-													maxmin = (float)data.RangeScalarValue[0];
+								case "Pressure" :	minimum = (float)data.MinimumScalarValue[data.NF * fid];
+													maxmin = (float)data.RangeScalarValue[data.NF * fid];
 													break;
-								case "Vorticity" :	minimum = (float)data.MinimumScalarValue[1];
-													maxmin = (float)data.RangeScalarValue[1];
+								case "Vorticity" :	minimum = (float)data.MinimumScalarValue[data.NF * fid + 1];
+													maxmin = (float)data.RangeScalarValue[data.NF * fid + 1];
 													break;
 							}
 
@@ -695,17 +696,16 @@ namespace flowvis
 									}
 									else {
 										switch (backgroundOptions.ColorCodingType) {
-											// Velocity reads the length for file 0, not for the
-											// active document's file.
-											case "Velocity" :	if (dataItem.HasLength && dataItem.HasVector) valtex = (float)dataItem.PositionVectorLength[0];
+											// the values of the active document's file
+											case "Velocity" :	if (dataItem.HasLength && dataItem.HasVector) valtex = (float)dataItem.PositionVectorLength[fid];
 																else valtex = -1;
 																break;
-											case "Pressure" :	valtex = (float)dataItem.ScalarField[0];
+											case "Pressure" :	valtex = (float)dataItem.ScalarField[data.NF * fid];
 																break;
-											case "Vorticity" :	valtex = (float)dataItem.ScalarField[1];
+											case "Vorticity" :	valtex = (float)dataItem.ScalarField[data.NF * fid + 1];
 																break;
 										}
-										// Normalised against the dataset range: a minimum of 2 and
+										// Normalised against the file's range: a minimum of 2 and
 										// a range of 8 map a value of 6 to 0.5. Velocity with no
 										// vector uses -1, which lands below 0 for a non-negative
 										// minimum.
@@ -794,9 +794,11 @@ namespace flowvis
 									break;
 						}
 
+						ffimgraph.Dispose();
 						// Stored as a copy, so the document's image does not share pixels with
 						// ffimage.
 						activeDoc.FlowFieldImage = new Bitmap (ffimage);
+						ffimage.Dispose();
 						activeDoc.FlowFieldItem = enable;
 						activeDoc.Refresh ();
 					}
@@ -947,13 +949,13 @@ namespace flowvis
 											// shown.
 											case 1:	arrowLengthFactor = (float)dataItem.PositionVectorLength[activeDoc.AdditionalFileNumber];
 													break;
-											// Normalises against the dataset range: a minimum of
+											// Normalises against the file's range: a minimum of
 											// 2, a range of 8 and a value of 6 give 0.5. A zero
 											// range makes this float division yield infinity or
 											// NaN rather than throw.
-											case 2: arrowLengthFactor = ((float)dataItem.ScalarField[0] - (float)data.MinimumScalarValue[0]) / (float)data.RangeScalarValue[0];
+											case 2: arrowLengthFactor = ((float)dataItem.ScalarField[data.NF * fid] - (float)data.MinimumScalarValue[data.NF * fid]) / (float)data.RangeScalarValue[data.NF * fid];
 													break;
-											case 3: arrowLengthFactor = ((float)dataItem.ScalarField[1] - (float)data.MinimumScalarValue[1]) / (float)data.RangeScalarValue[1];
+											case 3: arrowLengthFactor = ((float)dataItem.ScalarField[data.NF * fid + 1] - (float)data.MinimumScalarValue[data.NF * fid + 1]) / (float)data.RangeScalarValue[data.NF * fid + 1];
 													break;
 											default: arrowLengthFactor = 1;
 													break;
@@ -970,6 +972,7 @@ namespace flowvis
 											newArrowHalfWidth = originalHalfWidth;
 											newArrowHalfHeight = originalHalfHeight;
 											newArrowBitmapSize = arrowBitmapSize;
+											newArrowBitmap.Dispose();
 											newArrowBitmap = new Bitmap (arrowPlotBitmap, arrowBitmapSize);
 											newArrowSourceRect = new Rectangle (new Point (0, 0), arrowBitmapSize);
 											newArrowDestinationRect = new Rectangle (new Point (0, 0), arrowBitmapSize);
@@ -985,6 +988,7 @@ namespace flowvis
 												if ((newArrowWidth > 0) && (newArrowHeight > 0))
 												{
 													newArrowBitmapSize = new Size(newArrowWidth, newArrowHeight);
+													newArrowBitmap.Dispose();
 													newArrowBitmap = new Bitmap (arrowPlotBitmap, newArrowBitmapSize);
 													newArrowSourceRect = new Rectangle (new Point (0, 0), newArrowBitmapSize);
 													newArrowDestinationRect = new Rectangle (new Point (0, 0), newArrowBitmapSize);
@@ -1091,9 +1095,9 @@ namespace flowvis
 													break;
 											case 1:	arrowLengthFactor = (float)dataItem.PositionVectorLength[activeDoc.AdditionalFileNumber];
 													break;
-											case 2: arrowLengthFactor = ((float)dataItem.ScalarField[0] - (float)data.MinimumScalarValue[0]) / (float)data.RangeScalarValue[0];
+											case 2: arrowLengthFactor = ((float)dataItem.ScalarField[data.NF * fid] - (float)data.MinimumScalarValue[data.NF * fid]) / (float)data.RangeScalarValue[data.NF * fid];
 													break;
-											case 3: arrowLengthFactor = ((float)dataItem.ScalarField[1] - (float)data.MinimumScalarValue[1]) / (float)data.RangeScalarValue[1];
+											case 3: arrowLengthFactor = ((float)dataItem.ScalarField[data.NF * fid + 1] - (float)data.MinimumScalarValue[data.NF * fid + 1]) / (float)data.RangeScalarValue[data.NF * fid + 1];
 													break;
 											default: arrowLengthFactor = 1;
 													break;
@@ -1107,6 +1111,7 @@ namespace flowvis
 											newArrowHalfWidth = originalHalfWidth;
 											newArrowHalfHeight = originalHalfHeight;
 											newArrowBitmapSize = arrowBitmapSize;
+											newArrowBitmap.Dispose();
 											newArrowBitmap = new Bitmap (arrowPlotBitmap, arrowBitmapSize);
 											newArrowSourceRect = new Rectangle (new Point (0, 0), arrowBitmapSize);
 											newArrowDestinationRect = new Rectangle (new Point (0, 0), arrowBitmapSize);
@@ -1122,6 +1127,7 @@ namespace flowvis
 													if ((newArrowWidth > 0) && (newArrowHeight > 0))
 													{
 														newArrowBitmapSize = new Size(newArrowWidth, newArrowHeight);
+														newArrowBitmap.Dispose();
 														newArrowBitmap = new Bitmap (arrowPlotBitmap, newArrowBitmapSize);
 														newArrowSourceRect = new Rectangle (new Point (0, 0), newArrowBitmapSize);
 														newArrowDestinationRect = new Rectangle (new Point (0, 0), newArrowBitmapSize);
@@ -1158,18 +1164,18 @@ namespace flowvis
 											float coeff, min, val;
 											float factor;
 											switch (this.arrowPlotOptions.ColorCodingType) {
-												case "Velocity" :	min = (float)data.MinimumVectorsLength[0];
-																		coeff = (float)data.RangeVectorsLength[0];
-																		if (dataItem.HasLength && dataItem.HasVector) val = (float)dataItem.PositionVectorLength[0];
+												case "Velocity" :	min = (float)data.MinimumVectorsLength[fid];
+																		coeff = (float)data.RangeVectorsLength[fid];
+																		if (dataItem.HasLength && dataItem.HasVector) val = (float)dataItem.PositionVectorLength[fid];
 																		else val = -1;
 																		break;
-												case "Pressure" :	min = (float)data.MinimumScalarValue[0];
-																		coeff = (float)data.RangeScalarValue[0];
-																		val = (float)dataItem.ScalarField[0];
+												case "Pressure" :	min = (float)data.MinimumScalarValue[data.NF * fid];
+																		coeff = (float)data.RangeScalarValue[data.NF * fid];
+																		val = (float)dataItem.ScalarField[data.NF * fid];
 																		break;
-												case "Vorticity" :	min = (float)data.MinimumScalarValue[1];
-														coeff = (float)data.RangeScalarValue[1];
-														val = (float)dataItem.ScalarField[1];
+												case "Vorticity" :	min = (float)data.MinimumScalarValue[data.NF * fid + 1];
+														coeff = (float)data.RangeScalarValue[data.NF * fid + 1];
+														val = (float)dataItem.ScalarField[data.NF * fid + 1];
 														break;
 												default: min = 0;
 													coeff = 0;
@@ -1330,8 +1336,8 @@ namespace flowvis
 				this.integrator.InitIntegrator(fileid, calcRect, new Size(calcRect.Width, calcRect.Height), maximumIterations, timeSteps, stepSize, streamLineDistance, streamLineTestDistance, integrationType, seedingType, adaptiveStepSize);
 
 				// Appending draws only the newest seed's streamline onto the existing image. A
-				// full recalculation starts from an empty bitmap one pixel smaller than
-				// CalculateArea in each direction and redraws every seed.
+				// full recalculation starts from an empty bitmap of CalculateArea's size and
+				// redraws every seed.
 				if (type == true)
 				{
 					Bitmap streamLineBitmap = activeDoc.FlowFieldImage;
@@ -1340,6 +1346,7 @@ namespace flowvis
 					Point point = activeDoc.SeedingPoints.GetLastSeedingPoint();
 
 					integrator.calculateSeedingStreamLine (point, ffimgraph, streamLinePen);
+					ffimgraph.Dispose();
 
 					activeDoc.FlowFieldImage = new Bitmap (streamLineBitmap);
 					activeDoc.FlowFieldItem = true;
@@ -1347,11 +1354,12 @@ namespace flowvis
 				}
 				else
 				{
-					Bitmap streamLineBitmap = new Bitmap(calcRect.Width - 1, calcRect.Height - 1, PixelFormat.Format32bppArgb);
+					Bitmap streamLineBitmap = new Bitmap(calcRect.Width, calcRect.Height, PixelFormat.Format32bppArgb);
 					Graphics ffimgraph = Graphics.FromImage (streamLineBitmap);
 
 					SeedPointList spl = activeDoc.SeedingPoints;
 					integrator.calculateFromSeedingList (spl, ffimgraph, streamLinePen);
+					ffimgraph.Dispose();
 
 					activeDoc.FlowFieldImage = new Bitmap(streamLineBitmap);
 					activeDoc.FlowFieldItem = true;
@@ -1702,8 +1710,9 @@ namespace flowvis
 		{
 			if (!this.recalculateItem.Checked)
 			{
-				this.calculateAll (this.backgroundOptions.UseBackground, this.flowFieldOptions.UseStreamLines, this.arrowPlotOptions.UseArrowPlot);
+				// checked first: calculateAll only recalculates while the item is checked
 				this.recalculateItem.Checked = true;
+				this.calculateAll (this.backgroundOptions.UseBackground, this.flowFieldOptions.UseStreamLines, this.arrowPlotOptions.UseArrowPlot);
 			}
 			else
 				this.recalculateItem.Checked = false;

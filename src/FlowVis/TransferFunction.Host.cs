@@ -65,6 +65,8 @@ namespace flowvis
 
         private void TransferFunction_Resize(object sender, EventArgs e)
         {
+            if (dcColor != null) dcColor.Dispose();
+            if (dcColorAlpha != null) dcColorAlpha.Dispose();
             dcColor = panelColor.CreateGraphics();
             dcColorAlpha = panelColorAlpha.CreateGraphics();
             // TransferPoint divides by these: opacity and position per pixel of the alpha panel.

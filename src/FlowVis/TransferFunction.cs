@@ -86,8 +86,10 @@ namespace flowvis
         private void PaintTP(Graphics dc, Color BorderColor, Color FillColor)
         {
             int y = (int)Math.Round((255 - _Color.A) / Config.scaleY);
-            dc.DrawRectangle(new Pen(BorderColor), 0, y - 3, (int)Math.Round((double)dc.DpiX), 5);
-            dc.FillRectangle(new SolidBrush(FillColor), 1, y - 2, (int)Math.Round((double)dc.DpiX) - 1, 4);
+            using (Pen pen = new Pen(BorderColor))
+                dc.DrawRectangle(pen, 0, y - 3, (int)Math.Round((double)dc.DpiX), 5);
+            using (SolidBrush brush = new SolidBrush(FillColor))
+                dc.FillRectangle(brush, 1, y - 2, (int)Math.Round((double)dc.DpiX) - 1, 4);
         }
     }
 
@@ -178,7 +180,7 @@ namespace flowvis
 
         public void Remove(int Intensity)
         {
-            _TransferPoints.Remove(Intensity);
+            _TransferPoints.Remove((float)Intensity);
         }
 
         public void DrawTransferFunction(Graphics dcTF)
@@ -206,7 +208,7 @@ namespace flowvis
             for (int i = 0; i < _TransferPoints.Count; i++)
             {
                 TransferPoint tp = (TransferPoint)_TransferPoints.GetByIndex(i);
-                tp.Paint(dcTF, (tp.Percentage == _SelectedTP));
+                tp.Paint(dcTF, (i == _SelectedTP));
             }
         }
 
@@ -220,6 +222,7 @@ namespace flowvis
             lgb.InterpolationColors = cb;
 
             dc.FillRectangle(lgb, area);
+            lgb.Dispose();
         }
 
         public Color GetColor(float percentage)

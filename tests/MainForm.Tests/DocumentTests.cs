@@ -103,6 +103,25 @@ namespace MainForm.Tests
 		}
 
 		[Fact]
+		public void CheckingRecalculateAgainRecalculatesTheLayers()
+		{
+			MainFormRun.Ui(form =>
+			{
+				FlowFieldForm doc = OpenVortex(form);
+				MenuItem recalculate = MainFormRun.Field<MenuItem>(form, "recalculateItem");
+				recalculate.PerformClick();
+				MainFormRun.Field<RadioButton>(MainFormRun.Field<BackgroundOptions>(form, "backgroundOptions"), "rbUseTransferFunction").Checked = true;
+
+				recalculate.PerformClick();
+
+				Assert.True(recalculate.Checked);
+				Assert.True(doc.BackgroundItem);
+				// the velocity through the LUT: blue at (9, 7), 0.5 from the centre, the slowest
+				Assert.Equal(Color.Blue.ToArgb(), doc.Image.GetPixel(9, 7).ToArgb());
+			});
+		}
+
+		[Fact]
 		public void ASeedClickAddsThePointAndTracesItsStreamline()
 		{
 			MainFormRun.Ui(form =>

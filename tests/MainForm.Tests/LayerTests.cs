@@ -6,6 +6,7 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Axiom.MathLib;
 using WeifenLuo.WinFormsUI.Docking;
 using flowvis;
 using Xunit;
@@ -16,7 +17,12 @@ namespace MainForm.Tests
 	{
 		static FlowFieldForm Open(flowvis.MainForm form, int nx, int ny)
 		{
-			MainFormRun.Open(form, Vortex.Write(nx, ny, 2));
+			return Open(form, Vortex.Write(nx, ny, 2));
+		}
+
+		static FlowFieldForm Open(flowvis.MainForm form, string gri)
+		{
+			MainFormRun.Open(form, gri);
 			return (FlowFieldForm)MainFormRun.Field<DockPanel>(form, "dockManager").ActiveDocument;
 		}
 
@@ -49,6 +55,36 @@ namespace MainForm.Tests
 				// the highest pressure, next to the centre, is red, the lowest, at the corner, blue
 				Assert.Equal(Color.Red.ToArgb(), doc.FlowFieldBackImage.GetPixel(9, 7).ToArgb());
 				Assert.Equal(Color.Blue.ToArgb(), doc.FlowFieldBackImage.GetPixel(0, 0).ToArgb());
+			});
+		}
+
+		[Fact]
+		public void TheBackgroundShowsTheVelocityOfTheDocumentsOwnFile()
+		{
+			// the second file flows along x at the speed of its column i
+			string gri = Vortex.Write(20, 15, 2);
+			string second = Path.ChangeExtension(gri, null) + ".00001.dat";
+			byte[] values = File.ReadAllBytes(second);
+			for (int i = 0; i < 20 * 15; i++)
+			{
+				BitConverter.GetBytes((float)(i % 20)).CopyTo(values, 20 * i);
+				BitConverter.GetBytes(0f).CopyTo(values, 20 * i + 4);
+			}
+			File.WriteAllBytes(second, values);
+
+			MainFormRun.Ui(form =>
+			{
+				MainFormRun.Field<MenuItem>(form, "showAllItem").PerformClick();
+				FlowFieldForm doc = Open(form, gri);
+				TransferPointList lut = MainFormRun.Field<TransferFunction>(form, "transferFunction").tpl;
+				Assert.Equal(1, doc.AdditionalFileNumber);
+
+				MainFormRun.Field<RadioButton>(MainFormRun.Field<BackgroundOptions>(form, "backgroundOptions"), "rbUseTransferFunction").Checked = true;
+
+				// speeds 0 to 19: pixel (u, v) shows u / 19 of the LUT
+				for (int u = 0; u < 19; u += 3)
+					for (int v = 0; v < 14; v += 3)
+						Assert.Equal(lut.GetColor(u / 19f), doc.FlowFieldBackImage.GetPixel(u, v));
 			});
 		}
 
@@ -92,6 +128,45 @@ namespace MainForm.Tests
 		}
 
 		[Fact]
+		public void EvenlySpacedStreamLinesLeaveNoGapOfTwiceTheirDistance()
+		{
+			// 40 x 30 points: dSep is 0.05 * 39 = 1.95 world units, and a pixel is a world unit
+			Data data = new Data();
+			data.Read(Vortex.Write(40, 30, 1), new ProgressBar());
+			Integration integrator = new Integration(data);
+			integrator.InitIntegrator(0, new Rectangle(0, 0, 39, 29), new Size(39, 29), 100, 1, 0.05f, 0.05f, 0.5f, 2, 1, false);
+			using (Bitmap b = new Bitmap(39, 29))
+			using (Graphics g = Graphics.FromImage(b))
+				integrator.calculateEvenlySpaced(g, Pens.White, new SeedPointList(new ArrayList { new Point(29, 14) }), new ProgressBar());
+
+			PointF[] points = integrator.ResultStreamLines.Cast<GraphicsPath>().SelectMany(l => l.PathPoints).ToArray();
+			for (int x = 0; x <= 39; x++)
+				for (int y = 0; y <= 29; y++)
+					Assert.InRange(points.Min(p => Math.Sqrt((p.X - x) * (p.X - x) + (p.Y - y) * (p.Y - y))), 0, 2 * 1.95);
+		}
+
+		[Fact]
+		public void TheSeparationGridPaintsItsOccupiedCellsWhereTheyLie()
+		{
+			// cells 2 world units wide over 20 x 15 world units, painted at 2 pixels a unit
+			Grid grid = new Grid(2, 0.5f, new Point(40, 30), new Vector3(20, 15, 0), new Vector3(-50, -20, 0));
+			grid.Add(new Vector3(-46, -14, 0));
+			grid.Add(new Vector3(-34, -8, 0));
+			string nr = Guid.NewGuid().ToString("N");
+
+			grid.Paint(nr);
+
+			using (Bitmap painted = new Bitmap("grid" + nr + ".jpg"))
+			{
+				// cells (2, 3) and (8, 6): 4 x 4 pixel squares from (8, 12) and (32, 24)
+				Assert.True(painted.GetPixel(8, 12).GetBrightness() > 0.5);
+				Assert.True(painted.GetPixel(32, 24).GetBrightness() > 0.5);
+				Assert.True(painted.GetPixel(20, 5).GetBrightness() < 0.2);
+			}
+			File.Delete("grid" + nr + ".jpg");
+		}
+
+		[Fact]
 		public void RungeKutta4KeepsTheVortexsCircleWhereEulerSpiralsOut()
 		{
 			// the seed (14, 7) lies 4.5 from the centre
@@ -118,8 +193,9 @@ namespace MainForm.Tests
 			}
 			File.WriteAllBytes(second, values);
 
-			for (int integration = 0; integration < 3; integration++)
-				Assert.Equal(Trace(2, integration, 0, gri)[0].OrderBy(p => p.X).ThenBy(p => p.Y), Trace(2, integration, 1, gri)[0].OrderBy(p => p.X).ThenBy(p => p.Y));
+			for (int seeding = 1; seeding <= 2; seeding++)
+				for (int integration = 0; integration < 3; integration++)
+					Assert.Equal(Trace(seeding, integration, 0, gri)[0].OrderBy(p => p.X).ThenBy(p => p.Y), Trace(seeding, integration, 1, gri)[0].OrderBy(p => p.X).ThenBy(p => p.Y));
 		}
 
 		[Fact]
@@ -166,6 +242,9 @@ namespace MainForm.Tests
 			Assert.Equal(Color.FromArgb(128, 128, 127).ToArgb(), lut.GetColor(0.125f).ToArgb());
 			Assert.Equal(Color.FromArgb(255, 127, 0).ToArgb(), lut.GetColor(0.625f).ToArgb());
 			Assert.Equal(Color.Black.ToArgb(), lut.GetColor(1.5f).ToArgb());
+
+			lut.Remove(0);
+			Assert.Equal(new[] { 0.25f, 1f }, lut.Positions);
 		}
 	}
 }
