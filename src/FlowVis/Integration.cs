@@ -733,8 +733,7 @@ namespace flowvis
         /// </summary>
         private Vector3 CalculateEulerStep(DataItem aktDataItem, int orientation, float dt, Vector3 derivation)
         {
-            // Steps start from aktDataItem.Position, not from the point the previous step
-            // returned.
+            // Steps start from aktDataItem.Position, the point the previous step returned.
             float posX = aktDataItem.Position.x + orientation*dt*derivation.x;
             float posY = aktDataItem.Position.y + orientation*dt*derivation.y;
             return new Vector3(posX, posY, 0);
