@@ -26,6 +26,18 @@ namespace MainForm.Tests
 			return (FlowFieldForm)MainFormRun.Field<DockPanel>(form, "dockManager").ActiveDocument;
 		}
 
+		// the 20 x 15 vortex with two files; change rewrites the second file's point i (20 bytes each)
+		static string VortexWithSecondFile(float x0, float y0, Action<byte[], int> change)
+		{
+			string gri = Vortex.Write(20, 15, 2, x0, y0);
+			string second = Path.ChangeExtension(gri, null) + ".00001.dat";
+			byte[] values = File.ReadAllBytes(second);
+			for (int i = 0; i < 20 * 15; i++)
+				change(values, i);
+			File.WriteAllBytes(second, values);
+			return gri;
+		}
+
 		static void Click(Control c)
 		{
 			MainFormRun.Call(c, "OnClick", EventArgs.Empty);
@@ -62,15 +74,11 @@ namespace MainForm.Tests
 		public void TheBackgroundShowsTheVelocityOfTheDocumentsOwnFile()
 		{
 			// the second file flows along x at the speed of its column i
-			string gri = Vortex.Write(20, 15, 2);
-			string second = Path.ChangeExtension(gri, null) + ".00001.dat";
-			byte[] values = File.ReadAllBytes(second);
-			for (int i = 0; i < 20 * 15; i++)
+			string gri = VortexWithSecondFile(0, 0, (values, i) =>
 			{
 				BitConverter.GetBytes((float)(i % 20)).CopyTo(values, 20 * i);
 				BitConverter.GetBytes(0f).CopyTo(values, 20 * i + 4);
-			}
-			File.WriteAllBytes(second, values);
+			});
 
 			MainFormRun.Ui(form =>
 			{
@@ -183,15 +191,11 @@ namespace MainForm.Tests
 		public void ALaterTimeStepIsTracedInItsOwnFile()
 		{
 			// the second file turns the other way round: its streamlines are the first file's
-			string gri = Vortex.Write(20, 15, 2, -50, -20);
-			string second = Path.ChangeExtension(gri, null) + ".00001.dat";
-			byte[] values = File.ReadAllBytes(second);
-			for (int i = 0; i < values.Length; i += 20)
+			string gri = VortexWithSecondFile(-50, -20, (values, i) =>
 			{
-				values[i + 3] ^= 0x80;
-				values[i + 7] ^= 0x80;
-			}
-			File.WriteAllBytes(second, values);
+				values[20 * i + 3] ^= 0x80;
+				values[20 * i + 7] ^= 0x80;
+			});
 
 			for (int seeding = 1; seeding <= 2; seeding++)
 				for (int integration = 0; integration < 3; integration++)
