@@ -136,16 +136,14 @@ namespace FlowVis
         // Get Relative Pos of Mouse Position
         int GetRelativePos(int x) {
             // Truncates to the 0 to 100 scale. With a width of 400, x = 399 gives 99.
-            int r = (int)(x * 100.0 / Width);
-            return r;
+            return (int)(x * 100.0 / Width);
         }
 
         // Get Relative Range of Mouse Range
         int GetRelativeRange(int range) {
             // With a width of 400, 5 pixels gives 1 (1.25 truncated). Above a width of 500 the
             // range becomes 0, so only an exact position matches.
-            int r = (int)(range * 100.0 / Width);
-            return r;
+            return (int)(range * 100.0 / Width);
         }
 
         /// <summary>
