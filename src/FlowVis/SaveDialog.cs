@@ -149,8 +149,7 @@ namespace FlowVis
 
         private void button2_Click(object sender, EventArgs e)
         {
-            SaveFileDialog sd = null;
-            sd = new SaveFileDialog();
+            SaveFileDialog sd = new SaveFileDialog();
             sd.Filter = "BMP Files (*.bmp)|*.bmp|All Files|";
             sd.FilterIndex = 0;
             // Added when the user types a name without an extension.
