@@ -34,9 +34,9 @@ namespace FlowVis
 
         }
 
-        public void SetMainPanel(Panel tf)
+        public void SetMainPanel(Panel mainPanel)
         {
-            m_panelMainTF = tf;
+            m_panelMainTF = mainPanel;
         }
 
         #region dispose
@@ -179,14 +179,14 @@ namespace FlowVis
 
         TFEditor panelTF;
 
-        unsafe public TFEdit(Panel tf)
+        unsafe public TFEdit(Panel mainPanel)
         {
             InitializeComponent();
             m_TF = null;    
-            m_panelMainTF = tf;
+            m_panelMainTF = mainPanel;
 
             // panelTF exists only after InitializeComponent, so this call must follow it.
-            panelTF.SetMainPanel(tf);
+            panelTF.SetMainPanel(mainPanel);
         }
 
         unsafe public void SetTransferFunction(TransferFunction* tf)
