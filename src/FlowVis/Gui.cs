@@ -107,14 +107,14 @@ namespace Flowvis
             public Vector3 gridSize;
             public Vector3 gridExpSize;
 
-            public MainData(ushort countX, ushort countY, ushort countZ, int amount, int timeStepAmount,
+            public MainData(ushort countX, ushort countY, ushort countZ, int scalarCount, int timeStepAmount,
                 float timeStepDur, Vector3 gridMinPos, Vector3 gridMaxPos, Vector3 gridSize,
                 Vector3 resampledSize)
             {
                 _countX = countX;
                 _countY = countY;
                 _countZ = countZ;
-                _iScalarwerte = amount;
+                _iScalarwerte = scalarCount;
                 _iTimeSteps = timeStepAmount;
                 _fDuration = timeStepDur;
                 this.gridMinPos = gridMinPos;
@@ -999,20 +999,20 @@ namespace Flowvis
                 binReader = new BinaryReader(File.OpenRead(filenames[0]));
                 
                 //Grid-File
-                byte[] first = binReader.ReadBytes(40);
+                byte[] header = binReader.ReadBytes(40);
                 string value = "";
-                char test = ' ';
+                char lastChar = ' ';
                 
-                for (int i = 0; i < first.Length; i++)
+                for (int i = 0; i < header.Length; i++)
                 {
                     // Builds the header text from a fixed 40-byte prefix. Only bytes in the listed
                     // ranges are kept, and a space is kept only if the last kept character was not
                     // a space. This collapses runs of separators so that Split yields one token
-                    // per field. A leading space is never kept, because test starts as a space.
-                    if ((first[i] >= 48 && first[i] <= 57) || first[i] == 46 || first[i] == 44 || (first[i] == 32 && test != ' ') || (first[i] >= 65 && first[i] <= 90) & first[i] != 79)
+                    // per field. A leading space is never kept, because lastChar starts as a space.
+                    if ((header[i] >= 48 && header[i] <= 57) || header[i] == 46 || header[i] == 44 || (header[i] == 32 && lastChar != ' ') || (header[i] >= 65 && header[i] <= 90) & header[i] != 79)
                     {
-                        test = Convert.ToChar(first[i]);
-                        value += test;
+                        lastChar = Convert.ToChar(header[i]);
+                        value += lastChar;
                     }
                 }
 
@@ -1592,7 +1592,7 @@ namespace Flowvis
 
         private void tbGlyphSize_MouseUp(object sender, MouseEventArgs e)
         {
-            renderer.GlphySize = tbGlyphSize.Value;
+            renderer.GlyphSize = tbGlyphSize.Value;
             lblGlyphValue.Text = tbGlyphSize.Value.ToString();
         } //tbGlyphSize_MouseUp
 

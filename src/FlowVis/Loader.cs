@@ -131,7 +131,7 @@ namespace Flowvis
             }
 
 
-            //Interpolate
+            //InterpolateColumns
             for (int gridX = 0; gridX < (int)md.gridExpSize.X; gridX++)
             {
                 // The column pass runs after the row pass, so it also uses values the row pass
@@ -139,7 +139,7 @@ namespace Flowvis
                 for (int gridY = 0; gridY < (int)md.gridExpSize.Y; )
                 {
                     if (resampledData[gridX, gridY].velocity.X.CompareTo(float.NaN) != 0 && gridY + 1 < md.gridExpSize.Y && resampledData[gridX, gridY+1].velocity.X.CompareTo(float.NaN) == 0)
-                        gridY = Interpolate(resampledData[gridX, gridY], gridX, gridY);
+                        gridY = InterpolateColumn(resampledData[gridX, gridY], gridX, gridY);
                     else
                         gridY++;
                 }
@@ -151,7 +151,7 @@ namespace Flowvis
         /// Returns that cell's index so the caller resumes there, or yStart + 1 when no known cell
         /// follows.
         /// </summary>
-        private int Interpolate(Gui.SamplePoint startSample, int xStart, int yStart)
+        private int InterpolateColumn(Gui.SamplePoint startSample, int xStart, int yStart)
         {
             float endSample = float.NaN;
             int count = yStart + 1;
@@ -192,7 +192,7 @@ namespace Flowvis
         }
 
         /// <summary>
-        /// Same as Interpolate, but works along row yStart towards larger x.
+        /// Same as InterpolateColumn, but works along row yStart towards larger x.
         /// </summary>
         private int InterpolateRow(Gui.SamplePoint startSample, int xStart, int yStart)
         {

@@ -1512,7 +1512,7 @@ namespace Flowvis
 			get { return _bUseGlyph; }
 		}
 
-		public int GlphySize
+		public int GlyphSize
 		{
 			set
 			{
