@@ -1571,7 +1571,7 @@ namespace Flowvis
         {
             // The period length applies only when a texture mode other than "Keine" (index 0) is
             // chosen.
-            if (cmbTexture.SelectedIndex != 0)
+            if (cmbTexture.SelectedIndex != (int)TextureTypeEnum.NONE)
             {
                 tbPeriodlength.Enabled = true;
             }

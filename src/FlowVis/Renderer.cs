@@ -796,13 +796,13 @@ namespace Flowvis
 
 			switch (integrationMethod)
 			{
-				case 0:
+				case Gui.RungeKutta:
 					int x = ValidateOutOfBounds((int)(currPoint.X + (direction ? 1 : -1) * streamvectors[i, j].X * dT / 2), 0, (int)MainData.gridExpSize.X - 1);
 					int y = ValidateOutOfBounds((int)(currPoint.Y + (direction ? 1 : -1) * streamvectors[i, j].Y * dT / 2), 0, (int)MainData.gridExpSize.Y - 1);
 					currVec = (streamvectors[x, y]);
 					change = (direction ? 1 : -1) * currVec * dT;
 					break;
-				case 1:
+				case Gui.Euler:
 					currVec = (streamvectors[i, j]);
 					change = (direction ? 1 : -1) * currVec * dT;
 					break;
@@ -853,7 +853,7 @@ namespace Flowvis
 					break;
 			}
 
-			if(!direction && _iTexType != 0)
+			if(!direction && _iTexType != (int)TextureTypeEnum.NONE)
 				result = 1 - result;
 
 			return result;
