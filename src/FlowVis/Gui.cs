@@ -1428,7 +1428,7 @@ namespace Flowvis
             transferArrows.Refresh();
             if (comboBoxArrowsColor.SelectedIndex == 0)
                 renderer.ColArrowFix = transferArrows.Color;
-            renderer.ArrowColor = (short) (comboBoxArrowsColor.SelectedIndex - 1);
+            renderer.ArrowColor = comboBoxArrowsColor.SelectedIndex - 1;
             renderer.Render();
         } //comboBoxArrowsColor_SelectedIndexChanged
 
@@ -1436,7 +1436,7 @@ namespace Flowvis
         {
             // As with colour, index 0 becomes -1, meaning no size mapping, and the others become
             // channel numbers.
-            renderer.iArrowSize = (short) (comboBoxArrowsSize.SelectedIndex - 1);
+            renderer.iArrowSize = comboBoxArrowsSize.SelectedIndex - 1;
             renderer.Render();
         } //comboBoxArrowsSize_SelectedIndexChanged
 
@@ -1464,7 +1464,7 @@ namespace Flowvis
                 renderer.ColStreamlineFix = transferStreamlines.Color;
             // Same mapping as for arrows: -1 means a fixed colour, and 0 to 2 match Velocity,
             // Pressure and Vorticity.
-            renderer.StreamlineColor = (short) (comboBoxStreamlineColor.SelectedIndex - 1);
+            renderer.StreamlineColor = comboBoxStreamlineColor.SelectedIndex - 1;
             renderer.Render();
         } //comboBoxStreamlineColor_SelectedIndexChanged
 
@@ -1563,8 +1563,7 @@ namespace Flowvis
             renderer.TapWidth = trackBarTapering.Value;
             // The track bar runs right to left, so the label shows 400 minus Value. The renderer
             // still gets the raw value. For example, 150 is shown as 250.
-            var newTapVal = 400 - trackBarTapering.Value;
-            lblTaperingValue.Text = newTapVal.ToString();
+            lblTaperingValue.Text = (400 - trackBarTapering.Value).ToString();
         } //trackBarTapering_MouseUp
 
         private void cmbTexture_SelectedIndexChanged(object sender, EventArgs e)

@@ -846,7 +846,7 @@ namespace Flowvis
 					result = (float)((0.5 * (1 + Math.Sin(2 * Math.PI * (pos) / _fPeriodLength))));
 					break;
 				case (int)TextureTypeEnum.FADE:
-					result = (float)(pos % _fPeriodLength) / (_fPeriodLength - 1);
+					result = (pos % _fPeriodLength) / (_fPeriodLength - 1);
 					break;
 				default:
 					result = 1;
@@ -1183,8 +1183,8 @@ namespace Flowvis
 			{
 				// Pan speed scales with zoom, so a drag covers about the same screen distance at
 				// any zoom.
-				_camViewPos.X += (float)(mouseMoveX - e.X) * _fZoom / 100f;
-				_camViewPos.Y += (float)(mouseMoveY - e.Y) * _fZoom / 100f;
+				_camViewPos.X += (mouseMoveX - e.X) * _fZoom / 100f;
+				_camViewPos.Y += (mouseMoveY - e.Y) * _fZoom / 100f;
 				mouseMoveX = e.X;
 				mouseMoveY = e.Y;
 				Render();

@@ -157,7 +157,7 @@ namespace Flowvis
         {
             gradientColor = tFuncGUI.GetColorOf(hovGradient);
             buttonColor.BackColor = Color.FromArgb(255, gradientColor);
-            trackBarOpacity.Value = (int)gradientColor.A;
+            trackBarOpacity.Value = gradientColor.A;
         }
 
         public Microsoft.DirectX.Direct3D.Device Device
@@ -199,7 +199,7 @@ namespace Flowvis
             if (colorDialog.ShowDialog() == DialogResult.OK)
             {
                 // Keeps the current alpha; the dialog only picks RGB.
-                gradientColor = Color.FromArgb((int) gradientColor.A, colorDialog.Color);
+                gradientColor = Color.FromArgb(gradientColor.A, colorDialog.Color);
                 buttonColor.BackColor = Color.FromArgb(255, gradientColor);
 
                 if (selGradient != -1)
