@@ -319,7 +319,7 @@ namespace Flowvis
             }
             else
             {
-                tFuncGUI.SelectedGradientBorderIndex = selGradient = this.selGradient = -1;
+                tFuncGUI.SelectedGradientBorderIndex = selGradient = -1;
             }
             if (!mouseOverGradient && e.Button == MouseButtons.Left)
                 tFuncGUI.SetMarkingBorders(e.X, -1);

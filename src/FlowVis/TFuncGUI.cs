@@ -292,11 +292,6 @@ namespace Flowvis
             target.Dispose();
         }
 
-        private bool True()
-        {
-            return true;
-        }
-
         public int HoveredGradientBorderIndex
         {
             set { hovGradient = value; }
