@@ -22,21 +22,14 @@ partial class Module
 namespace FlowVis
 {
     /// <summary>
-    /// Module as seen from namespace FlowVis: the GL imports and constants come from the global Module,
-    /// the sizes of the small coordinate arrays are kept here.
+    /// Module as seen from namespace FlowVis: the GL imports and constants come from the global Module
+    /// (DIMENSION sizes the x, y arrays), the sizes of the other small coordinate arrays are kept here.
     /// </summary>
     internal class Module : global::Module
     {
-        public const int h = 2;
-        public const int i = 2;
-        public const int j = 2;
-        public const int k = 4;
-        public const int l = 4;
-        public const int m = 4;
-        public const int n = 4;
-        public const int o = 4;
-        public const int al = 3;
-        public const int an = 2;
-        public const int ao = 2;
+        // the corners a bilinear interpolation blends
+        public const int CORNERS = 4;
+        // x, y and z of a seed point
+        public const int POINT_COORDS = 3;
     }
 }

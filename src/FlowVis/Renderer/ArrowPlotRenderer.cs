@@ -131,14 +131,14 @@ namespace FlowVis.Renderer
             float[] vectorLength = null;
             vectorLength = null;
 
-            gridCoords = new float[(int)(FlowVis.Module.h)];
+            gridCoords = new float[FlowVis.Module.DIMENSION];
             gridCoords.Initialize();
 
             // Starting half a step before the origin lets the first increment in the loop land on
             // the first centre.
             gridCoords[0] = -arrowDisX / 2;
             gridCoords[1] = -arrowDisY / 2;
-            spacing = new float[(int)(FlowVis.Module.i)];
+            spacing = new float[FlowVis.Module.DIMENSION];
             spacing.Initialize();
 
             // The image position is kept in parallel with the grid position and advances by one
@@ -146,7 +146,7 @@ namespace FlowVis.Renderer
             spacing[0] = -(arrowDisX / 2) * (m_ImageWidth / m_Dataset.VolumeDimension[0]);
             spacing[1] = -(arrowDisY / 2) * (m_ImageHeight / m_Dataset.VolumeDimension[1]);
 
-            vectorLength = new float[(int)(FlowVis.Module.j)];
+            vectorLength = new float[FlowVis.Module.DIMENSION];
             vectorLength.Initialize();
 
             vectorLength[0] = arrowDisX * (m_ImageWidth / m_Dataset.VolumeDimension[0]);

@@ -113,7 +113,7 @@ public class GridBasedStreamLineRenderer : FlowVis.Interfaces.IRenderer
     vStep = m_ImageWidth * m_GridSize;
     for (float i = vStep; i < m_ImageWidth; i = i + vStep)
     {
-      vStart = new float[Module.al];
+      vStart = new float[Module.POINT_COORDS];
       vStart.Initialize();
       vStart[0] = i;
       // All seeds sit on one row at 10% of the image height.

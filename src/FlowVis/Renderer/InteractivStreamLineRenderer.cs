@@ -96,7 +96,7 @@ public class InteractivStreamLineRenderer : FlowVis.Interfaces.IRenderer
 
     foreach (Point p in m_SeedPoints)
     {
-      vStart = new float[Module.al];
+      vStart = new float[Module.POINT_COORDS];
       vStart[0] = p.X;
       vStart[1] = p.Y;
       m_StreamLines.createRandomStreamline(vStart);

@@ -46,7 +46,7 @@ namespace FlowVis.Tools
             float C = n_GridCoords[0] - minC;
             float R = n_GridCoords[1] - minR;
 
-            temp = new float[(int)(FlowVis.Module.k)];
+            temp = new float[FlowVis.Module.CORNERS];
             temp.Initialize();
 
             // Only indices 0 to 3 of temp are written, so the array must hold at least four
@@ -148,7 +148,7 @@ namespace FlowVis.Tools
             float C = n_GridCoords[0] - minC;
             float R = n_GridCoords[1] - minR;
 
-            temp = new float[(int)(FlowVis.Module.l)];
+            temp = new float[FlowVis.Module.CORNERS];
             temp.Initialize();
 
             temp[0] = chosenRows[0].flowVector.X;
@@ -203,7 +203,7 @@ namespace FlowVis.Tools
             float C = n_GridCoords[0] - minC;
             float R = n_GridCoords[1] - minR;
 
-            temp = new float[(int)(FlowVis.Module.m)];
+            temp = new float[FlowVis.Module.CORNERS];
             temp.Initialize();
 
             // This starting value is overwritten by the blend below.
@@ -243,7 +243,7 @@ namespace FlowVis.Tools
             float C = n_GridCoords[0] - minC;
             float R = n_GridCoords[1] - minR;
 
-            temp = new float[(int)(FlowVis.Module.n)];
+            temp = new float[FlowVis.Module.CORNERS];
             temp.Initialize();
 
             float pressureInterpolated = chosenRows[0].extraSkalarValues[(int)Dataset.PRESSURE];
@@ -281,7 +281,7 @@ namespace FlowVis.Tools
             float C = n_GridCoords[0] - minC;
             float R = n_GridCoords[1] - minR;
 
-            temp = new float[(int)(FlowVis.Module.o)];
+            temp = new float[FlowVis.Module.CORNERS];
             temp.Initialize();
 
             float vorticityInterpolated = chosenRows[0].extraSkalarValues[(int)Dataset.VORTICITY];

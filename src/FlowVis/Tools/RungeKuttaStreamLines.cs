@@ -52,7 +52,7 @@ namespace FlowVis.Tools
 			nx = m_Dataset.VolumeDimension[0] / m_ImageWidth;
 			ny = m_Dataset.VolumeDimension[1] / m_ImageHeight;
 
-			vFloat_QVektor = new float[Module.an];
+			vFloat_QVektor = new float[Module.DIMENSION];
 			vFloat_QVektor.Initialize();
 			
 			xFloat_QVektor = vFloat_QVektor;
@@ -360,7 +360,7 @@ namespace FlowVis.Tools
 			nx = m_Dataset.VolumeDimension[0] / m_ImageWidth;
 			ny = m_Dataset.VolumeDimension[1] / m_ImageHeight;
 
-			vFloat_QVektor = new float[Module.ao];
+			vFloat_QVektor = new float[Module.DIMENSION];
 			vFloat_QVektor.Initialize();
 			
 			xFloat_QVektor = vFloat_QVektor;
