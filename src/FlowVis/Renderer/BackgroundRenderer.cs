@@ -155,14 +155,14 @@ namespace FlowVis.Renderer
                        datasetItem = m_Dataset.getDatasetItem((ushort)dX, (ushort)dY, 0);
 
                         switch (m_BackgroundColorMode) {
-                            case 0:
+                            case CONSTANT:
 
                                 rValue = m_LowColor.R;
                                 greenValue = m_LowColor.G;
                                 blueValue = m_LowColor.B;
 
                                 break;
-                            case 1:
+                            case PRESSURE:
 
                                 // The rate is the cell value over the dataset maximum, so 0 gives
                                 // the low color and the maximum gives the high color. Example:
@@ -183,7 +183,7 @@ namespace FlowVis.Renderer
 
 
                                 break;
-                            case 2:
+                            case VORTICITY:
 
                                 currentRate = datasetItem.extraSkalarValues[(int)Dataset.VORTICITY] / m_Dataset.MaximumSkalarValues[(int)Dataset.VORTICITY];
 
@@ -196,7 +196,7 @@ namespace FlowVis.Renderer
                                 blueValue = clampColorValue(blueValue, 0, 255);
 
                                 break;
-                            case 3:
+                            case SPEED:
 
                                 // Speed comes from the flowSpeed field rather than from
                                 // extraSkalarValues.

@@ -164,10 +164,10 @@ namespace FlowVis.Tools
 						v_Col_s = new StreamLines.Col();
 						switch (m_ColorMode)
 						{
-							case 0:
+							case CONSTANT:
 								v_Colors_s.Add(m_LowColor);
 								break;
-							case 1:
+							case PRESSURE:
 								// The scalar divided by its dataset maximum weights a linear blend
 								// from low to high colour; 0 gives the low colour and 1 the high
 								// colour.
@@ -180,7 +180,7 @@ namespace FlowVis.Tools
 								v_Col_s.blue = (1.0f - tempScalar_s) * m_LowColor.blue + tempScalar_s * m_HighColor.blue;
 								v_Colors_s.Add(v_Col_s);
 								break;
-							case 2:
+							case VORTICITY:
 								tempScalar_s = BilinearInterpolation.InterpolateVorticity(vFloat_PVektor,m_Dataset);
 								// Normalisieren
 								tempScalar_s =  tempScalar_s / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
@@ -190,7 +190,7 @@ namespace FlowVis.Tools
 								v_Col_s.blue = (1.0f - tempScalar_s) * m_LowColor.blue + tempScalar_s * m_HighColor.blue;
 								v_Colors_s.Add(v_Col_s);
 								break;
-							case 3:
+							case SPEED:
 								tempScalar_s = BilinearInterpolation.InterpolateVelocity(vFloat_PVektor,m_Dataset);
 								// Normalisieren
 								tempScalar_s =  tempScalar_s / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
@@ -262,10 +262,10 @@ namespace FlowVis.Tools
 						v_Col_r = new StreamLines.Col();
 						switch (m_ColorMode)
 						{
-							case 0:
+							case CONSTANT:
 								v_Colors_r.Add(m_LowColor);
 								break;
-							case 1:
+							case PRESSURE:
 								tempScalar = BilinearInterpolation.InterpolatePressure(vFloat_PVektor,m_Dataset);
 								// Normalisieren
 								tempScalar =  tempScalar / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
@@ -275,7 +275,7 @@ namespace FlowVis.Tools
 								v_Col_r.blue = (1.0f - tempScalar) * m_LowColor.blue + tempScalar * m_HighColor.blue;
 								v_Colors_r.Add(v_Col_r);
 								break;
-							case 2:
+							case VORTICITY:
 								tempScalar = BilinearInterpolation.InterpolateVorticity(vFloat_PVektor,m_Dataset);
 								// Normalisieren
 								tempScalar =  tempScalar / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
@@ -285,7 +285,7 @@ namespace FlowVis.Tools
 								v_Col_r.blue = (1.0f - tempScalar) * m_LowColor.blue + tempScalar * m_HighColor.blue;
 								v_Colors_r.Add(v_Col_r);
 								break;
-							case 3:
+							case SPEED:
 								tempScalar = BilinearInterpolation.InterpolateVelocity(vFloat_PVektor,m_Dataset);
 								// Normalisieren
 								tempScalar =  tempScalar / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
@@ -441,10 +441,10 @@ namespace FlowVis.Tools
 						v_Col_s = new StreamLines.Col();
 						switch (m_ColorMode)
 						{
-							case 0:
+							case CONSTANT:
 								v_Colors_s.Add(m_LowColor);
 								break;
-							case 1:
+							case PRESSURE:
 								tempScalar_s = BilinearInterpolation.InterpolatePressure(vFloat_PVektor,m_Dataset);
 								// Normalisieren
 								tempScalar_s =  tempScalar_s / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
@@ -454,7 +454,7 @@ namespace FlowVis.Tools
 								v_Col_s.blue = (1.0f - tempScalar_s) * m_LowColor.blue + tempScalar_s * m_HighColor.blue;
 								v_Colors_s.Add(v_Col_s);
 								break;
-							case 2:
+							case VORTICITY:
 								tempScalar_s = BilinearInterpolation.InterpolateVorticity(vFloat_PVektor,m_Dataset);
 								// Normalisieren
 								tempScalar_s =  tempScalar_s / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
@@ -464,7 +464,7 @@ namespace FlowVis.Tools
 								v_Col_s.blue = (1.0f - tempScalar_s) * m_LowColor.blue + tempScalar_s * m_HighColor.blue;
 								v_Colors_s.Add(v_Col_s);
 								break;
-							case 3:
+							case SPEED:
 								tempScalar_s = BilinearInterpolation.InterpolateVelocity(vFloat_PVektor,m_Dataset);
 								// Normalisieren
 								tempScalar_s =  tempScalar_s / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
@@ -522,10 +522,10 @@ namespace FlowVis.Tools
 						v_Col_r = new StreamLines.Col();
 						switch (m_ColorMode)
 						{
-							case 0:
+							case CONSTANT:
 								v_Colors_r.Add(m_LowColor);
 								break;
-							case 1:
+							case PRESSURE:
 								tempScalar = BilinearInterpolation.InterpolatePressure(vFloat_PVektor,m_Dataset);
 								// Normalisieren
 								tempScalar =  tempScalar / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
@@ -535,7 +535,7 @@ namespace FlowVis.Tools
 								v_Col_r.blue = (1.0f - tempScalar) * m_LowColor.blue + tempScalar * m_HighColor.blue;
 								v_Colors_r.Add(v_Col_r);
 								break;
-							case 2:
+							case VORTICITY:
 								tempScalar = BilinearInterpolation.InterpolateVorticity(vFloat_PVektor,m_Dataset);
 								// Normalisieren
 								tempScalar =  tempScalar / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
@@ -545,7 +545,7 @@ namespace FlowVis.Tools
 								v_Col_r.blue = (1.0f - tempScalar) * m_LowColor.blue + tempScalar * m_HighColor.blue;
 								v_Colors_r.Add(v_Col_r);
 								break;
-							case 3:
+							case SPEED:
 								tempScalar = BilinearInterpolation.InterpolateVelocity(vFloat_PVektor,m_Dataset);
 								// Normalisieren
 								tempScalar =  tempScalar / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
