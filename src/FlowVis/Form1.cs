@@ -817,35 +817,35 @@ namespace FlowVis
 				{
 					// Blend is draw mode 1 and write-over is draw mode 2; the canvas modes are 0
 					// for main, 1 for left and 2 for right.
-					this.m_GlutWindows.DrawMode = 1;
+					this.m_GlutWindows.DrawMode = GlutWindow.BLEND;
 				}
 			}
 			else if (((RadioButton)sender).Equals (rab_CanvasWriteOver))
 			{
 				if (this.rab_CanvasWriteOver.Checked)
 				{
-					this.m_GlutWindows.DrawMode = 2;
+					this.m_GlutWindows.DrawMode = GlutWindow.OVERWRITE;
 				}
 			}
 			else if (((RadioButton)sender).Equals (rab_MainCanvas))
 			{
 				if (this.rab_MainCanvas.Checked)
 				{
-					this.m_GlutWindows.CanvasMode = 0;
+					this.m_GlutWindows.CanvasMode = GlutWindow.MAINCANVAS;
 				}
 			}
 			else if (((RadioButton)sender).Equals (rab_LeftCanvas))
 			{
 				if (this.rab_LeftCanvas.Checked)
 				{
-					this.m_GlutWindows.CanvasMode = 1;
+					this.m_GlutWindows.CanvasMode = GlutWindow.LEFTCANVAS;
 				}
 			}
 			else if (((RadioButton)sender).Equals (rab_RightCanvas))
 			{
 				if (this.rab_RightCanvas.Checked)
 				{
-					this.m_GlutWindows.CanvasMode = 2;
+					this.m_GlutWindows.CanvasMode = GlutWindow.RIGHTCANVAS;
 				}
 			}
 		}
