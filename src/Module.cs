@@ -18,9 +18,6 @@ partial class Module
     private const int GLUT_LEFT_BUTTON = 0;
     private const int GLUT_DOWN = 0;
 
-    private const int DRAW_MODE_RENDER = 2;
-    private const int CANVAS_MODE_MAIN = 0;
-
     public const uint GL_POINTS = 0;
     public const uint GL_LINE_STRIP = 3;
     public const uint DIMENSION = 2;
@@ -482,9 +479,9 @@ partial class Module
 
         glutSetWindow(GlutWindow.m_glutLeftWindow);
 
-        // The buffer is cleared only in render mode, so in any other draw mode the new frame is
+        // The buffer is cleared only in overwrite mode, so in any other draw mode the new frame is
         // painted over what the buffer already holds.
-        if (GlutWindow.m_DrawMode == DRAW_MODE_RENDER)
+        if (GlutWindow.m_DrawMode == GlutWindow.OVERWRITE)
             // clearing the current drawing to black color
             glClear(GL_COLOR_BUFFER_BIT);
 
@@ -510,7 +507,7 @@ partial class Module
 
         glutSetWindow(GlutWindow.m_glutRightWindow);
 
-        if (GlutWindow.m_DrawMode == DRAW_MODE_RENDER)
+        if (GlutWindow.m_DrawMode == GlutWindow.OVERWRITE)
         // clearing the current drawing to black color
             glClear(GL_COLOR_BUFFER_BIT);
 
@@ -534,7 +531,7 @@ partial class Module
 
         glutSetWindow(GlutWindow.m_glutMainWindow);
 
-        if (GlutWindow.m_DrawMode == DRAW_MODE_RENDER)
+        if (GlutWindow.m_DrawMode == GlutWindow.OVERWRITE)
             // clearing the current drawing to black color
             glClear(GL_COLOR_BUFFER_BIT);
 
@@ -558,7 +555,7 @@ partial class Module
         // In main mode both subwindows are hidden before drawing, so the main window is not
         // covered by stale halves; in split mode they are shown again and both halves are redrawn
         // in one pass.
-        if (GlutWindow.m_CanvasMode == CANVAS_MODE_MAIN)
+        if (GlutWindow.m_CanvasMode == GlutWindow.MAINCANVAS)
         {
             glutSetWindow(GlutWindow.m_glutLeftWindow);
 
