@@ -9,7 +9,7 @@ partial class Module
 {
     #region Constants
 
-    private const uint GL_QUADS = 7;
+    public const uint GL_QUADS = 7;
     private const uint GL_POLYGON = 9;
     private const uint GL_COMPILE = 4864;
     private const uint GL_COLOR_BUFFER_BIT = 16384;

@@ -49,16 +49,16 @@ namespace FlowVis.DrawModels
                 Module.glGenTextures(1, &t_TextureID);
                 m_TexureID = t_TextureID;
             }
-            Module.glBindTexture((uint)(0xde1), m_TexureID);
+            Module.glBindTexture(0xde1, m_TexureID);
             // GL_UNPACK_ALIGNMENT 1: rows of 3 * m_TexWidth bytes are not padded
-            Module.glPixelStorei((uint)(0xcf5), 1);
+            Module.glPixelStorei(0xcf5, 1);
             // linear filters, clamped to the edge (GL_CLAMP_TO_EDGE)
-            Module.glTexParameteri((uint)(0xde1), (uint)(0x2801), 0x2601);
-            Module.glTexParameteri((uint)(0xde1), (uint)(0x2800), 0x2601);
-            Module.glTexParameteri((uint)(0xde1), (uint)(0x2802), 0x812f);
-            Module.glTexParameteri((uint)(0xde1), (uint)(0x2803), 0x812f);
+            Module.glTexParameteri(0xde1, 0x2801, 0x2601);
+            Module.glTexParameteri(0xde1, 0x2800, 0x2601);
+            Module.glTexParameteri(0xde1, 0x2802, 0x812f);
+            Module.glTexParameteri(0xde1, 0x2803, 0x812f);
             // GL_RGB, GL_UNSIGNED_BYTE
-            Module.gluBuild2DMipmaps((uint)(0xde1), 3, m_TexWidth, m_TexHeight, (uint)(0x1907), (uint)(0x1401), m_FrameBuffer);
+            Module.gluBuild2DMipmaps(0xde1, 3, m_TexWidth, m_TexHeight, 0x1907, 0x1401, m_FrameBuffer);
         }
 
         public void draw()
@@ -70,14 +70,14 @@ namespace FlowVis.DrawModels
             }
             // The texture bindings and enables are kept around the quad so the texturing does not
             // leak into later drawing.
-            Module.glEnable((uint)(0xde1));
-            Module.glTexEnvf((uint)(0x2300), (uint)(0x2200), 7681);
-            Module.glBindTexture((uint)(0xde1), m_TexureID);
+            Module.glEnable(0xde1);
+            Module.glTexEnvf(0x2300, 0x2200, 7681);
+            Module.glBindTexture(0xde1, m_TexureID);
             // Pushing and loading the identity makes the quad use image coordinates whatever the
             // current modelview is; the pop restores it for the arrows.
             Module.glPushMatrix();
             Module.glLoadIdentity();
-            Module.glBegin((uint)(7));
+            Module.glBegin(Module.GL_QUADS);
             // Texture corners (0,0) to (1,1) map onto (0,0) to the image size, so the whole
             // texture stretches over the image.
             Module.glTexCoord2d(0, 0);
@@ -90,7 +90,7 @@ namespace FlowVis.DrawModels
             Module.glVertex2d(0, m_ImageHeight);
             Module.glEnd();
             Module.glPopMatrix();
-            Module.glDisable((uint)(0xde1));
+            Module.glDisable(0xde1);
         }
 
         public float ImageWidth
