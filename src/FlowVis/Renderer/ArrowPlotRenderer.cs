@@ -127,7 +127,7 @@ namespace FlowVis.Renderer
             float arrowDisX = (m_Dataset.VolumeDimension[0] - 1) / m_ArrowCount[0];
             float arrowDisY = (m_Dataset.VolumeDimension[1] - 1) / m_ArrowCount[1];
             int i, j;
-            int tempColor, green, blue;
+            int red, green, blue;
             float[] vectorLength = null;
             vectorLength = null;
 
@@ -220,41 +220,41 @@ namespace FlowVis.Renderer
 
                                 // Math.Round rounds half to even, so channel values ending in .5
                                 // go to the even integer.
-                                tempColor = Convert.ToInt32(Math.Round((1 - tmpScaling) * m_LowColor.R + tmpScaling * m_HighColor.R));
+                                red = Convert.ToInt32(Math.Round((1 - tmpScaling) * m_LowColor.R + tmpScaling * m_HighColor.R));
                                 green = Convert.ToInt32(Math.Round((1 - tmpScaling) * m_LowColor.G + tmpScaling * m_HighColor.G));
                                 blue = Convert.ToInt32(Math.Round((1 - tmpScaling) * m_LowColor.B + tmpScaling * m_HighColor.B));
 
-                                tempColor = clampColorValue(tempColor, 0, 255);
+                                red = clampColorValue(red, 0, 255);
                                 green = clampColorValue(green, 0, 255);
                                 blue = clampColorValue(blue, 0, 255);
                                 
-                                localArrowItem.color = Color.FromArgb(tempColor, green, blue);
+                                localArrowItem.color = Color.FromArgb(red, green, blue);
                                 break;
                             case VORTICITY:
                                 tmpScaling = localDatasetItem.extraSkalarValues[(int)Dataset.VORTICITY] / m_Dataset.MaximumSkalarValues[(int)Dataset.VORTICITY];
 
-                                tempColor = Convert.ToInt32(Math.Round((1 - tmpScaling) * m_LowColor.R + tmpScaling * m_HighColor.R));
+                                red = Convert.ToInt32(Math.Round((1 - tmpScaling) * m_LowColor.R + tmpScaling * m_HighColor.R));
                                 green = Convert.ToInt32(Math.Round((1 - tmpScaling) * m_LowColor.G + tmpScaling * m_HighColor.G));
                                 blue = Convert.ToInt32(Math.Round((1 - tmpScaling) * m_LowColor.B + tmpScaling * m_HighColor.B));
 
-                                tempColor = clampColorValue(tempColor, 0, 255);
+                                red = clampColorValue(red, 0, 255);
                                 green = clampColorValue(green, 0, 255);
                                 blue = clampColorValue(blue, 0, 255);
 
-                                localArrowItem.color = Color.FromArgb(tempColor, green, blue);
+                                localArrowItem.color = Color.FromArgb(red, green, blue);
                                 break;
                             case SPEED:
                                 tmpScaling = localDatasetItem.flowSpeed / m_Dataset.MaximumSkalarValues[(int)Dataset.SPEED]; 
 
-                                tempColor = Convert.ToInt32(Math.Round((1 - tmpScaling) * m_LowColor.R + tmpScaling * m_HighColor.R));
+                                red = Convert.ToInt32(Math.Round((1 - tmpScaling) * m_LowColor.R + tmpScaling * m_HighColor.R));
                                 green = Convert.ToInt32(Math.Round((1 - tmpScaling) * m_LowColor.G + tmpScaling * m_HighColor.G));
                                 blue = Convert.ToInt32(Math.Round((1 - tmpScaling) * m_LowColor.B + tmpScaling * m_HighColor.B));
 
-                                tempColor = clampColorValue(tempColor, 0, 255);
+                                red = clampColorValue(red, 0, 255);
                                 green = clampColorValue(green, 0, 255);
                                 blue = clampColorValue(blue, 0, 255);
 
-                                localArrowItem.color = Color.FromArgb(tempColor, green, blue);
+                                localArrowItem.color = Color.FromArgb(red, green, blue);
                                 break;
                             default:
                                 localArrowItem.color = m_LowColor;

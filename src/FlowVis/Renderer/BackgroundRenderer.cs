@@ -22,8 +22,8 @@ namespace FlowVis.Renderer
             m_BackgroundColorMode = n_BackgroundColorMode;
             m_Dataset = n_Dataset;
 
-            uint height = m_Dataset.VolumeDimension[0];
-            uint width = m_Dataset.VolumeDimension[1];
+            uint width = m_Dataset.VolumeDimension[0];
+            uint height = m_Dataset.VolumeDimension[1];
 
             // Three bytes (R, G, B) per cell. For example, a 100 x 80 grid needs 24000 bytes.
             // AllocHGlobal memory is unmanaged, so the garbage collector never moves it and the

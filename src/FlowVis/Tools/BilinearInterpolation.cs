@@ -58,24 +58,24 @@ namespace FlowVis.Tools
 
             // The components are blended one at a time and normalized only afterwards, so the
             // direction follows the blended vector rather than any single corner.
-            float fInterpolatedouble = BilinearInterpolate(temp, C, R);
+            float fInterpolated = BilinearInterpolate(temp, C, R);
             temp[0] = chosenRows[0].flowVector.Y;
             temp[1] = chosenRows[1].flowVector.Y;
             temp[2] = chosenRows[2].flowVector.Y;
             temp[3] = chosenRows[3].flowVector.Y;
 
-            float sInterpolatedouble = BilinearInterpolate(temp, C, R);
+            float sInterpolated = BilinearInterpolate(temp, C, R);
             temp[0] = chosenRows[0].flowVector.Z;
             temp[1] = chosenRows[1].flowVector.Z;
             temp[2] = chosenRows[2].flowVector.Z;
             temp[3] = chosenRows[3].flowVector.Z;
-            float tInterpolatedouble = BilinearInterpolate(temp, C, R);
+            float tInterpolated = BilinearInterpolate(temp, C, R);
 
             // A zero blended vector is treated as no flow: speed, pressure and vorticity become 0
             // without reading the corner scalars.
-            if (fInterpolatedouble == 0 && sInterpolatedouble == 0 && tInterpolatedouble == 0)
+            if (fInterpolated == 0 && sInterpolated == 0 && tInterpolated == 0)
             {
-                localDatasetItemResult.flowVector = Vector3.CreateNormalizedVector(new Vector3(fInterpolatedouble, sInterpolatedouble, tInterpolatedouble));
+                localDatasetItemResult.flowVector = Vector3.CreateNormalizedVector(new Vector3(fInterpolated, sInterpolated, tInterpolated));
                 localDatasetItemResult.flowSpeed = 0;
                 // Sized by NumOfDatasets so that PRESSURE and VORTICITY are valid indices; any
                 // other slots stay 0.
@@ -88,35 +88,35 @@ namespace FlowVis.Tools
             {
                 // Speed comes from blending the stored corner speeds, not from the length of the
                 // blended vector, which is normalized away here.
-                localDatasetItemResult.flowVector = Vector3.CreateNormalizedVector(new Vector3(fInterpolatedouble, sInterpolatedouble, tInterpolatedouble));
+                localDatasetItemResult.flowVector = Vector3.CreateNormalizedVector(new Vector3(fInterpolated, sInterpolated, tInterpolated));
 
                 temp[0] = chosenRows[0].flowSpeed;
                 temp[1] = chosenRows[1].flowSpeed;
                 temp[2] = chosenRows[2].flowSpeed;
                 temp[3] = chosenRows[3].flowSpeed;
-                fInterpolatedouble = BilinearInterpolate(temp, C, R);
-                localDatasetItemResult.flowSpeed = fInterpolatedouble;
+                fInterpolated = BilinearInterpolate(temp, C, R);
+                localDatasetItemResult.flowSpeed = fInterpolated;
 
-                // fInterpolatedouble and sInterpolatedouble are reused, so from here on they hold
+                // fInterpolated and sInterpolated are reused, so from here on they hold
                 // pressure and vorticity, not vector components.
                 temp[0] = chosenRows[0].extraSkalarValues[(int)Dataset.PRESSURE];
                 temp[1] = chosenRows[1].extraSkalarValues[(int)Dataset.PRESSURE];
                 temp[2] = chosenRows[2].extraSkalarValues[(int)Dataset.PRESSURE];
                 temp[3] = chosenRows[3].extraSkalarValues[(int)Dataset.PRESSURE];
 
-                fInterpolatedouble = BilinearInterpolate(temp, C, R);
+                fInterpolated = BilinearInterpolate(temp, C, R);
 
                 temp[0] = chosenRows[0].extraSkalarValues[(int)Dataset.VORTICITY];
                 temp[1] = chosenRows[1].extraSkalarValues[(int)Dataset.VORTICITY];
                 temp[2] = chosenRows[2].extraSkalarValues[(int)Dataset.VORTICITY];
                 temp[3] = chosenRows[3].extraSkalarValues[(int)Dataset.VORTICITY];
 
-                sInterpolatedouble = BilinearInterpolate(temp, C, R);
+                sInterpolated = BilinearInterpolate(temp, C, R);
 
                 localDatasetItemResult.extraSkalarValues = new float[(int)n_Dataset.NumOfDatasets];
                 localDatasetItemResult.extraSkalarValues.Initialize();
-                localDatasetItemResult.extraSkalarValues[(int)Dataset.PRESSURE] = fInterpolatedouble;
-                localDatasetItemResult.extraSkalarValues[(int)Dataset.VORTICITY] = sInterpolatedouble;
+                localDatasetItemResult.extraSkalarValues[(int)Dataset.PRESSURE] = fInterpolated;
+                localDatasetItemResult.extraSkalarValues[(int)Dataset.VORTICITY] = sInterpolated;
 
 
             }
