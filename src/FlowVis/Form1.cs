@@ -671,7 +671,6 @@ namespace FlowVis
 		private void action_openFileDia_FileOk (Object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			FileInfo fi = null;
-			Exception ex = null;
 			if (((OpenFileDialog)sender).Equals (this.openFileDia_Load))
 			{
 				fi = new FileInfo (this.openFileDia_Load.FileName);
@@ -706,8 +705,7 @@ namespace FlowVis
 					}
 					catch (Exception exc)
 					{
-						ex = exc;
-						MessageBox.Show (this, ex.Message,
+						MessageBox.Show (this, exc.Message,
 						                 "Error by reading the .GRI-File",
 						                 MessageBoxButtons.OK,
 						                 MessageBoxIcon.Error);

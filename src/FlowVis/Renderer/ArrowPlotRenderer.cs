@@ -333,8 +333,7 @@ namespace FlowVis.Renderer
         {
             get
             {
-                Color localHighColor = m_HighColor;
-                return localHighColor;
+                return m_HighColor;
             }
             set
             {
@@ -348,8 +347,7 @@ namespace FlowVis.Renderer
         {
             get
             {
-                Color localLowColor = m_LowColor;
-                return localLowColor;
+                return m_LowColor;
             }
             set
             {

@@ -93,19 +93,11 @@ public class GridBasedStreamLineRenderer : FlowVis.Interfaces.IRenderer
     // calculate streamlines
     if (m_IntegrationMode == EULER)
     {
-      Color n_LowColor;
-      Color n_HighColor;
-      n_LowColor = m_LowColor;
-      n_HighColor = m_HighColor;
-      m_StreamLines = new FlowVis.Tools.EulerStreamLines(m_Dataset, m_StepSize,m_ImageWidth,m_ImageHeight, n_HighColor,n_LowColor, 0.0f, 0.0f, m_StreamlineColorMode);
+      m_StreamLines = new FlowVis.Tools.EulerStreamLines(m_Dataset, m_StepSize,m_ImageWidth,m_ImageHeight, m_HighColor,m_LowColor, 0.0f, 0.0f, m_StreamlineColorMode);
     }
     else if (m_IntegrationMode == RUNGEKUTTA)
     {
-      Color n_LowColor;
-      Color n_HighColor;
-      n_LowColor = m_LowColor;
-      n_HighColor = m_HighColor;
-      m_StreamLines = new FlowVis.Tools.RungeKuttaStreamLines(m_Dataset, m_StepSize,m_ImageWidth,m_ImageHeight, n_HighColor,n_LowColor, 0.0f, 0.0f, m_StreamlineColorMode);
+      m_StreamLines = new FlowVis.Tools.RungeKuttaStreamLines(m_Dataset, m_StepSize,m_ImageWidth,m_ImageHeight, m_HighColor,m_LowColor, 0.0f, 0.0f, m_StreamlineColorMode);
     }
 
     // m_GridSize is a fraction of the width, e.g. 0.1 on 400 pixels gives a spacing of 40 and

@@ -32,7 +32,6 @@ namespace FlowVis.Tools
 			Vector3 vNeg_FlowVektor = null;
 			Vector3 vFlow_Data = null;
 			float [] vFloat_PVektor = null, xFloat_QVektor = null;
-			float[] vFloat_QVektor;
 			bool v_End_s=false, v_End_r=false;
 			System.Collections.ArrayList v_Points_s=null, v_Points_r=null;
 			System.Collections.ArrayList v_Colors_s=null, v_Colors_r=null;
@@ -52,10 +51,9 @@ namespace FlowVis.Tools
 			nx = m_Dataset.VolumeDimension[0] / m_ImageWidth;
 			ny = m_Dataset.VolumeDimension[1] / m_ImageHeight;
 
-			vFloat_QVektor = new float[Module.DIMENSION];
-			vFloat_QVektor.Initialize();
+			xFloat_QVektor = new float[Module.DIMENSION];
+			xFloat_QVektor.Initialize();
 			
-			xFloat_QVektor = vFloat_QVektor;
 			xFloat_QVektor[0] = n_ScreenCoord[0] * nx;
 			xFloat_QVektor[1] = n_ScreenCoord[1] * ny;
 			
@@ -343,7 +341,6 @@ namespace FlowVis.Tools
 			Vector3 vNeg_FlowVektor = null;
 			Vector3 vFlow_Data = null;
 			float [] vFloat_PVektor = null, xFloat_QVektor = null;
-			float[] vFloat_QVektor;
 			bool v_End_s=false, v_End_r=false;
 			System.Collections.ArrayList v_Points_s=null, v_Points_r=null;
 			System.Collections.ArrayList v_Colors_s=null, v_Colors_r=null;
@@ -360,10 +357,9 @@ namespace FlowVis.Tools
 			nx = m_Dataset.VolumeDimension[0] / m_ImageWidth;
 			ny = m_Dataset.VolumeDimension[1] / m_ImageHeight;
 
-			vFloat_QVektor = new float[Module.DIMENSION];
-			vFloat_QVektor.Initialize();
+			xFloat_QVektor = new float[Module.DIMENSION];
+			xFloat_QVektor.Initialize();
 			
-			xFloat_QVektor = vFloat_QVektor;
 			xFloat_QVektor[0] = n_ScreenCoord[0] * nx;
 			xFloat_QVektor[1] = n_ScreenCoord[1] * ny;
 			

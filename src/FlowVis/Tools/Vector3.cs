@@ -246,8 +246,7 @@ namespace FlowVis.Tools
         public Vector3 convertToOpenGLAlignedVector()
         {
             // Only x and y change sign; for (1, 2, 3) the result is (-1, -2, 3).
-            Vector3 v = new Vector3(-m_X, -m_Y, m_Z);
-            return v;
+            return new Vector3(-m_X, -m_Y, m_Z);
         }
 
         /// <summary>
