@@ -648,18 +648,18 @@ partial class Module
         glutPositionWindow(0, 0);
 
         // Set Viewport to window dimensions
-        glutReshapeWindow((int)(n_Width / 2), n_Height);
+        glutReshapeWindow(n_Width / 2, n_Height);
         // Integer division drops the odd pixel: for a width of 501 each half is 250 wide.
-        reshape2((int)(n_Width / 2), n_Height);
+        reshape2(n_Width / 2, n_Height);
 
         glutSetWindow(GlutWindow.m_glutRightWindow);
 
         // The right half starts at the middle, so for a width of 500 it covers 250..499.
-        glutPositionWindow((int)(n_Width / 2), 0);
+        glutPositionWindow(n_Width / 2, 0);
 
         // Set Viewport to window dimensions
         glutReshapeWindow(n_Width / 2, n_Height);
-        reshape2((int)(n_Width / 2), n_Height);
+        reshape2(n_Width / 2, n_Height);
 
         // The main window is selected last so it stays current after the reshape returns.
         glutSetWindow(GlutWindow.m_glutMainWindow);

@@ -377,7 +377,7 @@ namespace FlowVis
 			{
 				// Example: Dsep 2 % of a 600-pixel canvas gives dsep = 0.02 * 600 = 12 (6 on a half
 				// canvas); Dtest 50 % of that gives dtest = 6.
-				float dsep  = (float)((float)(Decimal.ToDouble (this.nud_Dsep.Value)/100) * width);
+				float dsep  = (float)(Decimal.ToDouble (this.nud_Dsep.Value)/100) * width;
 				float dtest = (float)(Double.Parse (this.nud_Dtest.Value.ToString ())/100)*dsep;
 				if (this.rab_GridBased.Checked)
 				{
@@ -502,7 +502,7 @@ namespace FlowVis
 							value = 1;
 						}
 						tex_ArrowCountX.Text = value.ToString ();
-						trb_ArrowCountX.Value  = System.Convert.ToInt32 (value);
+						trb_ArrowCountX.Value  = value;
 					}
 					else if (((TextBox)sender).Equals (this.tex_ArrowCountY))
 					{
@@ -518,7 +518,7 @@ namespace FlowVis
 						}
 						tex_ArrowCountY.Text = value.ToString ();
 						
-						trb_ArrowCountY.Value  = System.Convert.ToInt32 (value);
+						trb_ArrowCountY.Value  = value;
 					}
 				}
 				catch (Exception )

@@ -125,7 +125,7 @@ namespace FlowVis.Tools
         {
             // Uses only the argument; the current instance's components take no part in the
             // result.
-            return new Vector3((float)System.Math.Abs(v.X), (float)System.Math.Abs(v.Y), (float)System.Math.Abs(v.Z));
+            return new Vector3(System.Math.Abs(v.X), System.Math.Abs(v.Y), System.Math.Abs(v.Z));
         }
 
         /// <summary>
