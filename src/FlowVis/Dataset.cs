@@ -99,7 +99,7 @@ namespace FlowVis
                 }
 
                 // 7 fixed floats plus one per extra scalar, so 3 scalars give 10 floats per item.
-                m_ElementsPerItem = m_NumOfSDatasets + 7;
+                m_ElementsPerItem = m_NumOfSDatasets + SKALAR;
 
                 // create a container for the actual dataset, which has the right size and for
                 // the max and minmum skalar values
