@@ -32,7 +32,7 @@ namespace FlowVis.Tools
             ushort minR = Convert.ToUInt16(Math.Floor(n_GridCoords[1]));
             ushort maxR = Convert.ToUInt16(Math.Ceiling(n_GridCoords[1]));
             
-            chosenRows = new Dataset.DatasetItem[4];
+            chosenRows = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
             chosenRows.Initialize();
             // The corner order here (minC/minR, maxC/minR, minC/maxR, maxC/maxR) must match the
             // weights in BilinearInterpolate.
@@ -137,7 +137,7 @@ namespace FlowVis.Tools
             ushort maxC = Convert.ToUInt16(Math.Ceiling(n_GridCoords[0]));
             ushort minR = Convert.ToUInt16(Math.Floor(n_GridCoords[1]));
             ushort maxR = Convert.ToUInt16(Math.Ceiling(n_GridCoords[1]));
-            chosenRows = new Dataset.DatasetItem[4];
+            chosenRows = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
             chosenRows.Initialize();
 
             chosenRows[0] = n_Dataset.getDatasetItem(minC, minR, 0);
@@ -192,7 +192,7 @@ namespace FlowVis.Tools
             ushort minR = Convert.ToUInt16(Math.Floor(n_GridCoords[1]));
             ushort maxR = Convert.ToUInt16(Math.Ceiling(n_GridCoords[1]));
 
-            chosenRows = new Dataset.DatasetItem[4];
+            chosenRows = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
             chosenRows.Initialize();
 
             chosenRows[0] = n_Dataset.getDatasetItem(minC, minR, 0);
@@ -232,7 +232,7 @@ namespace FlowVis.Tools
             ushort minR = Convert.ToUInt16(Math.Floor(n_GridCoords[1]));
             ushort maxR = Convert.ToUInt16(Math.Ceiling(n_GridCoords[1]));
 
-            chosenRows = new Dataset.DatasetItem[4];
+            chosenRows = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
             chosenRows.Initialize();
 
             chosenRows[0] = n_Dataset.getDatasetItem(minC, minR, 0);
@@ -270,7 +270,7 @@ namespace FlowVis.Tools
             ushort minR = Convert.ToUInt16(Math.Floor(n_GridCoords[1]));
             ushort maxR = Convert.ToUInt16(Math.Ceiling(n_GridCoords[1]));
 
-            chosenRows = new Dataset.DatasetItem[4];
+            chosenRows = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
             chosenRows.Initialize();
 
             chosenRows[0] = n_Dataset.getDatasetItem(minC, minR, 0);
