@@ -16,6 +16,6 @@ namespace flowvis
 		void NotifyBackOptions(bool enable);
 		void NotifyFlowOptions(bool enable);
 		void NotifyArrowOptions(bool enable);
-		void NotifySeeding(bool type);
+		void NotifySeeding(bool append);
 	}
 }

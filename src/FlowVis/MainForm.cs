@@ -897,7 +897,7 @@ namespace flowvis
 						float xZoomFactor = 1;
 						float yZoomFactor = 1;
 						float arrowLengthFactor = 0;
-						float arrowHeightFactor = 1;
+						float arrowDegrees = 1;
 						
 						double radToDeg = 180 / System.Math.PI;
 						double arrowAngle = double.NaN;
@@ -1015,23 +1015,23 @@ namespace flowvis
 										if (dataItem.HasAngle == true)
 										{
 											arrowAngle = (double)dataItem.PositionVectorAngle[activeDoc.AdditionalFileNumber];
-											arrowHeightFactor = (float)(arrowAngle * radToDeg);
+											arrowDegrees = (float)(arrowAngle * radToDeg);
 											
 											//in the cases of pressure and vorticity we have to examine the solution to show the arrows in a correct manner!
 											float tmpLength = (float)dataItem.PositionVectorLength[activeDoc.AdditionalFileNumber];
 											
 											if((arrowPlotType == 2) || (arrowPlotType == 3))
 												if ((arrowLengthFactor < 0) && (tmpLength > 0))
-													arrowHeightFactor = 180 - arrowHeightFactor;
+													arrowDegrees = 180 - arrowDegrees;
 												else if ((arrowLengthFactor > 0) && (tmpLength < 0))
-													arrowHeightFactor += 180;
+													arrowDegrees += 180;
 
 											ArrowRotateMatrix = new System.Drawing.Drawing2D.Matrix();
 											// Converts radians to degrees and rotates about the
 											// arrow centre; an angle of π/2 gives 90. Assigning
 											// Transform replaces the scale matrix set earlier, so
 											// only the rotation applies to the draw.
-											ArrowRotateMatrix.RotateAt (arrowHeightFactor, arrowLocation);
+											ArrowRotateMatrix.RotateAt (arrowDegrees, arrowLocation);
 											arrowPlotImGraph.Transform = ArrowRotateMatrix;
 											newArrowDestinationRect.Location = newArrowLocation;
 											// the glyph in the chosen constant colour
@@ -1149,16 +1149,16 @@ namespace flowvis
 										if (dataItem.HasAngle == true)
 										{
 											arrowAngle = (double)dataItem.PositionVectorAngle[activeDoc.AdditionalFileNumber];
-											arrowHeightFactor = (float)(arrowAngle * radToDeg);
+											arrowDegrees = (float)(arrowAngle * radToDeg);
 
 											//in the case of colorcoding we have to examine the solution to show the arrows in a correct manner!
 											float tmpLength = (float)dataItem.PositionVectorLength[activeDoc.AdditionalFileNumber];
 											
 											if((arrowPlotType == 2) || (arrowPlotType == 3))
 												if ((arrowLengthFactor < 0) && (tmpLength > 0))
-													arrowHeightFactor = 180 - arrowHeightFactor;
+													arrowDegrees = 180 - arrowDegrees;
 												else if ((arrowLengthFactor > 0) && (tmpLength < 0))
-													arrowHeightFactor += 180;
+													arrowDegrees += 180;
 
 											System.Drawing.Color arrowDrawColor;
 											float coeff, min, val;
@@ -1201,7 +1201,7 @@ namespace flowvis
 											// Degrees about the arrow centre, as in the
 											// constant-colour branch. The rotation replaces the
 											// scale transform before drawing.
-											ArrowRotateMatrix.RotateAt (arrowHeightFactor, arrowLocation);
+											ArrowRotateMatrix.RotateAt (arrowDegrees, arrowLocation);
 											arrowPlotImGraph.Transform = ArrowRotateMatrix;
 											newArrowDestinationRect.Location = newArrowLocation;
 											arrowPlotImGraph.DrawImage (dBitmap, newArrowDestinationRect, newArrowSourceRect, GraphicsUnit.Pixel);
@@ -1232,7 +1232,7 @@ namespace flowvis
 		/// <summary>
 		/// Returns the active document's AdditionalFileNumber; with no active document this throws.
 		/// </summary>
-		public int getActiveDocumentFileName()
+		public int getActiveDocumentFileNumber()
 		{
 			return ((FlowFieldForm)this.dockManager.ActiveDocument).AdditionalFileNumber;
 		}
@@ -1311,7 +1311,7 @@ namespace flowvis
 			this.arrowPlotOptions.UseArrowPlot =	enable;
 		}
 
-		public void NotifySeeding (bool type) // true: add at last position / false: totally recalculate
+		public void NotifySeeding (bool append) // true: add at last position / false: totally recalculate
 		{
 			FlowFieldForm activeDoc = (FlowFieldForm)this.dockManager.ActiveDocument;
 			if ((activeDoc != null) && (data.DatasetLoaded == true))
@@ -1338,7 +1338,7 @@ namespace flowvis
 				// Appending draws only the newest seed's streamline onto the existing image. A
 				// full recalculation starts from an empty bitmap of CalculateArea's size and
 				// redraws every seed.
-				if (type == true)
+				if (append == true)
 				{
 					Bitmap streamLineBitmap = activeDoc.FlowFieldImage;
 					Graphics ffimgraph = Graphics.FromImage (streamLineBitmap);
@@ -1383,14 +1383,14 @@ namespace flowvis
 				int width = this.data.xDim - 1;
 				int height = this.data.yDim - 1;
 
-				Bitmap blabla = new Bitmap(width, height);
+				Bitmap blank = new Bitmap(width, height);
 
 				Color backgroundColor = this.backgroundOptions.MyBackgroundColor; 
 				Bitmap background = makeBitmapFromColor (backgroundColor, this.data.xDim - 1, this.data.yDim - 1);
 
 				// The same blank bitmap fills the image, flow-field and arrow-plot slots; only the
 				// background gets its own bitmap.
-				doc = new FlowFieldForm(new Rectangle(0, 0, this.data.xDim - 1, this.data.yDim - 1), blabla.Size, blabla, background, blabla, blabla, this);
+				doc = new FlowFieldForm(new Rectangle(0, 0, this.data.xDim - 1, this.data.yDim - 1), blank.Size, blank, background, blank, blank, this);
 				doc.Text = this.data.DatasetName + " - " + this.data.FileArray[nradd];
 				doc.FileName = (string)this.data.FileArray[nradd];
 				doc.GeometryFile = this.data.GeometryFile;
