@@ -282,11 +282,11 @@ namespace flowvis
         }
 
         // scales the angle by 180/PI and rounds it to an integer
-        private int Deg2Rad(double degAngle)
+        private int Rad2Deg(double radAngle)
         {
             // An input of Math.PI / 2 returns 90.
             double pi180 = 180 / Math.PI;
-            return (int)Math.Round(degAngle * pi180);
+            return (int)Math.Round(radAngle * pi180);
         }
         #endregion
 
@@ -440,7 +440,7 @@ namespace flowvis
             // allPoints has at least one point. streamLine must still be in world coordinates
             // here. It is converted to screen space at the end, so a second call on the same line
             // would sample screen points.
-            Graph tmpSS = new Graph();
+            Graph sampledStreamLine = new Graph();
             bool evenlySpacedSLFound = false;
 
             System.Drawing.PointF[] allPoints = streamLine.PathPoints;
@@ -470,7 +470,7 @@ namespace flowvis
                     if (dSepGrid.IsSeedPoint(newPoint))
                     {
                         dSepGrid.Add(newPoint);
-                        tmpSS.AddLine(point.To2DPointF(), newPoint.To2DPointF());
+                        sampledStreamLine.AddLine(point.To2DPointF(), newPoint.To2DPointF());
                         point = new Vector3(newPoint.x, newPoint.y, 0);
 						numPointsInNewSampledSL++;
                         evenlySpacedSLFound = true;
@@ -483,8 +483,8 @@ namespace flowvis
             }
 
             // Enqueue sampled streamline if it has at least two points
-            if( tmpSS.PointCount > 0)
-                sampledSLQueue.Enqueue(tmpSS);
+            if( sampledStreamLine.PointCount > 0)
+                sampledSLQueue.Enqueue(sampledStreamLine);
             else 
                 evenlySpacedSLFound = false;
 
@@ -511,10 +511,9 @@ namespace flowvis
             return false;
         }
 
-        public bool calculateEvenlySpacedStreamLine(DataItem dI)
+        public bool calculateEvenlySpacedStreamLine(DataItem aktDataItem)
         {
             // init datavariables
-            DataItem aktDataItem = dI;
 			bool evenlySpacedSLFound = true;
 			// adaptiveStepSize = true --> fixed integration time interval for streamline
             float dt = stepSize;
@@ -646,7 +645,7 @@ namespace flowvis
             if (dataItemBuffer == null || !dataItemBuffer.HasVector || !dataItemBuffer.HasLength)
                 return false;
 
-            bool done = true;
+            bool found = true;
 			// adaptiveStepSize = true --> fixed integration time interval for streamline
             float dt = stepSize;
             // As in the evenly spaced trace, adaptive mode with maxIterations 100 gives dt 0.01.
@@ -677,7 +676,7 @@ namespace flowvis
                         case 0: nextPos = CalculateEulerStep(dataItem, orientation, dt, derivation); break;
                         case 1: nextPos = CalculateRK2Step(dataItem, orientation, dt, derivation); break;
                         case 2: nextPos = CalculateRK4Step(dataItem, orientation, dt, derivation); break;
-                        default: done = false; break;
+                        default: found = false; break;
                     }
 
                     // only add line between p1 and p2 if p2 is valid (on the windos and within VF)
@@ -720,12 +719,12 @@ namespace flowvis
             if (streamLine.PointCount > 0)
             {
                 resultStreamLines.Add(streamLine);
-                done = true;
+                found = true;
             }
             else
-                done = false;
+                found = false;
 
-            return done;
+            return found;
         }
 
         /// <summary>
@@ -752,7 +751,7 @@ namespace flowvis
             float dtHalf = orientation*(dt/2);
             // If the probe leaves the window or has no usable vector, NaN in x marks the step as
             // failed.
-            bool sihnb = true;
+            bool probeValid = true;
             float hpposX = posX + dtHalf * derivation.x;
             float hpposY = posY + dtHalf * derivation.y;
             Vector3 hpPoint = new Vector3(hpposX, hpposY, 0);
@@ -762,13 +761,13 @@ namespace flowvis
                 if (aktDataItem.HasVector && aktDataItem.HasLength)
                     derivation = (Vector3)aktDataItem.PositionVector[filenr];
                 else
-                    sihnb = false;
+                    probeValid = false;
             }
             else
-                sihnb = false;
+                probeValid = false;
 
             // step with new derivation
-            if (sihnb)
+            if (probeValid)
             {
                 posX += orientation * dt * derivation.x;
                 posY += orientation * dt * derivation.y;
