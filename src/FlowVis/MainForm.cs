@@ -490,7 +490,7 @@ namespace flowvis
 		{
 			DockContent content = (DockContent)this.dockManager.ActiveDocument;
 			
-			FlowFieldForm imgDoc = ((content as FlowFieldForm != null) ? (FlowFieldForm)content : null);
+			FlowFieldForm imgDoc = content as FlowFieldForm;
 			
 			// Non-image content, or no active document, leaves the zoom and size panels unchanged.
 			if (imgDoc != null)
@@ -658,14 +658,14 @@ namespace flowvis
 							// The ranges of the document's file (its scalar i at NF * fid + i). An
 							// unlisted coding type leaves minimum and range at 0.
 							switch (backgroundOptions.ColorCodingType) {
-								case "Velocity" :	minimum = (float)data.MinimumVectorsLength[fid];
-													maxmin = (float)data.RangeVectorsLength[fid];
+								case "Velocity" :	minimum = data.MinimumVectorsLength[fid];
+													maxmin = data.RangeVectorsLength[fid];
 													break;
-								case "Pressure" :	minimum = (float)data.MinimumScalarValue[data.NF * fid];
-													maxmin = (float)data.RangeScalarValue[data.NF * fid];
+								case "Pressure" :	minimum = data.MinimumScalarValue[data.NF * fid];
+													maxmin = data.RangeScalarValue[data.NF * fid];
 													break;
-								case "Vorticity" :	minimum = (float)data.MinimumScalarValue[data.NF * fid + 1];
-													maxmin = (float)data.RangeScalarValue[data.NF * fid + 1];
+								case "Vorticity" :	minimum = data.MinimumScalarValue[data.NF * fid + 1];
+													maxmin = data.RangeScalarValue[data.NF * fid + 1];
 													break;
 							}
 
@@ -697,12 +697,12 @@ namespace flowvis
 									else {
 										switch (backgroundOptions.ColorCodingType) {
 											// the values of the active document's file
-											case "Velocity" :	if (dataItem.HasLength && dataItem.HasVector) valtex = (float)dataItem.PositionVectorLength[fid];
+											case "Velocity" :	if (dataItem.HasLength && dataItem.HasVector) valtex = dataItem.PositionVectorLength[fid];
 																else valtex = -1;
 																break;
-											case "Pressure" :	valtex = (float)dataItem.ScalarField[data.NF * fid];
+											case "Pressure" :	valtex = dataItem.ScalarField[data.NF * fid];
 																break;
-											case "Vorticity" :	valtex = (float)dataItem.ScalarField[data.NF * fid + 1];
+											case "Vorticity" :	valtex = dataItem.ScalarField[data.NF * fid + 1];
 																break;
 										}
 										// Normalised against the file's range: a minimum of 2 and
@@ -910,8 +910,8 @@ namespace flowvis
 							// 10, a step of 20 and a 200-pixel picture, xstep is 1 world unit.
 							// Step sizes must be positive, since with 0 the loops cannot reach
 							// topRight.
-							float xstep = (float)(topRight.x - bottomLeft.x) * gridStepWidth / picsize.Width ;
-							float ystep = (float)(topRight.y - bottomLeft.y) * gridStepHeight / picsize.Height ;
+							float xstep = (topRight.x - bottomLeft.x) * gridStepWidth / picsize.Width ;
+							float ystep = (topRight.y - bottomLeft.y) * gridStepHeight / picsize.Height ;
 							Vector3 loc = bottomLeft;
 							
 							do 
@@ -947,15 +947,15 @@ namespace flowvis
 											// Uses the length for the active document's additional
 											// file, so the arrow size follows the file being
 											// shown.
-											case 1:	arrowLengthFactor = (float)dataItem.PositionVectorLength[activeDoc.AdditionalFileNumber];
+											case 1:	arrowLengthFactor = dataItem.PositionVectorLength[activeDoc.AdditionalFileNumber];
 													break;
 											// Normalises against the file's range: a minimum of
 											// 2, a range of 8 and a value of 6 give 0.5. A zero
 											// range makes this float division yield infinity or
 											// NaN rather than throw.
-											case 2: arrowLengthFactor = ((float)dataItem.ScalarField[data.NF * fid] - (float)data.MinimumScalarValue[data.NF * fid]) / (float)data.RangeScalarValue[data.NF * fid];
+											case 2: arrowLengthFactor = (dataItem.ScalarField[data.NF * fid] - data.MinimumScalarValue[data.NF * fid]) / data.RangeScalarValue[data.NF * fid];
 													break;
-											case 3: arrowLengthFactor = ((float)dataItem.ScalarField[data.NF * fid + 1] - (float)data.MinimumScalarValue[data.NF * fid + 1]) / (float)data.RangeScalarValue[data.NF * fid + 1];
+											case 3: arrowLengthFactor = (dataItem.ScalarField[data.NF * fid + 1] - data.MinimumScalarValue[data.NF * fid + 1]) / data.RangeScalarValue[data.NF * fid + 1];
 													break;
 											default: arrowLengthFactor = 1;
 													break;
@@ -1014,11 +1014,11 @@ namespace flowvis
 										// a vector.
 										if (dataItem.HasAngle == true)
 										{
-											arrowAngle = (double)dataItem.PositionVectorAngle[activeDoc.AdditionalFileNumber];
+											arrowAngle = dataItem.PositionVectorAngle[activeDoc.AdditionalFileNumber];
 											arrowDegrees = (float)(arrowAngle * radToDeg);
 											
 											//in the cases of pressure and vorticity we have to examine the solution to show the arrows in a correct manner!
-											float tmpLength = (float)dataItem.PositionVectorLength[activeDoc.AdditionalFileNumber];
+											float tmpLength = dataItem.PositionVectorLength[activeDoc.AdditionalFileNumber];
 											
 											if((arrowPlotType == 2) || (arrowPlotType == 3))
 												if ((arrowLengthFactor < 0) && (tmpLength > 0))
@@ -1054,12 +1054,12 @@ namespace flowvis
 						{
 							Vector3 bottomLeft = data.CalcToWorld(new Point(calcRect.X, calcRect.Y));
 							Vector3 topRight = data.CalcToWorld(new Point(calcRect.Width + calcRect.X, calcRect.Height + calcRect.Y));
-							float xstep = (float)(topRight.x - bottomLeft.x) * gridStepWidth / picsize.Width ;
-							float ystep = (float)(topRight.y - bottomLeft.y) * gridStepHeight / picsize.Height ;
+							float xstep = (topRight.x - bottomLeft.x) * gridStepWidth / picsize.Width ;
+							float ystep = (topRight.y - bottomLeft.y) * gridStepHeight / picsize.Height ;
 							// ArrowAlpha is taken as 0..1, so 0.5 gives 128. Color.FromArgb
 							// rejects alpha outside 0..255, so a value above 1 throws when an
 							// arrow is coloured.
-							int alpha = (int)System.Math.Round((float)this.arrowPlotOptions.ArrowAlpha * 255);
+							int alpha = (int)System.Math.Round(this.arrowPlotOptions.ArrowAlpha * 255);
 							
 							Vector3 loc = bottomLeft;
 							
@@ -1093,11 +1093,11 @@ namespace flowvis
 										{
 											case 0:	arrowLengthFactor = 1;
 													break;
-											case 1:	arrowLengthFactor = (float)dataItem.PositionVectorLength[activeDoc.AdditionalFileNumber];
+											case 1:	arrowLengthFactor = dataItem.PositionVectorLength[activeDoc.AdditionalFileNumber];
 													break;
-											case 2: arrowLengthFactor = ((float)dataItem.ScalarField[data.NF * fid] - (float)data.MinimumScalarValue[data.NF * fid]) / (float)data.RangeScalarValue[data.NF * fid];
+											case 2: arrowLengthFactor = (dataItem.ScalarField[data.NF * fid] - data.MinimumScalarValue[data.NF * fid]) / data.RangeScalarValue[data.NF * fid];
 													break;
-											case 3: arrowLengthFactor = ((float)dataItem.ScalarField[data.NF * fid + 1] - (float)data.MinimumScalarValue[data.NF * fid + 1]) / (float)data.RangeScalarValue[data.NF * fid + 1];
+											case 3: arrowLengthFactor = (dataItem.ScalarField[data.NF * fid + 1] - data.MinimumScalarValue[data.NF * fid + 1]) / data.RangeScalarValue[data.NF * fid + 1];
 													break;
 											default: arrowLengthFactor = 1;
 													break;
@@ -1148,11 +1148,11 @@ namespace flowvis
 
 										if (dataItem.HasAngle == true)
 										{
-											arrowAngle = (double)dataItem.PositionVectorAngle[activeDoc.AdditionalFileNumber];
+											arrowAngle = dataItem.PositionVectorAngle[activeDoc.AdditionalFileNumber];
 											arrowDegrees = (float)(arrowAngle * radToDeg);
 
 											//in the case of colorcoding we have to examine the solution to show the arrows in a correct manner!
-											float tmpLength = (float)dataItem.PositionVectorLength[activeDoc.AdditionalFileNumber];
+											float tmpLength = dataItem.PositionVectorLength[activeDoc.AdditionalFileNumber];
 											
 											if((arrowPlotType == 2) || (arrowPlotType == 3))
 												if ((arrowLengthFactor < 0) && (tmpLength > 0))
@@ -1164,18 +1164,18 @@ namespace flowvis
 											float coeff, min, val;
 											float factor;
 											switch (this.arrowPlotOptions.ColorCodingType) {
-												case "Velocity" :	min = (float)data.MinimumVectorsLength[fid];
-																		coeff = (float)data.RangeVectorsLength[fid];
-																		if (dataItem.HasLength && dataItem.HasVector) val = (float)dataItem.PositionVectorLength[fid];
+												case "Velocity" :	min = data.MinimumVectorsLength[fid];
+																		coeff = data.RangeVectorsLength[fid];
+																		if (dataItem.HasLength && dataItem.HasVector) val = dataItem.PositionVectorLength[fid];
 																		else val = -1;
 																		break;
-												case "Pressure" :	min = (float)data.MinimumScalarValue[data.NF * fid];
-																		coeff = (float)data.RangeScalarValue[data.NF * fid];
-																		val = (float)dataItem.ScalarField[data.NF * fid];
+												case "Pressure" :	min = data.MinimumScalarValue[data.NF * fid];
+																		coeff = data.RangeScalarValue[data.NF * fid];
+																		val = dataItem.ScalarField[data.NF * fid];
 																		break;
-												case "Vorticity" :	min = (float)data.MinimumScalarValue[data.NF * fid + 1];
-														coeff = (float)data.RangeScalarValue[data.NF * fid + 1];
-														val = (float)dataItem.ScalarField[data.NF * fid + 1];
+												case "Vorticity" :	min = data.MinimumScalarValue[data.NF * fid + 1];
+														coeff = data.RangeScalarValue[data.NF * fid + 1];
+														val = dataItem.ScalarField[data.NF * fid + 1];
 														break;
 												default: min = 0;
 													coeff = 0;
