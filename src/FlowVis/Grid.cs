@@ -79,8 +79,7 @@ namespace flowvis
         {
             float v1 = Math.Max(a.x, b.x) - Math.Min(a.x, b.x);
             float v2 = Math.Max(a.y, b.y) - Math.Min(a.y, b.y);
-            float res = (float)Math.Sqrt(v1 * v1 + v2 * v2);
-            return res;
+            return (float)Math.Sqrt(v1 * v1 + v2 * v2);
         }
 
         public bool DistanceGEQdSep(Vector3 a, Vector3 b)

@@ -241,7 +241,7 @@ namespace flowvis
             WorldToScreenMatrix.Scale(imgSize.Width / (BottomRight.x - TopLeft.x), imgSize.Height / (BottomRight.y - TopLeft.y), System.Drawing.Drawing2D.MatrixOrder.Append);
             // The grid covers the data range from its minimum position, while dSepWorld sets its
             // cell width.
-            dSepGrid = new Grid(dSepWorld, dTest, new System.Drawing.Point(calcArea.Width, calcArea.Height)  , new Vector3((float)data.RangeWidth, (float)data.RangeHeight, 0), new Vector3(data.MinimumXPosition, data.MinimumYPosition, 0));
+            dSepGrid = new Grid(dSepWorld, dTest, new System.Drawing.Point(calcArea.Width, calcArea.Height)  , new Vector3(data.RangeWidth, data.RangeHeight, 0), new Vector3(data.MinimumXPosition, data.MinimumYPosition, 0));
 		}
         #region helper Functions
 
@@ -268,16 +268,16 @@ namespace flowvis
         {
             // These two map through calcArea and the full data range, not through
             // TopLeft..BottomRight and imgSize like the pair above.
-            float x = (float)p.X * (float)data.RangeWidth / calcArea.Width + data.MinimumXPosition;
-            float y = (float)p.Y * (float)data.RangeHeight / calcArea.Height + data.MinimumYPosition;
+            float x = p.X * data.RangeWidth / calcArea.Width + data.MinimumXPosition;
+            float y = p.Y * data.RangeHeight / calcArea.Height + data.MinimumYPosition;
             return new Vector3(x, y, 0);
         }
 
         // transform a point in world-space to screen-space
         private System.Drawing.PointF WorldToScreenPointF(Vector3 v)
         {
-            float x = (v.x - data.MinimumXPosition) * calcArea.Width / (float)data.RangeWidth;
-            float y = (v.y - data.MinimumYPosition) * calcArea.Height / (float)data.RangeHeight;
+            float x = (v.x - data.MinimumXPosition) * calcArea.Width / data.RangeWidth;
+            float y = (v.y - data.MinimumYPosition) * calcArea.Height / data.RangeHeight;
             return new System.Drawing.PointF(x, y);
         }
 
@@ -391,7 +391,7 @@ namespace flowvis
 						dataItem2 = data.GetDataItemFromWorldPos(firstPointVector);
 						// Sampled paths hold world coordinates, so the point can be looked up
 						// directly.
-						rot = ((Vector3)dataItem2.PositionVector[filenr]).ToNormalized();
+						rot = dataItem2.PositionVector[filenr].ToNormalized();
 						rotperp = rot.PerpendicularXY();
 					}
 					
@@ -535,7 +535,7 @@ namespace flowvis
             for (int orientation = -1; orientation <= 1; orientation += 2)
             {
                 Graph halfPath = new Graph();
-                Vector3 derivation = (Vector3)aktDataItem.PositionVector[filenr];
+                Vector3 derivation = aktDataItem.PositionVector[filenr];
                 Vector3 point2;
                 Vector3 point3 = new Vector3(aktDataItem.Position.x, aktDataItem.Position.y, 0);
                 DataItem dataItem = aktDataItem;
@@ -561,7 +561,7 @@ namespace flowvis
 							dataItem = data.GetDataItemFromWorldPos(point3);
 							if (dataItem.HasVector && dataItem.HasLength)
 							{
-								derivation = (Vector3)dataItem.PositionVector[filenr];
+								derivation = dataItem.PositionVector[filenr];
 								halfPath.AddLine(point2.To2DPointF(), point3.To2DPointF());
 
 								runs++;
@@ -657,7 +657,7 @@ namespace flowvis
 			for (int orientation=-1; orientation <= 1; orientation+=2)
 			{
 				Graph tempStreamLine = new Graph();
-                Vector3 derivation = (Vector3) dataItemBuffer.PositionVector[filenr];
+                Vector3 derivation = dataItemBuffer.PositionVector[filenr];
                 Vector3 prevPos;
                 Vector3 nextPos = new Vector3(dataItemBuffer.Position.x, dataItemBuffer.Position.y, 0);
                 DataItem dataItem = dataItemBuffer;
@@ -687,7 +687,7 @@ namespace flowvis
                         dataItem = data.GetDataItemFromWorldPos(nextPos);
                         if (dataItem.HasVector && dataItem.HasLength)
                         {
-                            derivation = (Vector3)dataItem.PositionVector[filenr];
+                            derivation = dataItem.PositionVector[filenr];
                             tempStreamLine.AddLine(prevPos.To2DPointF(), nextPos.To2DPointF());
                             runs++;
                         }
@@ -759,7 +759,7 @@ namespace flowvis
             {
                 aktDataItem = data.GetDataItemFromWorldPos(hpPoint);
                 if (aktDataItem.HasVector && aktDataItem.HasLength)
-                    derivation = (Vector3)aktDataItem.PositionVector[filenr];
+                    derivation = aktDataItem.PositionVector[filenr];
                 else
                     probeValid = false;
             }
@@ -812,7 +812,7 @@ namespace flowvis
             {
                 DataItem dataItem = data.GetDataItemFromWorldPos(probe);
                 if (dataItem.HasVector && dataItem.HasLength)
-                    return (Vector3)dataItem.PositionVector[filenr];
+                    return dataItem.PositionVector[filenr];
             }
             return new Vector3(float.NaN, 0, 0);
         }

@@ -87,9 +87,9 @@ namespace flowvis
         {
             int y = (int)Math.Round((255 - _Color.A) / Config.scaleY);
             using (Pen pen = new Pen(BorderColor))
-                dc.DrawRectangle(pen, 0, y - 3, (int)Math.Round((double)dc.DpiX), 5);
+                dc.DrawRectangle(pen, 0, y - 3, (int)Math.Round(dc.DpiX), 5);
             using (SolidBrush brush = new SolidBrush(FillColor))
-                dc.FillRectangle(brush, 1, y - 2, (int)Math.Round((double)dc.DpiX) - 1, 4);
+                dc.FillRectangle(brush, 1, y - 2, (int)Math.Round(dc.DpiX) - 1, 4);
         }
     }
 
