@@ -59,17 +59,17 @@ namespace flowvis
 			{
 				// Returns an empty string when the constant color is in use, and pressure wins
 				// over vorticity, which wins over velocity, if more than one box is checked.
-				string _temp="";
+				string codingType="";
 				if (UseTransferFunction)
 					if (chbPressure.Checked)
-						_temp = "Pressure";
+						codingType = "Pressure";
 					else 
 						if (chbVorticity.Checked)
-						_temp = "Vorticity";
+						codingType = "Vorticity";
 					else
 						if (chbVelocity.Checked)
-						_temp = "Velocity";
-				return _temp;
+						codingType = "Velocity";
+				return codingType;
 			}
 		}
 		private Color backgroundColor;

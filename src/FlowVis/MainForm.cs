@@ -1532,7 +1532,7 @@ namespace flowvis
 			showAllItem.Checked = true;
 		}
 		
-		private void ShowOptions (bool show)
+		private void ShowDataOptions (bool show)
 		{
 			// show is false when the item is already checked, and then nothing happens, so the
 			// menu never hides a panel. The four option items act as a radio group.
@@ -1607,7 +1607,7 @@ namespace flowvis
 
 		private void dataOptionsItem_Click(object sender, System.EventArgs e) 
 		{
-			this.ShowOptions(!this.dataOptionsItem.Checked);
+			this.ShowDataOptions(!this.dataOptionsItem.Checked);
 		}
 
 		private void MainForm_Load(object sender, System.EventArgs e) 

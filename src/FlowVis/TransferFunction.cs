@@ -247,14 +247,14 @@ namespace flowvis
                 tp = ((TransferPoint)_TransferPoints.GetByIndex(i));
 
                 // position of percentage between tp and ntp (0 past the last point)
-                float hbw = (ntp.Percentage > tp.Percentage) ? (percentage - tp.Percentage) / (ntp.Percentage - tp.Percentage) : 0;
+                float fraction = (ntp.Percentage > tp.Percentage) ? (percentage - tp.Percentage) / (ntp.Percentage - tp.Percentage) : 0;
 
                 Color c1 = ntp.Color;
                 Color c2 = tp.Color;
 
-                r = c2.R + (int)Math.Round((c1.R - c2.R) * hbw);
-                g = c2.G + (int)Math.Round((c1.G - c2.G) * hbw);
-                b = c2.B + (int)Math.Round((c1.B - c2.B) * hbw);
+                r = c2.R + (int)Math.Round((c1.R - c2.R) * fraction);
+                g = c2.G + (int)Math.Round((c1.G - c2.G) * fraction);
+                b = c2.B + (int)Math.Round((c1.B - c2.B) * fraction);
 
 
                 return Color.FromArgb(r, g, b);
