@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using Graph = System.Drawing.Drawing2D.GraphicsPath;
+using System.Drawing.Drawing2D;
 using Axiom.MathLib;
 
 namespace flowvis
@@ -25,7 +25,7 @@ namespace flowvis
 		private SeedPointList seedingPoints;
 		private float stepSize;
 		private float timeSteps;
-		private Graph streamLine;
+		private GraphicsPath streamLine;
 		private int filenr;
 		private Queue sampledSLQueue;
 		private ArrayList resultStreamLines;
@@ -181,7 +181,7 @@ namespace flowvis
 			}
 		}
 
-		public Graph StreamLine
+		public GraphicsPath StreamLine
 		{
 			get
 			{
@@ -198,7 +198,7 @@ namespace flowvis
             stepSize = 1.0f;
             timeSteps = 1.0f;
             dSeedPoint = new System.Drawing.Point();
-            streamLine = new Graph();
+            streamLine = new GraphicsPath();
             resultStreamLines = new ArrayList();
             integrationType = 0;
             seedType = 0;
@@ -329,7 +329,7 @@ namespace flowvis
 		/// </summary>
 		public int calculateEvenlySpaced(System.Drawing.Graphics g, System.Drawing.Pen p, SeedPointList spl, System.Windows.Forms.ProgressBar pb)
 		{
-			Graph freshSampledStreamLine;
+			GraphicsPath freshSampledStreamLine;
 			System.Drawing.PointF[] sampledPoints;
 			System.Drawing.Point p1;
 			p1 = new System.Drawing.Point();
@@ -358,7 +358,7 @@ namespace flowvis
 			if (sampledSLQueue.Count == 0)
 				return -1;
 
-			freshSampledStreamLine = (Graph)sampledSLQueue.Dequeue();
+			freshSampledStreamLine = (GraphicsPath)sampledSLQueue.Dequeue();
 			sampledPoints = freshSampledStreamLine.PathPoints;
             System.Drawing.PointF firstPoint;
             firstPoint = new System.Drawing.PointF();
@@ -414,7 +414,7 @@ namespace flowvis
 				}
 				else if (sampledSLQueue.Count > 0)
 				{
-					freshSampledStreamLine = (Graph)sampledSLQueue.Dequeue();
+					freshSampledStreamLine = (GraphicsPath)sampledSLQueue.Dequeue();
 					sampledPoints = freshSampledStreamLine.PathPoints;
 					j = 0;
 					side = -1;
@@ -440,7 +440,7 @@ namespace flowvis
             // allPoints has at least one point. streamLine must still be in world coordinates
             // here. It is converted to screen space at the end, so a second call on the same line
             // would sample screen points.
-            Graph sampledStreamLine = new Graph();
+            GraphicsPath sampledStreamLine = new GraphicsPath();
             bool evenlySpacedSLFound = false;
 
             System.Drawing.PointF[] allPoints = streamLine.PathPoints;
@@ -499,7 +499,7 @@ namespace flowvis
         /// </summary>
         public bool calculateEvenlySpacedStreamLine(Vector3 position)
         {
-            streamLine = new Graph();
+            streamLine = new GraphicsPath();
             if (position.AreAllComponentsBetween(TopLeft, BottomRight))
             {
                 DataItem dataItem = data.GetDataItemFromWorldPos(position);
@@ -534,7 +534,7 @@ namespace flowvis
             // start integration
             for (int orientation = -1; orientation <= 1; orientation += 2)
             {
-                Graph halfPath = new Graph();
+                GraphicsPath halfPath = new GraphicsPath();
                 Vector3 derivation = aktDataItem.PositionVector[filenr];
                 Vector3 point2;
                 Vector3 point3 = new Vector3(aktDataItem.Position.x, aktDataItem.Position.y, 0);
@@ -652,11 +652,11 @@ namespace flowvis
             if (adaptiveStepSize) dt = 1.0f / maxIterations;
 
             // init target(for measurment) and tempGraph for streamline computing
-            streamLine = new Graph();
+            streamLine = new GraphicsPath();
 
 			for (int orientation=-1; orientation <= 1; orientation+=2)
 			{
-				Graph tempStreamLine = new Graph();
+				GraphicsPath tempStreamLine = new GraphicsPath();
                 Vector3 derivation = dataItemBuffer.PositionVector[filenr];
                 Vector3 prevPos;
                 Vector3 nextPos = new Vector3(dataItemBuffer.Position.x, dataItemBuffer.Position.y, 0);
@@ -828,7 +828,7 @@ namespace flowvis
 		public void drawLastStreamLine(System.Drawing.Graphics g, System.Drawing.Pen p)
 		{
 			// draws the last streamline in the arraylist resultStreamLines.
-			Graph lastline = (Graph)resultStreamLines[resultStreamLines.Count-1];
+			GraphicsPath lastline = (GraphicsPath)resultStreamLines[resultStreamLines.Count-1];
 			g.DrawPath(p, lastline);
 		}
 
