@@ -642,8 +642,7 @@ namespace flowvis
 						// neither is set, nothing is redrawn and BackgroundItem keeps its value.
 						if (this.backgroundOptions.UseConstantBackgroundColor == true)
 						{
-							Color backgroundColor = backgroundOptions.MyBackgroundColor;
-							activeDoc.FlowFieldBackImage = makeBitmapFromColor(backgroundColor, width, height);
+							activeDoc.FlowFieldBackImage = makeBitmapFromColor(backgroundOptions.MyBackgroundColor, width, height);
 							activeDoc.BackgroundItem = enable;
 							activeDoc.Refresh();
 						}
@@ -789,8 +788,7 @@ namespace flowvis
 									integrator.calculateEvenlySpaced (ffimgraph, streamLinePen, activeDoc.SeedingPoints, this.progressBar);
 									break;		 			
 							case 2:	activeDoc.DoSeeding ();
-									SeedPointList spl = activeDoc.SeedingPoints;
-									integrator.calculateFromSeedingList (spl, ffimgraph, streamLinePen);
+									integrator.calculateFromSeedingList (activeDoc.SeedingPoints, ffimgraph, streamLinePen);
 									break;
 						}
 
@@ -1343,9 +1341,7 @@ namespace flowvis
 					Bitmap streamLineBitmap = activeDoc.FlowFieldImage;
 					Graphics ffimgraph = Graphics.FromImage (streamLineBitmap);
 	
-					Point point = activeDoc.SeedingPoints.GetLastSeedingPoint();
-
-					integrator.calculateSeedingStreamLine (point, ffimgraph, streamLinePen);
+					integrator.calculateSeedingStreamLine (activeDoc.SeedingPoints.GetLastSeedingPoint(), ffimgraph, streamLinePen);
 					ffimgraph.Dispose();
 
 					activeDoc.FlowFieldImage = new Bitmap (streamLineBitmap);
@@ -1357,8 +1353,7 @@ namespace flowvis
 					Bitmap streamLineBitmap = new Bitmap(calcRect.Width, calcRect.Height, PixelFormat.Format32bppArgb);
 					Graphics ffimgraph = Graphics.FromImage (streamLineBitmap);
 
-					SeedPointList spl = activeDoc.SeedingPoints;
-					integrator.calculateFromSeedingList (spl, ffimgraph, streamLinePen);
+					integrator.calculateFromSeedingList (activeDoc.SeedingPoints, ffimgraph, streamLinePen);
 					ffimgraph.Dispose();
 
 					activeDoc.FlowFieldImage = new Bitmap(streamLineBitmap);
@@ -1385,8 +1380,7 @@ namespace flowvis
 
 				Bitmap blank = new Bitmap(width, height);
 
-				Color backgroundColor = this.backgroundOptions.MyBackgroundColor; 
-				Bitmap background = makeBitmapFromColor (backgroundColor, this.data.xDim - 1, this.data.yDim - 1);
+				Bitmap background = makeBitmapFromColor (this.backgroundOptions.MyBackgroundColor, this.data.xDim - 1, this.data.yDim - 1);
 
 				// The same blank bitmap fills the image, flow-field and arrow-plot slots; only the
 				// background gets its own bitmap.
@@ -1459,7 +1453,7 @@ namespace flowvis
 				{
 					this.selectionPanel.Text = "(" + e.Location.X + ", " + e.Location.Y + ")";
 					
-					Bitmap image = ((FlowFieldForm)sender).Image;
+					Bitmap image = activeDoc.Image;
 					Color color = image.GetPixel(e.Location.X, e.Location.Y);
 					
 					this.colorPanel.Text = "RGB: " + color.R + "; " + color.G + "; " + color.B;				
