@@ -84,14 +84,12 @@ namespace flowvis
 
         public bool DistanceGEQdSep(Vector3 a, Vector3 b)
         {
-            float res = Distance(a, b);
-            return res >= dSep;
+            return Distance(a, b) >= dSep;
         }
 
         public bool DistanceGEQdST(Vector3 a, Vector3 b)
         {
-            float res = Distance(a, b);
-            return res >= dST;
+            return Distance(a, b) >= dST;
         }
 
         public bool IsSamplePoint(Vector3 pos)
