@@ -23,7 +23,7 @@ namespace FlowVis.Tools
 			// and appends it to m_StreamLines. Points are only kept while the grid structure
 			// accepts them, so lines stay apart from those already drawn.
 			PointF point;
-			float red;
+			float rate;
 			float mag;
 			float mag2;
 			float mag3;
@@ -132,10 +132,10 @@ namespace FlowVis.Tools
 						// The scalar is divided by the dataset maximum to get a 0..1 blend between
 						// low and high colour. Values above the maximum or below zero extrapolate
 						// past the two colours, and a maximum of zero gives infinity or NaN.
-						red = mag / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
-						color.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-						color.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-						color.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+						rate = mag / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
+						color.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+						color.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+						color.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 						newLineColors1.Add(color);
 						break;
 					}
@@ -144,10 +144,10 @@ namespace FlowVis.Tools
 					{
 						//VORTICITY
 						mag2 = BilinearInterpolation.InterpolateVorticity(newPos, m_Dataset);
-						red = mag2 / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
-						color.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-						color.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-						color.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+						rate = mag2 / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
+						color.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+						color.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+						color.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 						newLineColors1.Add(color);
 						break;
 					}
@@ -156,10 +156,10 @@ namespace FlowVis.Tools
 					{
 						//SPEED
 						mag3 = BilinearInterpolation.InterpolateVelocity(newPos, m_Dataset);
-						red = mag3 / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
-						color.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-						color.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-						color.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+						rate = mag3 / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
+						color.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+						color.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+						color.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 						newLineColors1.Add(color);
 						break;
 					}
@@ -238,10 +238,10 @@ namespace FlowVis.Tools
 					{
 						//PRESSURE
 						mag = BilinearInterpolation.InterpolatePressure(newPos, m_Dataset);
-						red = mag / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
-						color.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-						color.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-						color.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+						rate = mag / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
+						color.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+						color.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+						color.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 						newLineColors2.Add(color);
 						break;
 					}
@@ -250,10 +250,10 @@ namespace FlowVis.Tools
 					{
 						//VORTICITY
 						mag2 = BilinearInterpolation.InterpolateVorticity(newPos, m_Dataset);
-						red = mag2 / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
-						color.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-						color.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-						color.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+						rate = mag2 / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
+						color.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+						color.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+						color.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 						newLineColors2.Add(color);
 						break;
 					}
@@ -262,10 +262,10 @@ namespace FlowVis.Tools
 					{
 						//SPEED
 						mag3 = BilinearInterpolation.InterpolateVelocity(newPos, m_Dataset);
-						red = mag3 / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
-						color.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-						color.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-						color.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+						rate = mag3 / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
+						color.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+						color.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+						color.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 						newLineColors2.Add(color);
 						break;
 					}
@@ -283,28 +283,28 @@ namespace FlowVis.Tools
 			}
 
 			//connect Lines
-			StreamLine m_streamLine = new StreamLine();
-			m_streamLine.points = new ArrayList();
-			m_streamLine.directions = new ArrayList();
-			m_streamLine.colors = new ArrayList();
+			StreamLine streamLine = new StreamLine();
+			streamLine.points = new ArrayList();
+			streamLine.directions = new ArrayList();
+			streamLine.colors = new ArrayList();
 
 			// Backward points are added in reverse so the finished line runs upstream end, seed,
 			// downstream end in one continuous order.
 			for(int i = newLinePoints2.Count - 1; i >= 0; --i)
 			{
-				m_streamLine.points.Add(newLinePoints2[i]);
-				m_streamLine.directions.Add(newLineDirections2[i]);
-				m_streamLine.colors.Add(newLineColors2[i]);
+				streamLine.points.Add(newLinePoints2[i]);
+				streamLine.directions.Add(newLineDirections2[i]);
+				streamLine.colors.Add(newLineColors2[i]);
 			}
 
 			// The seed is added from the original screen coordinates and is not checked against or
 			// added to the grid structure.
 			point = new PointF(n_ScreenCoord[0], n_ScreenCoord[1]);
-			Col lowColor = new Col();
-			m_streamLine.points.Add(point);
+			Col seedColor = new Col();
+			streamLine.points.Add(point);
 			// The seed direction is sampled again here because Speed was overwritten during the
 			// forward pass.
-			m_streamLine.directions.Add(BilinearInterpolation.InterpolateFlowVector(currentPos,  m_Dataset));
+			streamLine.directions.Add(BilinearInterpolation.InterpolateFlowVector(currentPos,  m_Dataset));
 			// The seed colour follows the same blend rules as the traced points, but is sampled at
 			// the seed position.
 			switch(m_ColorMode)
@@ -312,7 +312,7 @@ namespace FlowVis.Tools
 				case CONSTANT:
 				{
 					//CONSTANT
-					lowColor = m_LowColor;
+					seedColor = m_LowColor;
 					break;
 				}
 					
@@ -320,10 +320,10 @@ namespace FlowVis.Tools
 				{
 					//PRESSURE
 					mag = BilinearInterpolation.InterpolatePressure(currentPos, m_Dataset);
-					red = mag / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
-					lowColor.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-					lowColor.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-					lowColor.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+					rate = mag / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
+					seedColor.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+					seedColor.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+					seedColor.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 					break;
 				}
 
@@ -331,10 +331,10 @@ namespace FlowVis.Tools
 				{
 					//VORTICITY
 					mag2 = BilinearInterpolation.InterpolateVorticity(currentPos, m_Dataset);
-					red = mag2 / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
-					lowColor.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-					lowColor.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-					lowColor.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+					rate = mag2 / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
+					seedColor.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+					seedColor.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+					seedColor.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 					break;
 				}
 
@@ -342,29 +342,29 @@ namespace FlowVis.Tools
 				{
 					//SPEED
 					mag3 = BilinearInterpolation.InterpolateVelocity(currentPos, m_Dataset);
-					red = mag3 / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
-					lowColor.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-					lowColor.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-					lowColor.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+					rate = mag3 / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
+					seedColor.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+					seedColor.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+					seedColor.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 					break;
 				}
 
 				default:
 				{
-					lowColor = m_LowColor;
+					seedColor = m_LowColor;
 					break;
 				}
 			}
-			m_streamLine.colors.Add(lowColor);
+			streamLine.colors.Add(seedColor);
 
 			for(int i = 0; i < newLinePoints1.Count; ++i)
 			{
-				m_streamLine.points.Add(newLinePoints1[i]);
-				m_streamLine.directions.Add(newLineDirections1[i]);
-				m_streamLine.colors.Add(newLineColors1[i]);
+				streamLine.points.Add(newLinePoints1[i]);
+				streamLine.directions.Add(newLineDirections1[i]);
+				streamLine.colors.Add(newLineColors1[i]);
 			}
 
-			m_StreamLines.Add(m_streamLine);
+			m_StreamLines.Add(streamLine);
 		}
 
 
@@ -378,7 +378,7 @@ namespace FlowVis.Tools
 			// random lines may cross or crowd each other and run until an edge, a zero vector or
 			// MAXSTEPS.
 			PointF point;
-			float red;
+			float rate;
 			float mag;
 			float mag2;
 			float mag3;
@@ -461,10 +461,10 @@ namespace FlowVis.Tools
 					{
 						//PRESSURE
 						mag = BilinearInterpolation.InterpolatePressure(newPos, m_Dataset);
-						red = mag / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
-						color.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-						color.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-						color.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+						rate = mag / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
+						color.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+						color.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+						color.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 						newLineColors1.Add(color);
 						break;
 					}
@@ -473,10 +473,10 @@ namespace FlowVis.Tools
 					{
 						//VORTICITY
 						mag2 = BilinearInterpolation.InterpolateVorticity(newPos, m_Dataset);
-						red = mag2 / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
-						color.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-						color.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-						color.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+						rate = mag2 / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
+						color.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+						color.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+						color.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 						newLineColors1.Add(color);
 						break;
 					}
@@ -485,10 +485,10 @@ namespace FlowVis.Tools
 					{
 						//SPEED
 						mag3 = BilinearInterpolation.InterpolateVelocity(newPos, m_Dataset);
-						red = mag3 / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
-						color.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-						color.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-						color.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+						rate = mag3 / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
+						color.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+						color.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+						color.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 						newLineColors1.Add(color);
 						break;
 					}
@@ -554,10 +554,10 @@ namespace FlowVis.Tools
 					{
 						//PRESSURE
 						mag = BilinearInterpolation.InterpolatePressure(newPos, m_Dataset);
-						red = mag / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
-						color.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-						color.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-						color.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+						rate = mag / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
+						color.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+						color.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+						color.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 						newLineColors2.Add(color);
 						break;
 					}
@@ -566,10 +566,10 @@ namespace FlowVis.Tools
 					{
 						//VORTICITY
 						mag2 = BilinearInterpolation.InterpolateVorticity(newPos, m_Dataset);
-						red = mag2 / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
-						color.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-						color.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-						color.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+						rate = mag2 / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
+						color.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+						color.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+						color.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 						newLineColors2.Add(color);
 						break;
 					}
@@ -578,10 +578,10 @@ namespace FlowVis.Tools
 					{
 						//SPEED
 						mag3 = BilinearInterpolation.InterpolateVelocity(newPos, m_Dataset);
-						red = mag3 / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
-						color.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-						color.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-						color.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+						rate = mag3 / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
+						color.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+						color.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+						color.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 						newLineColors2.Add(color);
 						break;
 					}
@@ -599,30 +599,30 @@ namespace FlowVis.Tools
 			}
 
 			//connect Lines
-			StreamLine m_streamLine = new StreamLine();
-			m_streamLine.points = new ArrayList();
-			m_streamLine.directions = new ArrayList();
-			m_streamLine.colors = new ArrayList();
+			StreamLine streamLine = new StreamLine();
+			streamLine.points = new ArrayList();
+			streamLine.directions = new ArrayList();
+			streamLine.colors = new ArrayList();
 
 			// Reversed backward pass, seed, then forward pass, giving one polyline ordered along
 			// the flow.
 			for(int i = newLinePoints2.Count - 1; i >= 0; --i)
 			{
-				m_streamLine.points.Add(newLinePoints2[i]);
-				m_streamLine.directions.Add(newLineDirections2[i]);
-				m_streamLine.colors.Add(newLineColors2[i]);
+				streamLine.points.Add(newLinePoints2[i]);
+				streamLine.directions.Add(newLineDirections2[i]);
+				streamLine.colors.Add(newLineColors2[i]);
 			}
 
 			point = new PointF(n_ScreenCoord[0], n_ScreenCoord[1]);
-			Col lowColor = new Col();
-			m_streamLine.points.Add(point);
-			m_streamLine.directions.Add(BilinearInterpolation.InterpolateFlowVector(currentPos,  m_Dataset));
+			Col seedColor = new Col();
+			streamLine.points.Add(point);
+			streamLine.directions.Add(BilinearInterpolation.InterpolateFlowVector(currentPos,  m_Dataset));
 			switch(m_ColorMode)
 			{
 				case CONSTANT:
 				{
 					//CONSTANT
-					lowColor = m_LowColor;
+					seedColor = m_LowColor;
 					break;
 				}
 					
@@ -630,10 +630,10 @@ namespace FlowVis.Tools
 				{
 					//PRESSURE
 					mag = BilinearInterpolation.InterpolatePressure(currentPos, m_Dataset);
-					red = mag / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
-					lowColor.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-					lowColor.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-					lowColor.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+					rate = mag / m_Dataset.MaximumSkalarValues[Dataset.PRESSURE];
+					seedColor.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+					seedColor.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+					seedColor.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 					break;
 				}
 
@@ -641,10 +641,10 @@ namespace FlowVis.Tools
 				{
 					//VORTICITY
 					mag2 = BilinearInterpolation.InterpolateVorticity(currentPos, m_Dataset);
-					red = mag2 / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
-					lowColor.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-					lowColor.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-					lowColor.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+					rate = mag2 / m_Dataset.MaximumSkalarValues[Dataset.VORTICITY];
+					seedColor.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+					seedColor.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+					seedColor.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 					break;
 				}
 
@@ -652,29 +652,29 @@ namespace FlowVis.Tools
 				{
 					//SPEED
 					mag3 = BilinearInterpolation.InterpolateVelocity(currentPos, m_Dataset);
-					red = mag3 / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
-					lowColor.red   = (1 - red) * m_LowColor.red + red * m_HighColor.red;
-					lowColor.green = (1 - red) * m_LowColor.green + red * m_HighColor.green;
-					lowColor.blue  = (1 - red) * m_LowColor.blue + red * m_HighColor.blue;
+					rate = mag3 / m_Dataset.MaximumSkalarValues[Dataset.SPEED];
+					seedColor.red   = (1 - rate) * m_LowColor.red + rate * m_HighColor.red;
+					seedColor.green = (1 - rate) * m_LowColor.green + rate * m_HighColor.green;
+					seedColor.blue  = (1 - rate) * m_LowColor.blue + rate * m_HighColor.blue;
 					break;
 				}
 
 				default:
 				{
-					lowColor = m_LowColor;
+					seedColor = m_LowColor;
 					break;
 				}
 			}
-			m_streamLine.colors.Add(lowColor);
+			streamLine.colors.Add(seedColor);
 
 			for(int i = 0; i < newLinePoints1.Count; ++i)
 			{
-				m_streamLine.points.Add(newLinePoints1[i]);
-				m_streamLine.directions.Add(newLineDirections1[i]);
-				m_streamLine.colors.Add(newLineColors1[i]);
+				streamLine.points.Add(newLinePoints1[i]);
+				streamLine.directions.Add(newLineDirections1[i]);
+				streamLine.colors.Add(newLineColors1[i]);
 			}
 
-			m_StreamLines.Add(m_streamLine);
+			m_StreamLines.Add(streamLine);
 		}
 	}
 }
