@@ -21,7 +21,7 @@ namespace FlowVis.Tools
         public static Dataset.DatasetItem InterpolateDatasetItem(float[] n_GridCoords, Dataset n_Dataset)
         {
             float[] temp = null;
-            Dataset.DatasetItem[] chosenRows = null;
+            Dataset.DatasetItem[] corners = null;
             temp = null;
             Dataset.DatasetItem localDatasetItemResult = new Dataset.DatasetItem();
 
@@ -32,14 +32,14 @@ namespace FlowVis.Tools
             ushort minR = Convert.ToUInt16(Math.Floor(n_GridCoords[1]));
             ushort maxR = Convert.ToUInt16(Math.Ceiling(n_GridCoords[1]));
             
-            chosenRows = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
-            chosenRows.Initialize();
+            corners = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
+            corners.Initialize();
             // The corner order here (minC/minR, maxC/minR, minC/maxR, maxC/maxR) must match the
             // weights in BilinearInterpolate.
-            chosenRows[0] = n_Dataset.getDatasetItem(minC, minR, 0);
-            chosenRows[1] = n_Dataset.getDatasetItem(maxC, minR, 0);
-            chosenRows[2] = n_Dataset.getDatasetItem(minC, maxR, 0);
-            chosenRows[3] = n_Dataset.getDatasetItem(maxC, maxR, 0);
+            corners[0] = n_Dataset.getDatasetItem(minC, minR, 0);
+            corners[1] = n_Dataset.getDatasetItem(maxC, minR, 0);
+            corners[2] = n_Dataset.getDatasetItem(minC, maxR, 0);
+            corners[3] = n_Dataset.getDatasetItem(maxC, maxR, 0);
 
             // Fractions within the cell in [0, 1). Example: coordinate 2.25 gives minC 2, maxC 3,
             // C 0.25.
@@ -51,24 +51,24 @@ namespace FlowVis.Tools
 
             // Only indices 0 to 3 of temp are written, so the array must hold at least four
             // elements.
-            temp[0] = chosenRows[0].flowVector.X;
-            temp[1] = chosenRows[1].flowVector.X;
-            temp[2] = chosenRows[2].flowVector.X;
-            temp[3] = chosenRows[3].flowVector.X;
+            temp[0] = corners[0].flowVector.X;
+            temp[1] = corners[1].flowVector.X;
+            temp[2] = corners[2].flowVector.X;
+            temp[3] = corners[3].flowVector.X;
 
             // The components are blended one at a time and normalized only afterwards, so the
             // direction follows the blended vector rather than any single corner.
             float fInterpolated = BilinearInterpolate(temp, C, R);
-            temp[0] = chosenRows[0].flowVector.Y;
-            temp[1] = chosenRows[1].flowVector.Y;
-            temp[2] = chosenRows[2].flowVector.Y;
-            temp[3] = chosenRows[3].flowVector.Y;
+            temp[0] = corners[0].flowVector.Y;
+            temp[1] = corners[1].flowVector.Y;
+            temp[2] = corners[2].flowVector.Y;
+            temp[3] = corners[3].flowVector.Y;
 
             float sInterpolated = BilinearInterpolate(temp, C, R);
-            temp[0] = chosenRows[0].flowVector.Z;
-            temp[1] = chosenRows[1].flowVector.Z;
-            temp[2] = chosenRows[2].flowVector.Z;
-            temp[3] = chosenRows[3].flowVector.Z;
+            temp[0] = corners[0].flowVector.Z;
+            temp[1] = corners[1].flowVector.Z;
+            temp[2] = corners[2].flowVector.Z;
+            temp[3] = corners[3].flowVector.Z;
             float tInterpolated = BilinearInterpolate(temp, C, R);
 
             // A zero blended vector is treated as no flow: speed, pressure and vorticity become 0
@@ -90,26 +90,26 @@ namespace FlowVis.Tools
                 // blended vector, which is normalized away here.
                 localDatasetItemResult.flowVector = Vector3.CreateNormalizedVector(new Vector3(fInterpolated, sInterpolated, tInterpolated));
 
-                temp[0] = chosenRows[0].flowSpeed;
-                temp[1] = chosenRows[1].flowSpeed;
-                temp[2] = chosenRows[2].flowSpeed;
-                temp[3] = chosenRows[3].flowSpeed;
+                temp[0] = corners[0].flowSpeed;
+                temp[1] = corners[1].flowSpeed;
+                temp[2] = corners[2].flowSpeed;
+                temp[3] = corners[3].flowSpeed;
                 fInterpolated = BilinearInterpolate(temp, C, R);
                 localDatasetItemResult.flowSpeed = fInterpolated;
 
                 // fInterpolated and sInterpolated are reused, so from here on they hold
                 // pressure and vorticity, not vector components.
-                temp[0] = chosenRows[0].extraSkalarValues[(int)Dataset.PRESSURE];
-                temp[1] = chosenRows[1].extraSkalarValues[(int)Dataset.PRESSURE];
-                temp[2] = chosenRows[2].extraSkalarValues[(int)Dataset.PRESSURE];
-                temp[3] = chosenRows[3].extraSkalarValues[(int)Dataset.PRESSURE];
+                temp[0] = corners[0].extraSkalarValues[(int)Dataset.PRESSURE];
+                temp[1] = corners[1].extraSkalarValues[(int)Dataset.PRESSURE];
+                temp[2] = corners[2].extraSkalarValues[(int)Dataset.PRESSURE];
+                temp[3] = corners[3].extraSkalarValues[(int)Dataset.PRESSURE];
 
                 fInterpolated = BilinearInterpolate(temp, C, R);
 
-                temp[0] = chosenRows[0].extraSkalarValues[(int)Dataset.VORTICITY];
-                temp[1] = chosenRows[1].extraSkalarValues[(int)Dataset.VORTICITY];
-                temp[2] = chosenRows[2].extraSkalarValues[(int)Dataset.VORTICITY];
-                temp[3] = chosenRows[3].extraSkalarValues[(int)Dataset.VORTICITY];
+                temp[0] = corners[0].extraSkalarValues[(int)Dataset.VORTICITY];
+                temp[1] = corners[1].extraSkalarValues[(int)Dataset.VORTICITY];
+                temp[2] = corners[2].extraSkalarValues[(int)Dataset.VORTICITY];
+                temp[3] = corners[3].extraSkalarValues[(int)Dataset.VORTICITY];
 
                 sInterpolated = BilinearInterpolate(temp, C, R);
 
@@ -130,20 +130,20 @@ namespace FlowVis.Tools
         /// </summary>
         public static Vector3 InterpolateFlowVector(float[] n_GridCoords, Dataset n_Dataset)
         {
-            Dataset.DatasetItem[] chosenRows = null;
+            Dataset.DatasetItem[] corners = null;
             float[] temp = null;
 
             ushort minC = Convert.ToUInt16(Math.Floor(n_GridCoords[0]));
             ushort maxC = Convert.ToUInt16(Math.Ceiling(n_GridCoords[0]));
             ushort minR = Convert.ToUInt16(Math.Floor(n_GridCoords[1]));
             ushort maxR = Convert.ToUInt16(Math.Ceiling(n_GridCoords[1]));
-            chosenRows = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
-            chosenRows.Initialize();
+            corners = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
+            corners.Initialize();
 
-            chosenRows[0] = n_Dataset.getDatasetItem(minC, minR, 0);
-            chosenRows[1] = n_Dataset.getDatasetItem(maxC, minR, 0);
-            chosenRows[2] = n_Dataset.getDatasetItem(minC, maxR, 0);
-            chosenRows[3] = n_Dataset.getDatasetItem(maxC, maxR, 0);
+            corners[0] = n_Dataset.getDatasetItem(minC, minR, 0);
+            corners[1] = n_Dataset.getDatasetItem(maxC, minR, 0);
+            corners[2] = n_Dataset.getDatasetItem(minC, maxR, 0);
+            corners[3] = n_Dataset.getDatasetItem(maxC, maxR, 0);
 
             float C = n_GridCoords[0] - minC;
             float R = n_GridCoords[1] - minR;
@@ -151,24 +151,24 @@ namespace FlowVis.Tools
             temp = new float[FlowVis.Module.CORNERS];
             temp.Initialize();
 
-            temp[0] = chosenRows[0].flowVector.X;
-            temp[1] = chosenRows[1].flowVector.X;
-            temp[2] = chosenRows[2].flowVector.X;
-            temp[3] = chosenRows[3].flowVector.X;
+            temp[0] = corners[0].flowVector.X;
+            temp[1] = corners[1].flowVector.X;
+            temp[2] = corners[2].flowVector.X;
+            temp[3] = corners[3].flowVector.X;
 
             float fInterpolated = BilinearInterpolate(temp, C, R);
 
-            temp[0] = chosenRows[0].flowVector.Y;
-            temp[1] = chosenRows[1].flowVector.Y;
-            temp[2] = chosenRows[2].flowVector.Y;
-            temp[3] = chosenRows[3].flowVector.Y;
+            temp[0] = corners[0].flowVector.Y;
+            temp[1] = corners[1].flowVector.Y;
+            temp[2] = corners[2].flowVector.Y;
+            temp[3] = corners[3].flowVector.Y;
 
             float sInterpolated = BilinearInterpolate(temp, C, R);
 
-            temp[0] = chosenRows[0].flowVector.Z;
-            temp[1] = chosenRows[1].flowVector.Z;
-            temp[2] = chosenRows[2].flowVector.Z;
-            temp[3] = chosenRows[3].flowVector.Z;
+            temp[0] = corners[0].flowVector.Z;
+            temp[1] = corners[1].flowVector.Z;
+            temp[2] = corners[2].flowVector.Z;
+            temp[3] = corners[3].flowVector.Z;
 
             float tInterpolated = BilinearInterpolate(temp, C, R);
 
@@ -184,7 +184,7 @@ namespace FlowVis.Tools
         /// </summary>
         public static float InterpolateVelocity(float[] n_GridCoords, Dataset n_Dataset)
         {
-            Dataset.DatasetItem[] chosenRows = null;
+            Dataset.DatasetItem[] corners = null;
             float[] temp = null;
 
             ushort minC = Convert.ToUInt16(Math.Floor(n_GridCoords[0]));
@@ -192,13 +192,13 @@ namespace FlowVis.Tools
             ushort minR = Convert.ToUInt16(Math.Floor(n_GridCoords[1]));
             ushort maxR = Convert.ToUInt16(Math.Ceiling(n_GridCoords[1]));
 
-            chosenRows = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
-            chosenRows.Initialize();
+            corners = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
+            corners.Initialize();
 
-            chosenRows[0] = n_Dataset.getDatasetItem(minC, minR, 0);
-            chosenRows[1] = n_Dataset.getDatasetItem(maxC, minR, 0);
-            chosenRows[2] = n_Dataset.getDatasetItem(minC, maxR, 0);
-            chosenRows[3] = n_Dataset.getDatasetItem(maxC, maxR, 0);
+            corners[0] = n_Dataset.getDatasetItem(minC, minR, 0);
+            corners[1] = n_Dataset.getDatasetItem(maxC, minR, 0);
+            corners[2] = n_Dataset.getDatasetItem(minC, maxR, 0);
+            corners[3] = n_Dataset.getDatasetItem(maxC, maxR, 0);
 
             float C = n_GridCoords[0] - minC;
             float R = n_GridCoords[1] - minR;
@@ -207,11 +207,11 @@ namespace FlowVis.Tools
             temp.Initialize();
 
             // This starting value is overwritten by the blend below.
-            float speedInterpolated = chosenRows[0].flowSpeed;
-            temp[0] = chosenRows[0].flowSpeed;
-            temp[1] = chosenRows[1].flowSpeed;
-            temp[2] = chosenRows[2].flowSpeed;
-            temp[3] = chosenRows[3].flowSpeed;
+            float speedInterpolated = corners[0].flowSpeed;
+            temp[0] = corners[0].flowSpeed;
+            temp[1] = corners[1].flowSpeed;
+            temp[2] = corners[2].flowSpeed;
+            temp[3] = corners[3].flowSpeed;
 
             speedInterpolated = BilinearInterpolate(temp, C, R);
 
@@ -224,7 +224,7 @@ namespace FlowVis.Tools
         /// </summary>
         public static float InterpolatePressure(float[] n_GridCoords, Dataset n_Dataset)
         {
-            Dataset.DatasetItem[] chosenRows = null;
+            Dataset.DatasetItem[] corners = null;
             float[] temp = null;
 
             ushort minC = Convert.ToUInt16(Math.Floor(n_GridCoords[0]));
@@ -232,13 +232,13 @@ namespace FlowVis.Tools
             ushort minR = Convert.ToUInt16(Math.Floor(n_GridCoords[1]));
             ushort maxR = Convert.ToUInt16(Math.Ceiling(n_GridCoords[1]));
 
-            chosenRows = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
-            chosenRows.Initialize();
+            corners = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
+            corners.Initialize();
 
-            chosenRows[0] = n_Dataset.getDatasetItem(minC, minR, 0);
-            chosenRows[1] = n_Dataset.getDatasetItem(maxC, minR, 0);
-            chosenRows[2] = n_Dataset.getDatasetItem(minC, maxR, 0);
-            chosenRows[3] = n_Dataset.getDatasetItem(maxC, maxR, 0);
+            corners[0] = n_Dataset.getDatasetItem(minC, minR, 0);
+            corners[1] = n_Dataset.getDatasetItem(maxC, minR, 0);
+            corners[2] = n_Dataset.getDatasetItem(minC, maxR, 0);
+            corners[3] = n_Dataset.getDatasetItem(maxC, maxR, 0);
 
             float C = n_GridCoords[0] - minC;
             float R = n_GridCoords[1] - minR;
@@ -246,11 +246,11 @@ namespace FlowVis.Tools
             temp = new float[FlowVis.Module.CORNERS];
             temp.Initialize();
 
-            float pressureInterpolated = chosenRows[0].extraSkalarValues[(int)Dataset.PRESSURE];
-            temp[0] = chosenRows[0].extraSkalarValues[(int)Dataset.PRESSURE];
-            temp[1] = chosenRows[1].extraSkalarValues[(int)Dataset.PRESSURE];
-            temp[2] = chosenRows[2].extraSkalarValues[(int)Dataset.PRESSURE];
-            temp[3] = chosenRows[3].extraSkalarValues[(int)Dataset.PRESSURE];
+            float pressureInterpolated = corners[0].extraSkalarValues[(int)Dataset.PRESSURE];
+            temp[0] = corners[0].extraSkalarValues[(int)Dataset.PRESSURE];
+            temp[1] = corners[1].extraSkalarValues[(int)Dataset.PRESSURE];
+            temp[2] = corners[2].extraSkalarValues[(int)Dataset.PRESSURE];
+            temp[3] = corners[3].extraSkalarValues[(int)Dataset.PRESSURE];
             pressureInterpolated = BilinearInterpolate(temp, C, R);
 
             return pressureInterpolated;
@@ -262,7 +262,7 @@ namespace FlowVis.Tools
         /// </summary>
         public static float InterpolateVorticity(float[] n_GridCoords, Dataset n_Dataset)
         {
-            Dataset.DatasetItem[] chosenRows = null;
+            Dataset.DatasetItem[] corners = null;
             float[] temp = null;
 
             ushort minC = Convert.ToUInt16(Math.Floor(n_GridCoords[0]));
@@ -270,13 +270,13 @@ namespace FlowVis.Tools
             ushort minR = Convert.ToUInt16(Math.Floor(n_GridCoords[1]));
             ushort maxR = Convert.ToUInt16(Math.Ceiling(n_GridCoords[1]));
 
-            chosenRows = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
-            chosenRows.Initialize();
+            corners = new Dataset.DatasetItem[FlowVis.Module.CORNERS];
+            corners.Initialize();
 
-            chosenRows[0] = n_Dataset.getDatasetItem(minC, minR, 0);
-            chosenRows[1] = n_Dataset.getDatasetItem(maxC, minR, 0);
-            chosenRows[2] = n_Dataset.getDatasetItem(minC, maxR, 0);
-            chosenRows[3] = n_Dataset.getDatasetItem(maxC, maxR, 0);
+            corners[0] = n_Dataset.getDatasetItem(minC, minR, 0);
+            corners[1] = n_Dataset.getDatasetItem(maxC, minR, 0);
+            corners[2] = n_Dataset.getDatasetItem(minC, maxR, 0);
+            corners[3] = n_Dataset.getDatasetItem(maxC, maxR, 0);
 
             float C = n_GridCoords[0] - minC;
             float R = n_GridCoords[1] - minR;
@@ -284,11 +284,11 @@ namespace FlowVis.Tools
             temp = new float[FlowVis.Module.CORNERS];
             temp.Initialize();
 
-            float vorticityInterpolated = chosenRows[0].extraSkalarValues[(int)Dataset.VORTICITY];
-            temp[0] = chosenRows[0].extraSkalarValues[(int)Dataset.VORTICITY];
-            temp[1] = chosenRows[1].extraSkalarValues[(int)Dataset.VORTICITY];
-            temp[2] = chosenRows[2].extraSkalarValues[(int)Dataset.VORTICITY];
-            temp[3] = chosenRows[3].extraSkalarValues[(int)Dataset.VORTICITY];
+            float vorticityInterpolated = corners[0].extraSkalarValues[(int)Dataset.VORTICITY];
+            temp[0] = corners[0].extraSkalarValues[(int)Dataset.VORTICITY];
+            temp[1] = corners[1].extraSkalarValues[(int)Dataset.VORTICITY];
+            temp[2] = corners[2].extraSkalarValues[(int)Dataset.VORTICITY];
+            temp[3] = corners[3].extraSkalarValues[(int)Dataset.VORTICITY];
             vorticityInterpolated = BilinearInterpolate(temp, C, R);
 
             return vorticityInterpolated;
