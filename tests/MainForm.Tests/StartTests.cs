@@ -68,6 +68,8 @@ namespace MainForm.Tests
 				Controls(dialog).OfType<Button>().First(b => b.Text == "Open").PerformClick();
 			};
 			timer.Start();
+			// the dialog opens in the data's folder, not in the last folder a run left in Mono's settings
+			Field<OpenFileDialog>(form, "openFileDialog1").InitialDirectory = Path.GetDirectoryName(gri);
 			Field<MenuItem>(form, "openDatasetItem").PerformClick();
 			timer.Dispose();
 			Application.DoEvents();
