@@ -14,15 +14,10 @@ namespace FlowVis.Tools
 
         public DomainGridStructure(ushort[] n_VolumeDimension, float n_Dsep, float n_Dtest) {
 
-            m_VolumeDimension  = n_VolumeDimension;
             m_Dsep = n_Dsep;
             m_Dtest = n_Dtest;
-            // Every cell starts null, and its list is created on the first add.
-            m_GridStructure = Array.CreateInstance(typeof(ArrayList), m_VolumeDimension[0], m_VolumeDimension[1]);
-            // The cell size is the volume extent divided by Dsep. Example: an extent of 200 with
-            // Dsep 10 gives 20, so a point with x = 45 lands in column 2.
-            m_GridLengthX = (float)m_VolumeDimension[0] / m_Dsep;
-            m_GridLengthY = (float)m_VolumeDimension[1] / m_Dsep;
+            // the setter cuts the grid for the volume
+            VolumeDimension = n_VolumeDimension;
         }
         public DomainGridStructure() {
 
@@ -43,8 +38,11 @@ namespace FlowVis.Tools
             set {
 
                 this.m_VolumeDimension = value;
-                // A new volume gets a new empty grid, cut as the constructor does.
+                // A new volume gets a new empty grid: every cell starts null, and its list is
+                // created on the first add.
                 m_GridStructure = Array.CreateInstance(typeof(ArrayList), m_VolumeDimension[0], m_VolumeDimension[1]);
+                // The cell size is the volume extent divided by Dsep. Example: an extent of 200 with
+                // Dsep 10 gives 20, so a point with x = 45 lands in column 2.
                 m_GridLengthX = (float)m_VolumeDimension[0] / m_Dsep;
                 m_GridLengthY = (float)m_VolumeDimension[1] / m_Dsep;
             }
